@@ -313,6 +313,7 @@ namespace BugComp
             this.flowLayoutPanel1.Size = new System.Drawing.Size(498, 298);
             this.flowLayoutPanel1.TabIndex = 0;
             this.flowLayoutPanel1.WrapContents = false;
+            this.flowLayoutPanel1.Layout += new LayoutEventHandler(this.flpListBox_Layout);
             // 
             // CustomListBox
             // 

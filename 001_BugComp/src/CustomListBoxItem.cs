@@ -101,7 +101,7 @@ namespace BugComp
 
         public void SetSelected(bool aSet)
         {
-            if (aSet)
+            if (!aSet)
             {
                 this.BackColor = this.mUnselectedBackground;
                 this.Selected = false;

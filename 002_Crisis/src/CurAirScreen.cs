@@ -1,5 +1,4 @@
 using Crisis.Properties;
-using CrisisLib;
 using NLog;
 using System;
 using System.Collections.Generic;

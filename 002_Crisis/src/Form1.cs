@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
-using IdLibrary;
+using static Crisis.IdLibrary;
 using NLog;
 
 using System.Media; // used for SoundPlayer class

@@ -1,8 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using CrisisLib.SiegeWeapons;
-using CrisisLib;
-using CrisisLib.CivilianAssets;
 
 namespace Crisis
 {

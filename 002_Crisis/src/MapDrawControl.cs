@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using NLog;
-using CrisisLib.Messaging;
-using CrisisLib;
 using System.Drawing;
 using BugComp;
 

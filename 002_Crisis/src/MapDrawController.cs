@@ -1,4 +1,3 @@
-using CrisisLib;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -21,6 +21,11 @@ namespace Crisis
 		public const int LEFT_FLANK_IDX = 0;
 		public const int CENTER_FLANK_IDX = 1;
 		public const int RIGHT_FLANK_IDX = 2;
+		/// <summary>
+		/// Region index below which a front has fallen back to the Reich's rear; MainIndustryScreen
+		/// marks the breakthrough sites from the same index.
+		/// </summary>
+		public enum FrontResetRegion { REMF_HQ_RHQ = 2 }
 
         /// <summary>
         /// Ctor, Sets all the fields to null.
@@ -599,7 +604,7 @@ namespace Crisis
             // REMF_HQ_RHQ. An unknown front name skips that last check.
             bool isBlitz = IsAlliedBlitz(FrontName);
 
-            if (Utility.Work.GameAttributes.IsAttributeChosen(AttributeItem.Omitted_Special_Rules_Sturmgeschutz))
+            if (Utility.Work.GameAttributes.IsAttributeChosen(GameAttributeComplexList.START_NO_ALLIED_BLITZ_ID))
                 isBlitz = false;
 
             FrontItem front = Utility.Work.Fronts.GetFrontByName(FrontName);
@@ -836,7 +841,7 @@ namespace Crisis
             // Add three lists in slots 1-3 in the flank field.
             FlankItem FleftItem = new FlankItem(
                 1,
-                (int)FlankField.DEF_LEFT,
+                FlankList.LEFT_FLANK_IDX,
                 FlankItem.FlankSize.NONE,
                 "Left",
                 new MilUnitList(),
@@ -848,7 +853,7 @@ namespace Crisis
 
             FlankItem FcenterItem = new FlankItem(
                 2,
-                (int)FlankField.DEF_CENTER,
+                FlankList.CENTER_FLANK_IDX,
                 FlankItem.FlankSize.NONE,
                 "Center",
                 new MilUnitList(),
@@ -857,7 +862,7 @@ namespace Crisis
 
             FlankItem FrightItem = new FlankItem(
                 3,
-                (int)FlankField.DEF_RIGHT,
+                FlankList.RIGHT_FLANK_IDX,
                 FlankItem.FlankSize.NONE,
                 "Right",
                 new MilUnitList(),

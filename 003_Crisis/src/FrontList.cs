@@ -867,7 +867,7 @@ namespace Crisis
         }
 
         /// <summary>
-        /// With aOnlyIndustry set, only regions whose owner is NONE are scanned, and only
+        /// With aOnlyIndustry set, only regions whose owner is AXIS are scanned, and only
         /// industrial targets are kept. Without it, every site is returned. The results are copies.
         /// </summary>
         public List<SiteItem> GetSites(bool aOnlyIndustry)
@@ -878,7 +878,7 @@ namespace Crisis
             {
                 foreach (RegionItem r in f.RegionsValue)
                 {
-                    if ((r.OwnerValue != RegionItem.SouthernOwner.NONE) && aOnlyIndustry)
+                    if ((r.OwnerValue != Utility.Side.AXIS) && aOnlyIndustry)
                     {
                         continue;
                     }
@@ -932,7 +932,7 @@ namespace Crisis
         }
 
         /// <summary>
-        /// Only regions with owner NONE are scanned, because ToSiteIndexes(true) skips the rest.
+        /// Only regions with owner AXIS are scanned, because ToSiteIndexes(true) skips the rest.
         /// </summary>
         public MilUnitList GetArmyFactoryTroopCount()
         {
@@ -1018,7 +1018,7 @@ namespace Crisis
         }
 
         /// <summary>
-        /// With aAxisOnly set, regions whose owner is not NONE are skipped. The sites are added as
+        /// With aAxisOnly set, regions whose owner is not AXIS are skipped. The sites are added as
         /// is, not copied, each with its front, region and site positions.
         /// </summary>
         public List<SiteIndexes> ToSiteIndexes(bool aAxisOnly)
@@ -1031,7 +1031,7 @@ namespace Crisis
                 for (int r = 0; r < fi.RegionsValue.GetCount(); r++)
                 {
                     RegionItem ri = fi.RegionsValue[r];
-                    if (aAxisOnly && ri.OwnerValue != RegionItem.SouthernOwner.NONE)
+                    if (aAxisOnly && ri.OwnerValue != Utility.Side.AXIS)
                     {
                         continue;
                     }

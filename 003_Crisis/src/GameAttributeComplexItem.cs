@@ -1,5 +1,5 @@
 using System;
-using IdLibrary;
+using static Crisis.IdLibrary;
 using System.Collections.Generic;
 using System.Xml.Serialization;           // for XmlSerializer, XmlElement, ...
 using System.IO;                          // for StreamWriter,StringWriter, ...
@@ -179,7 +179,7 @@ namespace Crisis
     {
       StringBuilder sb = new StringBuilder();
       //check to see if we should even bother
-      if (TraceLibrary.WithinLoggerLevel(logger, aLevel) == false) return "";
+      if (IdLibrary.WithinLoggerLevel(logger, aLevel) == false) return "";
       
       if (aDepth == LogDocDepth.MINIMUM)
       {

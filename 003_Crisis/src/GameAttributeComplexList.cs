@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using NLog;
-using IdLibrary;
+using static Crisis.IdLibrary;
 using System.Windows.Forms;
 using System.IO;
 using System.Xml.Serialization;
@@ -537,7 +537,7 @@ namespace Crisis
     {
       // When the logger would drop this level, nothing is built and the result is "", which keeps
       // MAX-depth dumps cheap.
-      if (!IdLibrary.IdLibrary.WithinLoggerLevel(logger, aLevel))
+      if (!IdLibrary.WithinLoggerLevel(logger, aLevel))
       {
         return "";
       }

@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using NLog;
-using IdLibrary;
+using static Crisis.IdLibrary;
 
 namespace Crisis
 {
@@ -308,7 +308,7 @@ namespace Crisis
         {
             // The string is only built when the level is enabled. Otherwise "" is returned, so a
             // large list costs nothing to skip.
-            if (!IdLibrary.Util.WithinLoggerLevel(logger, aLevel))
+            if (!IdLibrary.WithinLoggerLevel(logger, aLevel))
                 return "";
             StringBuilder sb = new StringBuilder();
             if (aDepth == LogDocDepth.MINIMUM)
@@ -327,7 +327,7 @@ namespace Crisis
                 // indent "" and header "[0]:" gives item lines starting with "    ".
                 sb.AppendLine(mTheList[i].LogitDetailToString(
                     aLevel, aIndent + "    ", "[" + i + "]:"
-                    , IdLibrary.Util.NextDepthLower(aDepth)) );
+                    , IdLibrary.NextDepthLower(aDepth)) );
             }
             string theS = 
                           aIndent + "        mfuture='" + mfuture + "'";

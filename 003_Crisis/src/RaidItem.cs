@@ -580,9 +580,9 @@ namespace Crisis
             // Every side's Hits are rolled before any loss is allocated further down, so losses
             // taken in this raid never reduce the fire of the side that suffers them.
             axisFtrInt.Hits = axisFtrInt.Fire(ref Utility.rnd, msgs, Utility.Side.AXIS, isCloudCover, overGermany,
-                axisHitResults, filter: null);
+                axisHitResults, lowFuels: null);
             axisBmbInt.Hits = axisBmbInt.Fire(ref Utility.rnd, msgs, Utility.Side.AXIS, isCloudCover, overGermany,
-                axisHitResults, filter: null);
+                axisHitResults, lowFuels: null);
 
             // Allied fire
             msgs.Add("");
@@ -592,9 +592,9 @@ namespace Crisis
             // holds only axis and AA hits.
             var lowTypes = alliedEscorts.LowFuelTypes(mTargetSiteId, RType);
             alliedEscorts.Hits = alliedEscorts.Fire(ref Utility.rnd, msgs, Utility.Side.WESTALLY, isCloudCover, false, null,
-                filter: lowTypes);
+                lowFuels: lowTypes);
             alliedBombers.Hits = alliedBombers.Fire(ref Utility.rnd, msgs, Utility.Side.WESTALLY, isCloudCover, false, null,
-                filter: null);
+                lowFuels: null);
 
             // Fire AA if there are any bombers AFTER enemy interceptors fire
             if (alliedBombers.GetTotalCount() - alliedBombers.GetTotalLosses() > 0)

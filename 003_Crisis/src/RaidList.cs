@@ -629,13 +629,13 @@ namespace Crisis
 
             // The flag chooses between the FIGHTER_ and BOMBER_ entry of each of the four types.
             MilUnitItem.UnitType fighterB17Value = aDoFighterLosses ?
-                MilUnitItem.UnitType.FIGHTER_B17 : MilUnitItem.UnitType.BOMBER_B17;
+                MilUnitItem.UnitType.BASFTR : MilUnitItem.UnitType.BASBMB;
             MilUnitItem.UnitType fighterB24Value = aDoFighterLosses ?
-                MilUnitItem.UnitType.FIGHTER_B24 : MilUnitItem.UnitType.BOMBER_B24;
+                MilUnitItem.UnitType.INTFTR : MilUnitItem.UnitType.INTBMB;
             MilUnitItem.UnitType fighterMe109Value = aDoFighterLosses ?
-                MilUnitItem.UnitType.FIGHTER_ME109 : MilUnitItem.UnitType.BOMBER_ME109;
+                MilUnitItem.UnitType.ADVFTR : MilUnitItem.UnitType.ADVBMB;
             MilUnitItem.UnitType fighterFw190Value = aDoFighterLosses ?
-                MilUnitItem.UnitType.FIGHTER_FW190 : MilUnitItem.UnitType.BOMBER_FW190;
+                MilUnitItem.UnitType.JETFTR : MilUnitItem.UnitType.JETBMB;
 
             MilUnitItem mu = compactList.GetTypeCountGtZero(fighterB17Value);
             if (mu != null)

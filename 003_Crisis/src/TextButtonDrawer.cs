@@ -99,7 +99,7 @@ namespace Crisis
             TextBrush = aTextBrush;
             
             //struct SizeF
-            var textSize = GetTextSize(aParent, aText, TextFont);
+            var textSize = FmCommon.GetTextSize(aParent, aText, TextFont);
             // Centres the text in the button; text wider than the button gives a negative offset,
             // so it overhangs the left edge.
             TextOffsetX = (int)((Width - textSize.Width) / 2f);
@@ -130,7 +130,7 @@ namespace Crisis
             TextBrush = aTextBrush;
 
             //struct SizeF
-            var textSize = GetTextSize(aParent, aText, TextFont);
+            var textSize = FmCommon.GetTextSize(aParent, aText, TextFont);
             TextOffsetX = (int)((Width - textSize.Width) / 2f);
             TextOffsetY = (int)((Height - textSize.Height) / 2f);
         }

@@ -200,7 +200,7 @@ namespace Crisis
             catch (Exception ex)
             {
                 logger.Error(aCaller + ": got ex: " + ex);
-                ScrollableMessageBox.Show(aDesc + " got ex: " + ex.Message);
+                ResultBox.ShowError(aDesc + " got ex: " + ex.Message);
             }
         }
 

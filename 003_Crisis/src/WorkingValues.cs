@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using IdLibrary;
+using static Crisis.IdLibrary;
 using NLog;
 
 
@@ -515,7 +515,7 @@ namespace Crisis
       FrontItem cf = Fronts.GetFrontByName( "Central" );
       foreach ( MilUnitItem it in truck )
       {
-        if ( it.TypeValue == MilUnitItem.UnitType.BASARM )
+        if ( it.TypeValue == MilUnitItem.UnitType.BASTANK )
         {
           bB = it;
         }
@@ -706,8 +706,8 @@ namespace Crisis
         // Nope
         return;
       }
-      // Italian bombers take precedence, so with both flags on the raid is TRAVELING, never NIGHT.
-      RaidItem.RaidType rt = ( Utility.Work.UseItalianBombers ) ? RaidItem.RaidType.TRAVELING : RaidItem.RaidType.NIGHT;
+      // Italian bombers take precedence, so with both flags on the raid is ITALY, never NIGHT.
+      RaidItem.RaidType rt = ( Utility.Work.UseItalianBombers ) ? RaidItem.RaidType.ITALY : RaidItem.RaidType.NIGHT;
       SetUpARaid( aRaidLevel, rt );
     }
 
@@ -910,7 +910,7 @@ namespace Crisis
       // Organize ground production mesages
       foreach ( MilUnitItem it in Fronts.GetAllForces( true ) )
       {
-        if ( it.TypeValue == MilUnitItem.UnitType.BASARM )
+        if ( it.TypeValue == MilUnitItem.UnitType.BASTANK )
         {
           bB = it;
         }
