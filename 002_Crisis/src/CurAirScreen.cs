@@ -140,7 +140,7 @@ namespace Crisis
                 // The factory button is the only mode button this screen creates (see
                 // SetModeButtons), so it is the only one handled here.
                 case "facBtn":
-                    Utility.Gsl.EnterDrawState(GameStateItem.StateName.FACTORY); 
+                    Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY); 
                     break;
                 default:
                     MessageBox.Show("Unable to interpret button '" + aButtonName + "'");
@@ -370,7 +370,7 @@ namespace Crisis
             {
                 // Only the first low-fuel type carries the "Allied" prefix. The remaining types
                 // follow on lines of their own, and a closing line finishes the sentence.
-                List<String> vDescL = MilUnitItem.FighterListStr(vLows);
+                string vDescL = MilUnitItem.FighterListStr(vLows);
                 aEffectsL.Add("Allied " + MilUnitItem.ToDesc(vLows[0]));
                 brushes.Add(aDescBrush);
                 for (int i = 1; i < vLows.Count; i++)
@@ -429,10 +429,10 @@ namespace Crisis
             {
                 // ALL expands to exactly these four fighter types. A fighter type added elsewhere
                 // would need to be listed here, in LoadCountsFromPlanes and in DrawControlPad.
-                fTypes.Add(MilUnitItem.UnitType.Fighter_Basic);
-                fTypes.Add(MilUnitItem.UnitType.Fighter_Int);
-                fTypes.Add(MilUnitItem.UnitType.Fighter_Adv);
-                fTypes.Add(MilUnitItem.UnitType.Fighter_Jet);
+                fTypes.Add(MilUnitItem.UnitType.BASFTR);
+                fTypes.Add(MilUnitItem.UnitType.INTFTR);
+                fTypes.Add(MilUnitItem.UnitType.ADVFTR);
+                fTypes.Add(MilUnitItem.UnitType.JETFTR);
             }
             // Only a single-type request can make AdjustUnitCount return false, so an ALL request
             // always runs through all four fighter types.
@@ -531,7 +531,7 @@ namespace Crisis
                 // the only key.
                 if (vTargetSite == null)
                 {
-                    ResultBox.ShowError("Unable to find site '" + arg1 + "'", null, ResultBox.CenterState.SCREEN,
+                    ResultBox.ShowError("Unable to find site '" + arg1 + "'", null, ResultBox.CenterState.CENTER,
                         MessageBoxButtons.OK);
                     return false;
                 }
@@ -553,14 +553,14 @@ namespace Crisis
         private void LoadCountsFromPlanes(RaidItem aRi)
         {
             MilUnitList vPlanes = aRi.AxisPlanesValue;
-            MilUnitItem vCounter = vPlanes.GetType(MilUnitItem.UnitType.Fighter_Basic);
+            MilUnitItem vCounter = vPlanes.GetType(MilUnitItem.UnitType.BASFTR);
             // A fighter type missing from the raid is recorded as 0.
             aRi.AxisBasCnt = ((vCounter != null) ? vCounter.CountValue : 0);
-            vCounter = vPlanes.GetType(MilUnitItem.UnitType.Fighter_Int);
+            vCounter = vPlanes.GetType(MilUnitItem.UnitType.INTFTR);
             aRi.AxisIntCnt = ((vCounter != null) ? vCounter.CountValue : 0);
-            vCounter = vPlanes.GetType(MilUnitItem.UnitType.Fighter_Adv);
+            vCounter = vPlanes.GetType(MilUnitItem.UnitType.ADVFTR);
             aRi.AxisAdvCnt = ((vCounter != null) ? vCounter.CountValue : 0);
-            vCounter = vPlanes.GetType(MilUnitItem.UnitType.Fighter_Jet);
+            vCounter = vPlanes.GetType(MilUnitItem.UnitType.JETFTR);
             aRi.AxisJetCnt = ((vCounter != null) ? vCounter.CountValue : 0);
         }
 
@@ -581,10 +581,10 @@ namespace Crisis
             aDrawL.Add(vAvailText);
 
             DrawAirLine(aDrawL, vDefenseText, vAvailText, "ALL", vButtonFont, ri, aRect, aRect.Y + 50, MilUnitItem.UnitType.All_Fighter);
-            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Basic Fighters", vButtonFont, ri, aRect, aRect.Y + 90, MilUnitItem.UnitType.Fighter_Basic);
-            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Intermediate Ftrs", vButtonFont, ri, aRect, aRect.Y + 130, MilUnitItem.UnitType.Fighter_Int);
-            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Advanced Ftrs", vButtonFont, ri, aRect, aRect.Y + 170, MilUnitItem.UnitType.Fighter_Adv);
-            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Jet Fighters", vButtonFont, ri, aRect, aRect.Y + 210, MilUnitItem.UnitType.Fighter_Jet);
+            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Basic Fighters", vButtonFont, ri, aRect, aRect.Y + 90, MilUnitItem.UnitType.BASFTR);
+            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Intermediate Ftrs", vButtonFont, ri, aRect, aRect.Y + 130, MilUnitItem.UnitType.INTFTR);
+            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Advanced Ftrs", vButtonFont, ri, aRect, aRect.Y + 170, MilUnitItem.UnitType.ADVFTR);
+            DrawAirLine(aDrawL, vDefenseText, vAvailText, "Jet Fighters", vButtonFont, ri, aRect, aRect.Y + 210, MilUnitItem.UnitType.JETFTR);
         }
 
         private void DrawAirLine(List<Drawer> aDrawL, TextDrawer defText, TextDrawer availText,
@@ -634,7 +634,7 @@ namespace Crisis
             Bitmap vPlane;
             if (aType != MilUnitItem.UnitType.All_Fighter)
             {
-                FmCommon.SelectUnitImages(aType, Utility.Side.AXIS, 10, AirCounter.Status.UP, out vPlane, false);
+                FmCommon.SelectUnitImages(aType, Utility.Side.AXIS, 10, AirCounter.Status.ALIVE, out vPlane, false);
                 aDrawL.Add(new ImageDrawer(aRect.X + 200, aY - vPlane.Height / 2, aType.ToString(), vPlane));
                 aDrawL.Add(new TextDrawer(aRect.X + 351, aY + 1, aDesc, defText.ItemFont, Brushes.Black, mDrawControl));
                 aDrawL.Add(new TextDrawer(aRect.X + 350, aY, aDesc, defText.ItemFont, Brushes.LightCoral, mDrawControl));
@@ -690,32 +690,32 @@ namespace Crisis
                 aDrawL.Add(new ImageDrawer(vLeftX - Resources.usbflag.Width, aRect.Y + 20, "usbflag", Resources.usbflag));
                 int yloc = vUpY;
                 MapDrawController.AddUnitsCenteredAt("raidbmb", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT, 
-                    abombers, Utility.Side.ALLIED, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL, 
+                    abombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL, 
                     Brushes.DeepSkyBlue, 5, false);
                 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidbmbd", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT,
-                    adBombers, Utility.Side.ALLIED, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    adBombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
                 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidftr", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT,
-                    aEscorts, Utility.Side.ALLIED, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    aEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
                 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidftrd", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT,
-                    adEscorts, Utility.Side.ALLIED, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    adEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
             }
             else
             {
                 aDrawL.Add(new ImageDrawer(vLeftX - Resources.usbflag.Width, aRect.Y + 30, "usbflag", Resources.usbflag));
                 MapDrawController.AddUnitsCenteredAt("raidbmb", vLeftX, aRect.Y + 100, MapDrawController.HeadDir.LEFT,
-                    abombers, Utility.Side.ALLIED, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    abombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 10, false);
                 MapDrawController.AddUnitsCenteredAt("raidftr", vLeftX, aRect.Y + 180, MapDrawController.HeadDir.LEFT,
-                    aEscorts, Utility.Side.ALLIED, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    aEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 10, false);
             }
             
@@ -762,9 +762,9 @@ namespace Crisis
             out List<AirCounter> axisDestroyersAlive, out List<AirCounter> axisDestroyersDead, bool aHighestFirst, bool aShowDead)
         {
             alliedBombersAlive = AirCounter.CreateAirGroups(aRaid.AlliedPlanesValue,
-                MilUnitItem.UnitType.B17, out alliedBombersDead, aHighestFirst);
+                MilUnitItem.UnitType.BASBMB, out alliedBombersDead, aHighestFirst);
             alliedEscortsAlive = AirCounter.CreateAirGroups(aRaid.AlliedPlanesValue,
-                MilUnitItem.UnitType.Fighter_Basic, out alliedEscortsDead, aHighestFirst);
+                MilUnitItem.UnitType.BASFTR, out alliedEscortsDead, aHighestFirst);
             int vInterceptors;
             int vInterAdv;
             int vInterJet;
@@ -785,7 +785,7 @@ namespace Crisis
             if (aShowDead)
             {
                 axisDestroyersAlive = AirCounter.CreateAirGroups(aRaid.AxisPlanesValue,
-                    MilUnitItem.UnitType.Fighter_Basic, out axisDestroyersDead, aHighestFirst);
+                    MilUnitItem.UnitType.BASFTR, out axisDestroyersDead, aHighestFirst);
                 axisInterceptorsAlive = new List<AirCounter>();
                 axisInterceptorsDead = new List<AirCounter>();
             }
@@ -872,7 +872,7 @@ namespace Crisis
             DoubleTextDraw(aDrawL, vMidX, aY + 40, "Central Reserve", vFont, Brushes.LightCoral, Brushes.Black, aParent);
 
             //Add unit counters
-            List<AirCounter> vCounters = Utility.Work.AxisPlanes.ToAirCounters(AirCounter.Status.UP);
+            List<AirCounter> vCounters = Utility.Work.AxisPlanes.ToAirCounters(AirCounter.Status.ALIVE);
             List<Drawer> fList = new List<Drawer>();
             MapDrawController.AddUnitsCenteredAt("centralReserveBas", vMidX, aY+90, MapDrawController.HeadDir.RIGHT,
                 vCounters, Utility.Side.AXIS, vUnitFont, MapDrawController.HeadDir.DOWN, mDrawControl, false, fList, Brushes.LightCoral, 10, false);

@@ -34,7 +34,7 @@ namespace Crisis
     {
       mDrawControl = aDrawControl;
       // Default target state, kept until EnterState supplies another.
-      NextState = GameStateItem.StateName.STATE_CUR_FAC;
+      NextState = GameStateItem.StateName.INDUSTRY;
     }
     #endregion
 
@@ -86,19 +86,19 @@ namespace Crisis
       // for current front, show STOCK current map status
       if (aIsPrevious)
       {
-        axisArmiesL = f.PrevAxisArmiesValue.ToAirCounters(AirCounter.Status.ACTIVE);
-        axisLossesL = f.PrevAxisLossesValue.ToAirCounters(AirCounter.Status.KIA);
-        alliedArmiesL = f.PrevAlliedArmiesValue.ToAirCounters(AirCounter.Status.ACTIVE);
-        alliedLossesL = f.PrevAlliedLossesValue.ToAirCounters(AirCounter.Status.KIA);
+        axisArmiesL = f.PrevAxisArmiesValue.ToAirCounters(AirCounter.Status.ALIVE);
+        axisLossesL = f.PrevAxisLossesValue.ToAirCounters(AirCounter.Status.DEAD);
+        alliedArmiesL = f.PrevAlliedArmiesValue.ToAirCounters(AirCounter.Status.ALIVE);
+        alliedLossesL = f.PrevAlliedLossesValue.ToAirCounters(AirCounter.Status.DEAD);
       }
       else
       {
         // In the live view the loss lists come from empty unit lists, so no losses are shown for
         // the turn in progress.
-        axisArmiesL = f.AxisArmiesValue.ToAirCounters(AirCounter.Status.ACTIVE, true);
-        axisLossesL = new MilUnitList().ToAirCounters(AirCounter.Status.KIA);
-        alliedArmiesL = f.AlliedArmiesValue.ToAirCounters(AirCounter.Status.ACTIVE);
-        alliedLossesL = new MilUnitList().ToAirCounters(AirCounter.Status.KIA);
+        axisArmiesL = f.AxisArmiesValue.ToAirCounters(AirCounter.Status.ALIVE, true);
+        axisLossesL = new MilUnitList().ToAirCounters(AirCounter.Status.DEAD);
+        alliedArmiesL = f.AlliedArmiesValue.ToAirCounters(AirCounter.Status.ALIVE);
+        alliedLossesL = new MilUnitList().ToAirCounters(AirCounter.Status.DEAD);
       }
 
       int axisCountries = 0;
@@ -112,7 +112,7 @@ namespace Crisis
       {
         // Live territory totals are counted from the front's regions. The previous view uses the
         // totals stored with the snapshot.
-        f.RegionsValue.CountRegionsPerSide(ref axisCountries, ref alliedCountries);
+        f.RegionsValue.CountRegionsPerSide(out axisCountries, out alliedCountries);
       }
 
       // If > 0, we've had retreats
@@ -135,11 +135,11 @@ namespace Crisis
 
         // USSR
         MapDrawController.AddUnitsCenteredAt(aFront, aX + 70, aY - 50, MapDrawController.HeadDir.UP, 
-          alliedArmiesL, Utility.Side.USSR, statsFont, MapDrawController.HeadDir.RIGHT, mDrawControl, false,
+          alliedArmiesL, Utility.Side.EASTALLY, statsFont, MapDrawController.HeadDir.RIGHT, mDrawControl, false,
           aDrawL, Brushes.White);
         MapDrawController.AddTerritoryCenteredAt(mDrawControl, aDrawL, aX + 70, aY, Crisis.Properties.Resources.ussrflag, alliedCountries, headerFont, MapDrawController.HeadDir.RIGHT);
         MapDrawController.AddUnitsCenteredAt(aFront, aX + 70, aY + 50, MapDrawController.HeadDir.DOWN, 
-          alliedLossesL, Utility.Side.USSR, statsFont, MapDrawController.HeadDir.RIGHT, mDrawControl, false,
+          alliedLossesL, Utility.Side.EASTALLY, statsFont, MapDrawController.HeadDir.RIGHT, mDrawControl, false,
           aDrawL, Brushes.White);
       }
       else if (aFront == "Western")
@@ -149,11 +149,11 @@ namespace Crisis
 
         // Allies
         MapDrawController.AddUnitsCenteredAt(aFront, aX - 70, aY - 50, MapDrawController.HeadDir.UP, 
-          alliedArmiesL, Utility.Side.ALLIED, statsFont, MapDrawController.HeadDir.LEFT, mDrawControl, false,
+          alliedArmiesL, Utility.Side.WESTALLY, statsFont, MapDrawController.HeadDir.LEFT, mDrawControl, false,
           aDrawL, Brushes.White);
         MapDrawController.AddTerritoryCenteredAt(mDrawControl, aDrawL, aX - 70, aY, Crisis.Properties.Resources.usbflag, alliedCountries, headerFont, MapDrawController.HeadDir.LEFT);
         MapDrawController.AddUnitsCenteredAt(aFront, aX - 70, aY + 50, MapDrawController.HeadDir.DOWN, 
-          alliedLossesL, Utility.Side.ALLIED, statsFont, MapDrawController.HeadDir.LEFT, mDrawControl, false,
+          alliedLossesL, Utility.Side.WESTALLY, statsFont, MapDrawController.HeadDir.LEFT, mDrawControl, false,
           aDrawL, Brushes.White);
 
         // Axis
@@ -173,11 +173,11 @@ namespace Crisis
 
         // Axis
         MapDrawController.AddUnitsCenteredAt(aFront, aX - 70, aY - 60, MapDrawController.HeadDir.LEFT, 
-          axisLossesL,  Utility.Side.ALLIED,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, false,
+          axisLossesL,  Utility.Side.WESTALLY,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, false,
           aDrawL, Brushes.White);
         MapDrawController.AddTerritoryCenteredAt(mDrawControl, aDrawL, aX, aY-60, Crisis.Properties.Resources.naziflag, axisCountries, headerFont, MapDrawController.HeadDir.UP);
         MapDrawController.AddUnitsCenteredAt(aFront, aX + 70, aY - 60, MapDrawController.HeadDir.RIGHT, 
-          axisArmiesL,  Utility.Side.ALLIED,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, !aIsPrevious,
+          axisArmiesL,  Utility.Side.WESTALLY,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, !aIsPrevious,
           aDrawL, Brushes.White);
 
         // Allies
@@ -370,18 +370,18 @@ namespace Crisis
     /// </summary>
     private bool DoFrontButton(string aButtonName)
     {
-      Utility.DisplayMode m = Utility.DisplayMode.NOT_YET;
+      Utility.DisplayMode m = Utility.DisplayMode.NONE;
       // standard processing
       if (aButtonName.StartsWith("nextBtn"))
       {
         // While the next state is STATE_CHURCHILL_SPEAKS, "next" is consumed and does nothing.
-        if (NextState == GameStateItem.StateName.STATE_CHURCHILL_SPEAKS)
+        if (NextState == GameStateItem.StateName.STARTT_SUMMARY)
         {
           return true;
         }
         if (m == Utility.DisplayMode.NEW_FIRECAST_PLAYER)
         {
-          Utility.Gsl.EnterDrawState(GameStateItem.StateName.STATE_CUR_FAC);
+          Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY);
           return true;
         }
         if (m == Utility.DisplayMode.DECLARE_EVENT)
@@ -397,21 +397,21 @@ namespace Crisis
       // Mode buttons switch the draw state directly.
       if (aButtonName == "facBtn")
       {
-        Utility.Gsl.EnterDrawState(GameStateItem.StateName.STATE_CUR_FAC);
+        Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY);
         return true;
       }
       if (aButtonName == "groundBtn")
       {
-        Utility.Gsl.EnterDrawState(GameStateItem.StateName.STATE_CUR_GROUND);
+        Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURGROUND_ORDERS);
         return true;
       }
       if (aButtonName == "airBtn")
       {
-        Utility.Gsl.EnterDrawState(GameStateItem.StateName.STATE_CUR_AIR);
+        Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURAIR_ORDERS);
         return true;
       }
 
-      if (m != Utility.DisplayMode.NOT_YET)
+      if (m != Utility.DisplayMode.NONE)
       {
         return true;
       }

@@ -200,12 +200,12 @@ namespace Crisis
 
         private void ProductionReportToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRIALREPORT, GameStateItem.StateName.INDUS1);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.PRODUCTION, GameStateItem.StateName.INDUSTRY);
         }
 
         private void scoreBoardMenuItem_Click(object sender, EventArgs e)
         {
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.SCOREBOARD);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.STARTT_SUMMARY);
         }
 
         private void purchaseReichItemsToolStripMenuItem_Click(object sender, EventArgs e)
@@ -221,7 +221,7 @@ namespace Crisis
             // refreshed before returning to the main screen.
             this.SetInfluenceLbl(); // in case influence was spent
             Utility.Work.Data.LoadReichPbs(new Action<int, string>(this.SetPictureRBox));
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUS1);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY);
             return;
         }
 
@@ -230,7 +230,7 @@ namespace Crisis
             // Only shows the title screen. The game itself is created when a title button reaches
             // TitleGameAction.
             Utility.mPanzerliedOpen.Play();
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.STARTUP, GameStateItem.StateName.STARTUP);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.TITLE, GameStateItem.StateName.TITLE);
         }
 
         /// <summary>
@@ -368,12 +368,12 @@ namespace Crisis
         private void showRangesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // These items are CheckOnClick, so Checked already holds the new state when Click
-            // fires. Only the INDUS1 screen is redrawn at once.
+            // fires. Only the INDUSTRY screen is redrawn at once.
             Utility.ShowRanges = showRangesToolStripMenuItem.Checked;
             GameStateItem gsi = Utility.Gsl.GetCurrentItem();
             if (gsi != null)
             {
-                if (gsi.CurStateValue == GameStateItem.StateName.INDUS1)
+                if (gsi.CurStateValue == GameStateItem.StateName.INDUSTRY)
                 {
                     gsi.DrawRtn(null, Point.Empty); // cause redraw
                 }
@@ -386,7 +386,7 @@ namespace Crisis
             GameStateItem gsi = Utility.Gsl.GetCurrentItem();
             if (gsi != null)
             {
-                if (gsi.CurStateValue == GameStateItem.StateName.INDUS1)
+                if (gsi.CurStateValue == GameStateItem.StateName.INDUSTRY)
                 {
                     gsi.DrawRtn(null, Point.Empty); // cause redraw
                 }
@@ -400,7 +400,7 @@ namespace Crisis
             GameStateItem gsi = Utility.Gsl.GetCurrentItem();
             if (gsi != null)
             {
-                if (gsi.CurStateValue == GameStateItem.StateName.INDUS1)
+                if (gsi.CurStateValue == GameStateItem.StateName.INDUSTRY)
                 {
                     gsi.DrawRtn(null, Point.Empty); // cause redraw
                 }
@@ -414,7 +414,7 @@ namespace Crisis
 
         private void PreviousGroundAction()
         {
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.GROUNDPREVTURN, GameStateItem.StateName.INDUS1);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.PREVGROUND_RESULTS, GameStateItem.StateName.INDUSTRY);
         }
 
         private void curGroundSituationToolStripMenuItem_Click(object sender, EventArgs e)
@@ -424,12 +424,12 @@ namespace Crisis
 
         private void CurrentGroundAction()
         {
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.GROUNDCURTURN, GameStateItem.StateName.INDUS1);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURGROUND_ORDERS, GameStateItem.StateName.INDUSTRY);
         }
 
         private void prevTurnAirCombatResultsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.AIRPREVTURN, GameStateItem.StateName.INDUS1);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.PREVAIR_RESULTS, GameStateItem.StateName.INDUSTRY);
         }
 
         private void currentAirSituationToolStripMenuItem_Click(object sender, EventArgs e)
@@ -446,7 +446,7 @@ namespace Crisis
                 return;
             }
             // The raid screen is entered with the site's id as its argument.
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.ATTACKRAID, si.IdValue);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURAIR_ORDERS, si.IdValue);
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace Crisis
                 return;
             }
             GameStateItem gsi = Utility.Gsl.GetCurrentItem();
-            if ((gsi == null) || (gsi.CurStateValue != GameStateItem.StateName.INDUS1))
+            if ((gsi == null) || (gsi.CurStateValue != GameStateItem.StateName.INDUSTRY))
             {
                 ResultBox.ShowError("End turn only available from Main Industry screen", null);
                 return;
@@ -543,7 +543,7 @@ namespace Crisis
             // turn only.
             Utility.Work.Fronts.ClearGroundLosses(); // needed to show ground combat results
             Utility.Work.Raids.ClearLosses();
-            Utility.Gsl.EnterState(GameStateItem.StateName.GETPLAYERORDERS, GameStateItem.StateName.GETPLAYERORDERS);
+            Utility.Gsl.EnterState(GameStateItem.StateName.END_TURN, GameStateItem.StateName.END_TURN);
         }
 
         private void StartCombatTimer()
@@ -755,7 +755,7 @@ namespace Crisis
 
 
         /// <summary>
-        /// Items are indexed in the order they are added. STARTUP must be added first because
+        /// Items are indexed in the order they are added. TITLE must be added first because
         /// CurIdxValue is then set to 0. Every state's callbacks point at mController, so this must
         /// run after the constructor has built it.
         /// </summary>
@@ -766,25 +766,25 @@ namespace Crisis
                 );
 
             // add a state item for things other than operational game play
-            GameStateItem gsi = this.CreateWithStandardControllers(GameStateItem.StateName.STARTUP);
+            GameStateItem gsi = this.CreateWithStandardControllers(GameStateItem.StateName.TITLE);
 
-            // Index 0 is the STARTUP item added on this line, so the game opens in the startup
+            // Index 0 is the TITLE item added on this line, so the game opens in the title
             // state.
             Utility.Gsl.AddItem(gsi); Utility.Gsl.CurIdxValue = 0; // we will start in the startup state
 
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.SCOREBOARD));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.INDUS1));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.STARTT_SUMMARY));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.INDUSTRY));
             
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.INDUSTRIALREPORT));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.GROUNDPREVTURN));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.AIRPREVTURN));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.GROUNDCURTURN));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.ATTACKRAID));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.INTERCEPTWHICH));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.PRODUCTION));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.PREVGROUND_RESULTS));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.PREVAIR_RESULTS));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.CURGROUND_ORDERS));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.CURAIR_ORDERS));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.FRONTBATTLE_ORDERS));
 
             // GetPlayerOrders is a special one, drawing it may cause an auto advance to next state
             gsi = new GameStateItem(
-                GameStateItem.StateName.GETPLAYERORDERS,
+                GameStateItem.StateName.END_TURN,
                 new Action<string, Point>(this.mController.MouseClickState),
                 new Action<List<Drawer>, Point>(this.mController.DrawState),
                 new Action<string>(this.mController.LeaveState),
@@ -792,25 +792,16 @@ namespace Crisis
                 );
             Utility.Gsl.AddItem(gsi);
 
-            // GetPlayerGroundOrders also special, has special controls, e. g., where to move ground
-            gsi = new GameStateItem(
-                GameStateItem.StateName.GETPLAYERGROUNDORDERS,
-                new Action<string, Point>(this.mController.MouseClickState),
-                new Action<List<Drawer>, Point>(this.mController.DrawState),
-                new Action<string>(this.mController.LeaveState),
-                new Action<object>(this.mController.EnterState)
-                );
-            Utility.Gsl.AddItem(gsi);
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.FLASH_TARGETS));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.RESOLVE_AIR));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.FIND_NEXT_OFFENSE));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.START_OFFENSE));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.NEXT_ROUND));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.ROUND_RESULTS));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.END_OFFENSE));
+            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.INC_TURN));
 
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.COMBATPHASE1));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.COMBATPHASE2));
-
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.CHOOSEGROUNDMOVESRC));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.CHOOSEGROUNDMOVEDEST));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.GROUNDORDERSFINISHED));
-            Utility.Gsl.AddItem(this.CreateWithStandardControllers(GameStateItem.StateName.CHOOSELAS));
-
-            Utility.Gsl.Logit(NLog.LogLevel.Info, "", "SetupStates:", LogDocDepth.SELECTED_FUNCTION_STEPS);
+            Utility.Gsl.Logit(NLog.LogLevel.Info, "", "SetupStates:", LogDocDepth.FULL);
         }
 
         /// <summary>
@@ -860,19 +851,19 @@ namespace Crisis
             string sErr = null;
             // Removes the three advanced fighter techs from the research tree when this option is
             // chosen.
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.JET_AIR))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_AIRDULLARD_ID))
             {
-                if (!Utility.Work.Research.MakeUnworkableResearch(Utility.ADVANCED_PROP_FIGHTERS, out sErr))
+                if (!Utility.Work.Research.MakeUnworkableResearch(ResearchItem.ADVAIR_NAME, out sErr))
                 {
                     ResultBox.ShowError("Unable to delete Adv Air tech: " + sErr, null);
                     return;
                 }
-                if (!Utility.Work.Research.MakeUnworkableResearch(Utility.JET_FIGHTERS, out sErr))
+                if (!Utility.Work.Research.MakeUnworkableResearch(ResearchItem.JETAIR_NAME, out sErr))
                 {
                     ResultBox.ShowError("Unable to delete Jet Air tech: " + sErr, null);
                     return;
                 }
-                if (!Utility.Work.Research.MakeUnworkableResearch(Utility.ROCKET_FIGHTERS, out sErr))
+                if (!Utility.Work.Research.MakeUnworkableResearch(ResearchItem.ROCKET_NAME, out sErr))
                 {
                     ResultBox.ShowError("Unable to delete Rocket Air tech: " + sErr, null);
                     return;
@@ -880,18 +871,18 @@ namespace Crisis
             }
             if (ngf.Gacl.IsAttributeChosen(105))
             {
-                if (!Utility.Work.Research.MakeUnworkableResearch(Utility.ADV_PANZERS, out sErr))
+                if (!Utility.Work.Research.MakeUnworkableResearch(ResearchItem.ADVPZ_NAME, out sErr))
                 {
                     ResultBox.ShowError("Unable to delete Adv Pz tech: " + sErr, null);
                     return;
                 }
-                if (!Utility.Work.Research.MakeUnworkableResearch(Utility.MONSTER_PANZERS, out sErr))
+                if (!Utility.Work.Research.MakeUnworkableResearch(ResearchItem.MONSTERPZ_NAME, out sErr))
                 {
                     ResultBox.ShowError("Unable to delete Monster Pz tech: " + sErr, null);
                     return;
                 }
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.JET_FIGHTERS))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_JET_ID))
             {
                 // research Jets
                 if (!Utility.Work.Research.CompleteResearch(2, ref sErr))
@@ -899,10 +890,10 @@ namespace Crisis
                     ResultBox.ShowError("Unable to research Jet tech: " + sErr, null);
                     return;
                 }
-                Utility.Work.AxisPlanes.AddItem(new MilUnitItem(MilUnitItem.UnitType.JETS1, 3)); // add 3 jets to squadron item on Axis front
+                Utility.Work.AxisPlanes.AddItem(new MilUnitItem(MilUnitItem.UnitType.JETFTR, 3)); // add 3 jets to squadron item on Axis front
                 isResearch = true;
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.EARLY_ADV))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ADV_AIR_ID))
             {
                 // research Adv Air
                 if (!Utility.Work.Research.CompleteResearch(0, ref sErr))
@@ -916,11 +907,11 @@ namespace Crisis
                     ResultBox.ShowError("Unable to find Nordhausen to update", null);
                     return;
                 }
-                si.TypeValue = SiteItem.SType.ADVAIR;
-                Utility.Work.AxisPlanes.AddItem(new MilUnitItem(MilUnitItem.UnitType.AASQ, 3)); // add 3 morts to squadron item on Axis front
+                si.TypeValue = SiteItem.SType.AIRADV;
+                Utility.Work.AxisPlanes.AddItem(new MilUnitItem(MilUnitItem.UnitType.ADVFTR, 3)); // add 3 morts to squadron item on Axis front
                 isResearch = true;
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.MONSTER_TANKS))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_MONSTER_TANK_ID))
             {
                 // research Monster Tanks
                 if (!Utility.Work.Research.CompleteResearch(4, ref sErr))
@@ -934,10 +925,10 @@ namespace Crisis
                     ResultBox.ShowError("Unable to find Central front", null);
                     return;
                 }
-                wf.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.MONSTER, 3));
+                wf.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.MONSTERTANK, 3));
                 isResearch = true;
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.EARLY_ADV_TANKS))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ADV_TANK_ID))
             {
                 // research Adv Tanks
                 if (!Utility.Work.Research.CompleteResearch(3, ref sErr))
@@ -951,14 +942,14 @@ namespace Crisis
                     ResultBox.ShowError("Unable to find Munich to update", null);
                     return;
                 }
-                si.TypeValue = SiteItem.SType.ADVTANKFAC;
+                si.TypeValue = SiteItem.SType.PZADV;
                 FrontItem wf = Utility.GetFrontByName("Central");
                 if (wf == null)
                 {
                     ResultBox.ShowError("Unable to find Central front", null);
                     return;
                 }
-                wf.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.PANZERIV, 3));
+                wf.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
                 isResearch = true;
             }
             // Runs once, after all the research-granting options, so the player picks a new
@@ -967,28 +958,28 @@ namespace Crisis
             {
                 SetResearchDirection();
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.B_29S))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ALLIES_B29_ID))
             {
                 Utility.Work.UseB29s = true;
             }
             List<ResultLine> rl;
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.ALLIES_IN_NORWAY))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ALLIES_NORWAY_ID))
             {
                 FrontItem nf = Utility.Work.Fronts.GetFrontByName("Northern");
                 rl = new List<ResultLine>();
                 int killed = 0, exceeds = 0, dazed = 0, demorale = 0;
                 // Each Northern region is cleared of its conquered contents first and only then
-                // given to the Allies. The ref counters are required by DestroyConqueredArea.
+                // given to the Allies. DestroyConqueredArea's counters are not used here.
                 foreach (RegionItem ri in nf.RegionsValue)
                 {
                     GroundCombatTable.DestroyConqueredArea("Northern", ri.IdValue, rl,
-                        ref killed, ref exceeds, ref dazed, ref demorale);
+                        out killed, out exceeds, out dazed, out demorale);
                     GroundCombatTable.SetAlliedOwner("Northern", ri.IdValue, rl);
                 }
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.ITALIAN_2_EXTRA_FACTORY))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_EARLY_DDAY_ID))
             {
-                EventItem ei = Utility.Work.Events.GetEType(EventItem.EType.DDAY);
+                EventItem ei = Utility.Work.Events.GetEType(EventItem.EType.ADVANCE);
                 if (ei == null)
                 {
                     ResultBox.ShowError("Unable to find D-Day event", null);
@@ -996,24 +987,24 @@ namespace Crisis
                 }
                 // D-Day moves to 1 January of the year after INITIAL_YEAR. The events added below
                 // are dated after it: 1 Feb, 1 Feb, 1 Apr and 1 May of that same year.
-                ei.TurnValue = new DateTime(Utility.INITIAL_YEAR + 1, 1, 1); // trigger the event
+                ei.TurnValue = new DateTime(Utility.Parms.StartTurn.Year + 1, 1, 1); // trigger the event
                 // don't make the front regions owned. Dday will do that, just add 2 troop divs to stock
 
                 // add two extra in case he bought one to bring him to 3
-                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.NATOREINFORCEMENTS, Utility.Side.ALLIES,
-                            false, new DateTime(Utility.INITIAL_YEAR+1, 2, 1), Utility.WestFrontName, 
-                            MilUnitItem.UnitType.GROUNDTROOPSW.ToString(), 18, "Allied reinforcements have arrived in the west."));            
-                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.WESTERNOFFENSIVE, Utility.Side.ALLIES,
-                            false, new DateTime(Utility.INITIAL_YEAR+1, 2, 1), Utility.WestFrontName, "", 120,
+                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.ADDALLIED, Utility.Side.WESTALLY,
+                            false, new DateTime(Utility.Parms.StartTurn.Year+1, 2, 1), FrontItem.WESTERN_FRONT, 
+                            MilUnitItem.UnitType.BASTANK.ToString(), 18, "Allied reinforcements have arrived in the west."));            
+                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.WESTOFFENSE, Utility.Side.WESTALLY,
+                            false, new DateTime(Utility.Parms.StartTurn.Year+1, 2, 1), FrontItem.WESTERN_FRONT, "", 120,
                             "Allies are preparing for an western offensive."));
-                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.NATOREINFORCEMENTS, Utility.Side.ALLIES,
-                            false, new DateTime(Utility.INITIAL_YEAR+1, 4, 1), Utility.WestFrontName, 
-                            MilUnitItem.UnitType.SENGAGE.ToString(), 18, "Allied reinforcements have arrived in the west."));            
-                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.WESTERNOFFENSIVE, Utility.Side.ALLIES,
-                            false, new DateTime(Utility.INITIAL_YEAR+1, 5, 1), Utility.WestFrontName, "", 120,
+                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.ADDALLIED, Utility.Side.WESTALLY,
+                            false, new DateTime(Utility.Parms.StartTurn.Year+1, 4, 1), FrontItem.WESTERN_FRONT, 
+                            MilUnitItem.UnitType.INTTANK.ToString(), 18, "Allied reinforcements have arrived in the west."));            
+                Utility.Work.Events.AddItem(new EventItem(EventItem.EType.WESTOFFENSE, Utility.Side.WESTALLY,
+                            false, new DateTime(Utility.Parms.StartTurn.Year+1, 5, 1), FrontItem.WESTERN_FRONT, "", 120,
                             "Allies are preparing for an western offensive."));            
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.ITALIAN_ADJUST))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_STRONG_ITALY_ID))
             {
                 SiteItem si = Utility.Work.Fronts.GetSiteByName("Venice");
                 if (si == null)
@@ -1023,8 +1014,8 @@ namespace Crisis
                 }
                 // Venice and Milan both end up medium-sized with HpValue equal to MaxHpValue (8 of
                 // 8), so they start undamaged.
-                si.TypeValue = SiteItem.SType.ADVTANKFAC; // build a level 1 adv tank fac at Venice
-                si.FacSizeValue = SiteItem.FacSize.MEDIUM;
+                si.TypeValue = SiteItem.SType.PZADV; // build a level 1 adv tank fac at Venice
+                si.FacSizeValue = SiteItem.FacSize.MED;
                 si.HpValue = 8;
                 si.MaxHpValue = 8;
                 FrontItem nf = Utility.GetFrontByName("Southern");
@@ -1033,7 +1024,7 @@ namespace Crisis
                     ResultBox.ShowError("Unable to find Southern front", null);
                     return;
                 }
-                nf.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.PANZERIII, 30)); // extra sherman divisions
+                nf.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 30)); // extra sherman divisions
 
                 si = Utility.Work.Fronts.GetSiteByName("Milan");
                 if (si == null)
@@ -1041,14 +1032,14 @@ namespace Crisis
                     ResultBox.ShowError("Unable to find Milan to update", null);
                     return;
                 }
-                si.TypeValue = SiteItem.SType.TANKFAC; // bump Milan up by 1 factory level
-                si.FacSizeValue = SiteItem.FacSize.MEDIUM;
+                si.TypeValue = SiteItem.SType.PZBAS; // bump Milan up by 1 factory level
+                si.FacSizeValue = SiteItem.FacSize.MED;
                 si.HpValue = 8;
                 si.MaxHpValue = 8;
             }
             // This and the next option adjust the same OffmapInfl value by +10 and -10, so
             // choosing both leaves it unchanged.
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.ALLIED_INFLUENCE))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_THRIVING_ECONOMY_ID))
             {
                 Utility.Work.OffmapInfl += 10;
             }
@@ -1059,7 +1050,7 @@ namespace Crisis
             // Hands the current Eastern region and the three before it to the Axis, moving the
             // cursor back once between each. For example, a cursor at 7 makes regions 7, 6, 5 and
             // 4 Axis and leaves the cursor at 4. This needs CurIdxValue to be at least 3.
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.EARLY_RUSSIAN_COLLAPSE))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_RUSSIAN_DISASTER_ID))
             {
                 FrontItem ef = Utility.Work.Fronts.GetFrontByName("Eastern");
                 ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.AXIS);
@@ -1073,24 +1064,24 @@ namespace Crisis
             // Hands three Southern regions to the Allies, starting at the current one and moving
             // the cursor back twice. For example, a cursor at 5 gives regions 5, 4 and 3 and
             // leaves the cursor at 3.
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.SMOOTHER_SAILING))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ITALIAN_DISASTER_ID))
             {
-                FrontItem ef = Utility.Work.Fronts.GetFrontByName(Utility.SouthFrontName);
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.ALLIES);
+                FrontItem ef = Utility.Work.Fronts.GetFrontByName(FrontItem.SOUTHERN_FRONT);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
                 ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.ALLIES);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
                 ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.ALLIES);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.NIGHT_BOMBERS))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_NIGHT_BOMBING_ID))
             {
                 Utility.Work.UseNightBombers = true;
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.ITALIAN_BOMBERS))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ITALIAN_BOMBING_ID))
             {
                 Utility.Work.UseItalianBombers = true;
             }
-            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.HAS_PROXIMITY_AA))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_PROXIMITY_ID))
             {
                 Utility.Work.UseProximityAa = true;
             }

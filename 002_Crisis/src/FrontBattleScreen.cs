@@ -29,14 +29,14 @@ namespace Crisis
         public FrontBattleScreen()
         {
             FrontName = "Eastern";
-            NextState = GameStateItem.StateName.STARTOFFENSIVE;
+            NextState = GameStateItem.StateName.START_OFFENSE;
         }
 
         public FrontBattleScreen(MapDrawControl aDrawControl)
         {
             mDrawControl = aDrawControl;
             FrontName = "Eastern";
-            NextState = GameStateItem.StateName.STARTOFFENSIVE;
+            NextState = GameStateItem.StateName.START_OFFENSE;
         }
 
         public void FrontBattleSetup(List<Drawer> aDrawL, Control aParent)
@@ -54,8 +54,8 @@ namespace Crisis
 
             // Both results states share one results layout; every other state, including
             // STARTOFFENSIVE, gets the orders layout with the resolve and distribution buttons.
-            if ((NextState == GameStateItem.StateName.FRONTBATTLERESULTS)||
-                (NextState == GameStateItem.StateName.SHOWOFFENSIVERESULTS))
+            if ((NextState == GameStateItem.StateName.ROUND_RESULTS)||
+                (NextState == GameStateItem.StateName.END_OFFENSE))
             {
                 actualDT = DisplayType.RESULTS;
             }
@@ -63,7 +63,7 @@ namespace Crisis
             // STARTOFFENSIVE is checked first, so it counts as pre-offensive whatever the round;
             // past round 50 it is the end of the offensive, and otherwise a single round's
             // results.
-            if (NextState == GameStateItem.StateName.STARTOFFENSIVE)
+            if (NextState == GameStateItem.StateName.START_OFFENSE)
             {
                 actualRT = ResultsType.PREOFFENSIVE;
             }
@@ -191,21 +191,21 @@ namespace Crisis
             curX += 130;
             Rectangle distrEvenArea = new Rectangle(curX, mDrawControl.DrawArea.Height - 70, 120, 60);
 
-            int fullLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.FULLLEFT);
-            int heavyLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.HEAVYLEFT);
+            int fullLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.FULL_LEFT);
+            int heavyLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.HEAVY_LEFT);
             int evenLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.EVEN);
 
             // The selected distribution is drawn white and the others light grey.
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_DIST_FULLLEFT, distrFullLeftArea,
-                fl.CurrentDistribution == FlankList.Distribution.FULLLEFT ? Brushes.White : Brushes.LightGray,
+                fl.CurrentDistribution == FlankList.Distribution.FULL_LEFT ? Brushes.White : Brushes.LightGray,
                 Pens.Black, "Full Left\r\n" + fullLeftLoss + "% Loss", unitFont, Brushes.Black));
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_DIST_HEAVYLEFT, distrHeavyLeftArea,
-                fl.CurrentDistribution == FlankList.Distribution.HEAVYLEFT ? Brushes.White : Brushes.LightGray,
+                fl.CurrentDistribution == FlankList.Distribution.HEAVY_LEFT ? Brushes.White : Brushes.LightGray,
                 Pens.Black, "Hvy Left\r\n" + heavyLeftLoss + "% Loss", unitFont, Brushes.Black));
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_DIST_MEDIUM, distrMedLeftArea,
-                fl.CurrentDistribution == FlankList.Distribution.MEDIUM ? Brushes.White : Brushes.LightGray,
+                fl.CurrentDistribution == FlankList.Distribution.MEDIUM_LEFT ? Brushes.White : Brushes.LightGray,
                 Pens.Black, "Med Left\r\n" + heavyLeftLoss + "% Loss", unitFont, Brushes.Black));
 
 
@@ -224,18 +224,18 @@ namespace Crisis
 
             // Each button shows the loss that resolve would cost at the current breakthrough
             // level.
-            int withLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.WITHDRAW);
-            int maneuverLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.MANEUVER);
+            int withLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.RESOLVE_WITHDRAW);
+            int maneuverLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.RESOLVE_MANEUVER);
             int holdLoss = Utility.Work.Flanks.GetResolveLoss(level, 15);
 
             // The button matching the commander's current resolve is drawn white and the rest
             // light grey, marking the active choice.
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_RESOLVE_WITHDRAW, withdrawArea,
-                cmd.Resolve == Commander.WITHDRAW ? Brushes.White : Brushes.LightGray,
+                cmd.Resolve == Commander.RESOLVE_WITHDRAW ? Brushes.White : Brushes.LightGray,
                 Pens.Black, "Withdraw\r\n" + withLoss + "% Loss", unitFont, Brushes.Black));
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_RESOLVE_MANEUVER, maneuverArea,
-                cmd.Resolve == Commander.MANEUVER ? Brushes.White : Brushes.LightGray,
+                cmd.Resolve == Commander.RESOLVE_MANEUVER ? Brushes.White : Brushes.LightGray,
                 Pens.Black, "Maneuver\r\n" + maneuverLoss + "% Loss", unitFont, Brushes.Black));
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_RESOLVE_HOLD, holdArea,
@@ -261,7 +261,7 @@ namespace Crisis
             if (siteValue is null) return;
             // The site image cluster is built from the shared resource images before drawing.
             ExtendedSiteItem exsite = new ExtendedSiteItem(siteValue);
-            exsite.Cluster = new SiteImageCluster(exsite, Utility.Rii);
+            exsite.Cluster = new SiteImageCluster(exsite, Utility.Rii, true, null, 0);
             int adjust = 0;
             exsite.DrawSite(mDrawControl, aX - 30, aY + 20, aDrawL, Utility.Rii, adjust);
             CurAirScreen.DoubleTextDraw(aDrawL, aX + 50, aY + 35, siteValue.NameValue, cityFont,
@@ -333,17 +333,17 @@ namespace Crisis
              bool aHighestFirst, bool aShowDead)
         {
             List<AirCounter> ignoreList;
-            alliedTanksAlive = AirCounter.CreateAirGroups(aForce.AlliedAliveValue, MilUnitItem.UnitType.INFANTRY, out ignoreList, aHighestFirst);
-            alliedTanksRetreating = AirCounter.CreateAirGroups(aForce.AlliedRetreatingValue, MilUnitItem.UnitType.INFANTRY, out ignoreList, aHighestFirst);
+            alliedTanksAlive = AirCounter.CreateAirGroups(aForce.AlliedAliveValue, MilUnitItem.UnitType.AA, out ignoreList, aHighestFirst);
+            alliedTanksRetreating = AirCounter.CreateAirGroups(aForce.AlliedRetreatingValue, MilUnitItem.UnitType.AA, out ignoreList, aHighestFirst);
             // Here the returned list is thrown away and the out list is kept as the dead units,
             // the reverse of the alive and retreating calls. Swapping these would show the wrong
             // counters in the dead rows.
-            ignoreList = AirCounter.CreateAirGroups(aForce.AlliedDeadValue, MilUnitItem.UnitType.INFANTRY, out alliedTanksDead, aHighestFirst);
-            axisTanksAlive = AirCounter.CreateAirGroups(aForce.AxisAliveValue, MilUnitItem.UnitType.INFANTRY, out ignoreList, aHighestFirst);
-            axisTanksRetreating = AirCounter.CreateAirGroups(aForce.AxisRetreatingValue, MilUnitItem.UnitType.INFANTRY, out ignoreList, aHighestFirst);
+            ignoreList = AirCounter.CreateAirGroups(aForce.AlliedDeadValue, MilUnitItem.UnitType.AA, out alliedTanksDead, aHighestFirst);
+            axisTanksAlive = AirCounter.CreateAirGroups(aForce.AxisAliveValue, MilUnitItem.UnitType.AA, out ignoreList, aHighestFirst);
+            axisTanksRetreating = AirCounter.CreateAirGroups(aForce.AxisRetreatingValue, MilUnitItem.UnitType.AA, out ignoreList, aHighestFirst);
             // Same reversed out/return use as the allied dead row: the out list holds the axis
             // dead counters.
-            ignoreList = AirCounter.CreateAirGroups(aForce.AxisDeadValue, MilUnitItem.UnitType.INFANTRY, out axisTanksDead, aHighestFirst);
+            ignoreList = AirCounter.CreateAirGroups(aForce.AxisDeadValue, MilUnitItem.UnitType.AA, out axisTanksDead, aHighestFirst);
         }
         
         /// <summary>
@@ -391,11 +391,11 @@ namespace Crisis
             switch (firstPart)
             {
                 case BTN_RESOLVE_WITHDRAW:
-                    SelectResolve(Commander.WITHDRAW);
+                    SelectResolve(Commander.RESOLVE_WITHDRAW);
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case BTN_RESOLVE_MANEUVER:
-                    SelectResolve(Commander.MANEUVER);
+                    SelectResolve(Commander.RESOLVE_MANEUVER);
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case BTN_RESOLVE_HOLD:
@@ -404,15 +404,15 @@ namespace Crisis
                     return;
 
                 case BTN_DIST_FULLLEFT:
-                    SelectDist(FlankList.Distribution.FULLLEFT);
+                    SelectDist(FlankList.Distribution.FULL_LEFT);
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case BTN_DIST_HEAVYLEFT:
-                    SelectDist(FlankList.Distribution.HEAVYLEFT);
+                    SelectDist(FlankList.Distribution.HEAVY_LEFT);
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case BTN_DIST_MEDIUM:
-                    SelectDist(FlankList.Distribution.MEDIUM);
+                    SelectDist(FlankList.Distribution.MEDIUM_LEFT);
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case BTN_DIST_EVEN:
@@ -420,9 +420,9 @@ namespace Crisis
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case "nextBtn":
-                    // The start of an offensive goes through EnterDrawState; every other next
-                    // state goes through EnterState.
-                    if (NextState == GameStateItem.StateName.STARTOFFENSIVE)
+                    // The start of an offensive and the industry screen go through
+                    // EnterDrawState; every other next state goes through EnterState.
+                    if (NextState == GameStateItem.StateName.START_OFFENSE || NextState == GameStateItem.StateName.INDUSTRY)
                     {
                         Utility.Gsl.EnterDrawState(NextState, FrontName); // this is ok
                     }

@@ -195,7 +195,7 @@ namespace Crisis
         public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
         {
             List<Drawer> drawList = new List<Drawer>();
-            MainIndustrySetup(drawList, mDrawControl, Utility.DisplayMode.MIM);
+            MainIndustrySetup(drawList, mDrawControl, Utility.DisplayMode.INDUSTRY);
 
             mDrawControl.Draw(drawList);
 
@@ -234,7 +234,7 @@ namespace Crisis
                     return;
                 }
                 // Leaves at once, because entering the air raid state does its own drawing.
-                Utility.Gsl.EnterDrawState(GameStateItem.StateName.AirRaidAssign, si.IdValue);
+                Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURAIR_ORDERS, si.IdValue);
                 return;
             }
             else if (buttonType == "commanderBtn")
@@ -271,7 +271,7 @@ namespace Crisis
                 // return skips the refresh at the end.
                 if (f.ShowDialog() == DialogResult.Ignore)
                 {
-                    Utility.Gsl.EnterDrawState(GameStateItem.StateName.AirRaidAssign, si.IdValue);
+                    Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURAIR_ORDERS, si.IdValue);
                     mSetInfluenceLbl();
                     Utility.Work.Data.LoadReichPbs(mSetPictureRBox);
                     return;
@@ -310,9 +310,9 @@ namespace Crisis
                 // The flank list must be set before the battle state is entered; it starts evenly
                 // distributed with 0 as the last argument. After the battle the game returns to
                 // Draws.
-                Utility.Work.Flanks = FlankList.SetupFlankList(f.NameValue, FlankList.Distribution.Even, 0);
-                Utility.Gsl.EnterDrawState(GameStateItem.StateName.FrontBattle,
-                                          new FrontBattleEnterArgs() { FrontName = aFrontName, NextState = GameStateItem.StateName.Draws });
+                Utility.Work.Flanks = FlankList.SetupFlankList(f.NameValue, FlankList.Distribution.EVEN, 0);
+                Utility.Gsl.EnterDrawState(GameStateItem.StateName.FRONTBATTLE_ORDERS,
+                                          new FrontBattleEnterArgs() { FrontName = aFrontName, NextState = GameStateItem.StateName.INDUSTRY });
 
                 return true;
             }
@@ -342,20 +342,20 @@ namespace Crisis
 
                 if (buttonName == Utility.DisplayMode.AADefend.ToString())
                 {
-                    Utility.Gsl.EnterState(GameStateItem.StateName.MainAA);
+                    Utility.Gsl.EnterState(GameStateItem.StateName.CURAIR_ORDERS);
                     return true;
                 }
-                else if (buttonName == Utility.DisplayMode.MIM.ToString())
+                else if (buttonName == Utility.DisplayMode.INDUSTRY.ToString())
                 {
                     // In this case leave the state to it's refresh
-                    Utility.Gsl.EnterDrawState(GameStateItem.StateName.MainIndustryManager);
+                    Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY);
                     return true;
                 }
-                else if (buttonName == Utility.DisplayMode.RaidDefend.ToString())
+                else if (buttonName == Utility.DisplayMode.CUR_AIR.ToString())
                 {
                     return false;
                 }
-                else if (buttonName == Utility.DisplayMode.Misc.ToString())
+                else if (buttonName == Utility.DisplayMode.GOMISC.ToString())
                 {
                     // Misc is taken as handled but does nothing.
                     return true;
@@ -371,7 +371,7 @@ namespace Crisis
             {
                 // -1 enters air raid assignment with no site chosen.
                 int siteId = -1;
-                Utility.Gsl.EnterDrawState(GameStateItem.StateName.AirRaidAssign, siteId);
+                Utility.Gsl.EnterDrawState(GameStateItem.StateName.CURAIR_ORDERS, siteId);
                 return true;
             }
 

@@ -97,13 +97,13 @@ namespace Crisis
 			{
 				SiteItem siteI = si.Site;
 
-				ExtendedSiteItem.RepairNeed repairState = ExtendedSiteItem.RepairNeed.NO_DANGER;
+				ExtendedSiteItem.RepairNeed repairState = ExtendedSiteItem.RepairNeed.NONE;
 				// Repair state is set by overrides, in order; each later test wins. Example: MaxHp
 				// 9, Hp 5 gives BROKEN_DOWN from the gap of 4, then MINOR_DAMAGE because
 				// 9*0.66=5.94 >= 5.
 				if ((siteI.MaxHpValue - siteI.HpValue) >= 3)
 				{
-					repairState = ExtendedSiteItem.RepairNeed.BROKEN_DOWN;
+					repairState = ExtendedSiteItem.RepairNeed.MINOR;
 				}
 				// A site at 0 HP or below skips the damage grading and keeps BROKEN_DOWN, or
 				// NO_DANGER when its max is under 3.
@@ -113,25 +113,25 @@ namespace Crisis
 					// whatever its max.
 					if ((siteI.MaxHpValue) * 0.66 >= siteI.HpValue || siteI.HpValue <= 2)
 					{
-						repairState = ExtendedSiteItem.RepairNeed.MINOR_DAMAGE;
+						repairState = ExtendedSiteItem.RepairNeed.MODERATE;
 					}
 					// Example: MaxHp 9 gives 9*0.33=2.97, so Hp 2 is MAJOR_DAMAGE and Hp 3 stays
 					// MINOR_DAMAGE.
 					if ((siteI.MaxHpValue) * 0.33 >= siteI.HpValue || siteI.HpValue <= 2)
 					{
-						repairState = ExtendedSiteItem.RepairNeed.MAJOR_DAMAGE;
+						repairState = ExtendedSiteItem.RepairNeed.CRITICAL;
 					}
 				}
 
 				RaidItem nextRaid = siteI.GetIncomingRaid();
 				// When night is hidden, a night raid counts as no raid at all, so the site also
 				// drops out of a raids-only list.
-				if (nextRaid != null && nextRaid.RType == RaidItem.RaidType.RAID_NIGHT && !aShowNight)
+				if (nextRaid != null && nextRaid.RType == RaidItem.RaidType.NIGHT && !aShowNight)
 				{
 					nextRaid = null;
 				}
 				bool hasPlanes = (nextRaid != null && nextRaid.AxisPlanesValue.GetTotalCount() > 0);
-				ExtendedSiteItem.RaidSz raidState = ExtendedSiteItem.RaidSz.NO_RAID;
+				ExtendedSiteItem.RaidSz raidState = ExtendedSiteItem.RaidSz.NONE;
 				if (nextRaid != null)
 				{
 					int size = nextRaid.GetCombatPoints();
@@ -140,15 +140,15 @@ namespace Crisis
 					// MEDIUM, 21 LARGE.
 					if (size < raidMin)
 					{
-						raidState = ExtendedSiteItem.RaidSz.SMALL_RAID;
+						raidState = ExtendedSiteItem.RaidSz.SMALL;
 					}
 					else if (size > raidMax)
 					{
-						raidState = ExtendedSiteItem.RaidSz.LARGE_RAID;
+						raidState = ExtendedSiteItem.RaidSz.LARGE;
 					}
 					else
 					{
-						raidState = ExtendedSiteItem.RaidSz.MEDIUM_RAID;
+						raidState = ExtendedSiteItem.RaidSz.MEDIUM;
 					}
 				}
 
@@ -183,43 +183,43 @@ namespace Crisis
 
 			switch (current.CurStateValue)
 			{
-			case GameStateItem.StateName.FRONT_BATTLE_STATE:
+			case GameStateItem.StateName.FRONTBATTLE_ORDERS:
 				mFrontBattleScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.FRONT_NIGHT_STATE:
+			case GameStateItem.StateName.ROUND_RESULTS:
 				mFrontBattleScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.PROD_STATE:
+			case GameStateItem.StateName.PRODUCTION:
 				mProductionScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.PREV_GROUND_STATE:
+			case GameStateItem.StateName.PREVGROUND_RESULTS:
 				mPrevGroundScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.CUR_GROUND_STATE:
+			case GameStateItem.StateName.CURGROUND_ORDERS:
 				mCurGroundScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.PREV_AIR_STATE:
+			case GameStateItem.StateName.PREVAIR_RESULTS:
 				mPrevAirScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.TITLE_STATE:
+			case GameStateItem.StateName.TITLE:
 				mTitleScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.CUR_AIR_STATE:
+			case GameStateItem.StateName.CURAIR_ORDERS:
 				mCurAirScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.MISC_STATE:
+			case GameStateItem.StateName.STARTT_SUMMARY:
 				mMiscScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 
-			case GameStateItem.StateName.MAIN_INDUSTRY_STATE:
+			case GameStateItem.StateName.INDUSTRY:
 				mMainIndustryScreen.MouseClick(aButtonName, aMouseLoc);
 				break;
 			}
@@ -244,48 +244,48 @@ namespace Crisis
 
 			switch (sName)
 			{
-			case GameStateItem.StateName.FRONT_BATTLE_STATE:
+			case GameStateItem.StateName.FRONTBATTLE_ORDERS:
 				mFrontBattleScreen.EnterState(aArg1 as FrontBattleEnterArgs);
 				break;
 
-			case GameStateItem.StateName.PROD_STATE:
+			case GameStateItem.StateName.PRODUCTION:
 				mProductionScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.PREV_GROUND_STATE:
+			case GameStateItem.StateName.PREVGROUND_RESULTS:
 				mPrevGroundScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.CUR_GROUND_STATE:
+			case GameStateItem.StateName.CURGROUND_ORDERS:
 				mCurGroundScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.PREV_AIR_STATE:
+			case GameStateItem.StateName.PREVAIR_RESULTS:
 				mPrevAirScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.TITLE_STATE:
+			case GameStateItem.StateName.TITLE:
 				mTitleScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.CUR_AIR_STATE:
+			case GameStateItem.StateName.CURAIR_ORDERS:
 				mCurAirScreen.EnterState(Utility.NullIntToMinus(aArg1));
 				break;
 
-			case GameStateItem.StateName.MISC_STATE:
+			case GameStateItem.StateName.STARTT_SUMMARY:
 				mMiscScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.MAIN_INDUSTRY_STATE:
+			case GameStateItem.StateName.INDUSTRY:
 				mMainIndustryScreen.EnterState(aArg1);
 				break;
 
-			case GameStateItem.StateName.TURN_CHECK_STATE:
-				Utility.Gsl.EnterState(GameStateItem.StateName.RAID_SETUP_STATE,
-					GameStateItem.StateName.RAID_SETUP_STATE);
+			case GameStateItem.StateName.END_TURN:
+				Utility.Gsl.EnterState(GameStateItem.StateName.RESOLVE_AIR,
+					GameStateItem.StateName.RESOLVE_AIR);
 				break;
 
-			case GameStateItem.StateName.RAID_SETUP_STATE:
+			case GameStateItem.StateName.RESOLVE_AIR:
 				{
 					// The siren plays only when raids are queued. Raids are still resolved after
 					// it, and an empty list does nothing.
@@ -300,76 +300,76 @@ namespace Crisis
 					// Resets the front cursor so the offense check scans all fronts from the first
 					// one.
 					Utility.Work.Fronts.CurIdxValue = 0;
-					Utility.Gsl.EnterDrawState(GameStateItem.StateName.PREV_AIR_STATE,
-						GameStateItem.StateName.OFFENSE_CHECK_STATE);
+					Utility.Gsl.EnterDrawState(GameStateItem.StateName.PREVAIR_RESULTS,
+						GameStateItem.StateName.FIND_NEXT_OFFENSE);
 					break;
 				}
 
-			case GameStateItem.StateName.OFFENSE_CHECK_STATE:
+			case GameStateItem.StateName.FIND_NEXT_OFFENSE:
 				{
 					int currentIdx = FindNextOffense();
 					if (currentIdx >= 0)
 					{
-						Utility.Gsl.EnterState(GameStateItem.StateName.OFFENSE_STATE, Utility.Work.Fronts[currentIdx].NameValue);
+						Utility.Gsl.EnterState(GameStateItem.StateName.START_OFFENSE, Utility.Work.Fronts[currentIdx].NameValue);
 					}
 					else
 					{
-						Utility.Gsl.EnterState(GameStateItem.StateName.START_TURN_STATE, GameStateItem.StateName.START_TURN_STATE);
+						Utility.Gsl.EnterState(GameStateItem.StateName.INC_TURN, GameStateItem.StateName.INC_TURN);
 					}
 
 					break;
 				}
 
-			case GameStateItem.StateName.OFFENSE_STATE:
+			case GameStateItem.StateName.START_OFFENSE:
 				{
 					string frontName = aArg1 as string;
 
 					// A new flank list is built for each offense and replaces the last one. The
 					// day and night states read it through Utility.Work.Flanks.
-					Utility.Work.Flanks = FlankList.SetupFlankList(frontName, FlankList.Distribution.BALANCED, 0);
-					FrontBattleOrders(GameStateItem.StateName.FRONT_DAY_STATE, null, frontName);
+					Utility.Work.Flanks = FlankList.SetupFlankList(frontName, FlankList.Distribution.EVEN, 0);
+					FrontBattleOrders(GameStateItem.StateName.NEXT_ROUND, null, frontName);
 					break;
 				}
 
-			case GameStateItem.StateName.FRONT_DAY_STATE:
+			case GameStateItem.StateName.NEXT_ROUND:
 				{
 					Utility.Work.Flanks.ResolveRound();
-					FrontBattleOrders(GameStateItem.StateName.FRONT_NIGHT_STATE, null, Utility.Work.Flanks.FrontName);
+					FrontBattleOrders(GameStateItem.StateName.ROUND_RESULTS, null, Utility.Work.Flanks.FrontName);
 					break;
 				}
 
-			case GameStateItem.StateName.FRONT_NIGHT_STATE:
+			case GameStateItem.StateName.ROUND_RESULTS:
 				{
 					// Losses are cleared and the round moves forward before reserves are
 					// redistributed, so the new round starts from reset losses.
 					Utility.Work.Flanks.ClearLosses();
 					Utility.Work.Flanks.CurrentRound++;
 
-					Utility.Work.Flanks.DistributeReserves(Utility.Work.Flanks.FrontName, true, FlankList.Distribution.BALANCED);
+					Utility.Work.Flanks.DistributeReserves(Utility.Work.Flanks.FrontName, true, FlankList.Distribution.EVEN);
 
 					// Battle runs while the round is 1 or 2 (with the first offense round at 0,
 					// that is three day/night cycles). Once past 2, front forces are restored, the
-					// round is set to 999, and control goes back to the offense check for the next
-					// front.
+					// round is set to 999, and the end of the offensive is shown before control
+					// goes back to the offense check for the next front.
 					if (Utility.Work.Flanks.CurrentRound > 2)
 					{
 						Utility.Work.Flanks.RestoreFrontForces();
-						FrontBattleOrders(GameStateItem.StateName.OFFENSE_CHECK_STATE, 999, Utility.Work.Flanks.FrontName);
+						FrontBattleOrders(GameStateItem.StateName.END_OFFENSE, 999, Utility.Work.Flanks.FrontName);
 					}
 					else
 					{
-						FrontBattleOrders(GameStateItem.StateName.FRONT_DAY_STATE, null, Utility.Work.Flanks.FrontName);
+						FrontBattleOrders(GameStateItem.StateName.NEXT_ROUND, null, Utility.Work.Flanks.FrontName);
 					}
 					break;
 				}
 
-			case GameStateItem.StateName.END_OFFENSE_STATE:
+			case GameStateItem.StateName.END_OFFENSE:
 				{
-					ResultBox.ShowError("END_OFFENSE not a real state", null, ResultBox.CenterState.CENTER, MessageBoxButtons.OK);
+					Utility.Gsl.EnterState(GameStateItem.StateName.FIND_NEXT_OFFENSE, GameStateItem.StateName.FIND_NEXT_OFFENSE);
 					break;
 				}
 
-			case GameStateItem.StateName.START_TURN_STATE:
+			case GameStateItem.StateName.INC_TURN:
 				{
 					Utility.Work.IncrementTurn();
 
@@ -398,7 +398,7 @@ namespace Crisis
 				NextState = aNextState
 			};
 
-			Utility.Gsl.EnterDrawState(GameStateItem.StateName.FRONT_BATTLE_STATE, args);
+			Utility.Gsl.EnterDrawState(GameStateItem.StateName.FRONTBATTLE_ORDERS, args);
 		}
 
 		/// <summary>
@@ -460,39 +460,39 @@ namespace Crisis
 
 			switch (current.CurStateValue)
 			{
-			case GameStateItem.StateName.FRONT_BATTLE_STATE:
+			case GameStateItem.StateName.FRONTBATTLE_ORDERS:
 				mFrontBattleScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.PROD_STATE:
+			case GameStateItem.StateName.PRODUCTION:
 				mProductionScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.PREV_GROUND_STATE:
+			case GameStateItem.StateName.PREVGROUND_RESULTS:
 				mPrevGroundScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.CUR_GROUND_STATE:
+			case GameStateItem.StateName.CURGROUND_ORDERS:
 				mCurGroundScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.PREV_AIR_STATE:
+			case GameStateItem.StateName.PREVAIR_RESULTS:
 				mPrevAirScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.TITLE_STATE:
+			case GameStateItem.StateName.TITLE:
 				mTitleScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.CUR_AIR_STATE:
+			case GameStateItem.StateName.CURAIR_ORDERS:
 				mCurAirScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.MISC_STATE:
+			case GameStateItem.StateName.STARTT_SUMMARY:
 				mMiscScreen.LeaveState("");
 				break;
 
-			case GameStateItem.StateName.MAIN_INDUSTRY_STATE:
+			case GameStateItem.StateName.INDUSTRY:
 				mMainIndustryScreen.LeaveState("");
 				break;
 			}
@@ -510,39 +510,39 @@ namespace Crisis
 
 			switch (current.CurStateValue)
 			{
-			case GameStateItem.StateName.FRONT_BATTLE_STATE:
+			case GameStateItem.StateName.FRONTBATTLE_ORDERS:
 				mFrontBattleScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.PROD_STATE:
+			case GameStateItem.StateName.PRODUCTION:
 				mProductionScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.PREV_GROUND_STATE:
+			case GameStateItem.StateName.PREVGROUND_RESULTS:
 				mPrevGroundScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.CUR_GROUND_STATE:
+			case GameStateItem.StateName.CURGROUND_ORDERS:
 				mCurGroundScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.PREV_AIR_STATE:
+			case GameStateItem.StateName.PREVAIR_RESULTS:
 				mPrevAirScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.TITLE_STATE:
+			case GameStateItem.StateName.TITLE:
 				mTitleScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.CUR_AIR_STATE:
+			case GameStateItem.StateName.CURAIR_ORDERS:
 				mCurAirScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.MISC_STATE:
+			case GameStateItem.StateName.STARTT_SUMMARY:
 				mMiscScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 
-			case GameStateItem.StateName.MAIN_INDUSTRY_STATE:
+			case GameStateItem.StateName.INDUSTRY:
 				mMainIndustryScreen.Draw(mDrawControl, aJunkL, arg2);
 				break;
 			}
@@ -642,7 +642,7 @@ namespace Crisis
 
 			FrontItem aFront = Utility.Work.Fronts.GetFrontByName(aFrontName);
 
-			Utility.Work.Flanks = FlankList.SetupFlankList(aFrontName, FlankList.Distribution.ATTACKER_LOSSES, 0);
+			Utility.Work.Flanks = FlankList.SetupFlankList(aFrontName, FlankList.Distribution.EVEN, 0);
 
 			RegionItem toPush = aFront.GetDefendedRegion();
 			// A front with no defended region gets no territory change, but it keeps the new flank
@@ -679,7 +679,7 @@ namespace Crisis
 				DrawControl();
 
 				ReportVictory();
-				Utility.Gsl.EnterDrawState(GameStateItem.StateName.MAIN_INDUSTRY_STATE);
+				Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY);
 			}
 			else
 			{
@@ -751,7 +751,7 @@ namespace Crisis
 
 				switch (Utility.Work.DifficultyLevel)
 				{
-				case GameAttributeComplexList.GameLevel.IMPOSSIBLY_EASY:
+				case GameAttributeComplexList.GameLevel.EXPERT:
 					playSnd = Utility.mPanzerliedWin;
 					popupHeader = "DECISIVE VICTORY";
 					details = new List<string>()
@@ -769,7 +769,7 @@ namespace Crisis
 					};
 					break;
 
-				case GameAttributeComplexList.GameLevel.GLORIOUS_VICTORY:
+				case GameAttributeComplexList.GameLevel.HARD:
 					playSnd = Utility.mPanzerliedWin;
 					popupHeader = "VICTORY";
 					details = new List<string>()
@@ -785,7 +785,7 @@ namespace Crisis
 					};
 					break;
 
-				case GameAttributeComplexList.GameLevel.MODERATE_VICTORY:
+				case GameAttributeComplexList.GameLevel.MEDIUM:
 					playSnd = Utility.mModVictorySound;
 					popupHeader = "MODERATE SUCCESS";
 					details = new List<string>()
@@ -842,7 +842,7 @@ namespace Crisis
 
 			mSetInfluenceLbl();
 
-			Utility.Gsl.EnterDrawState(GameStateItem.StateName.MISC_STATE);
+			Utility.Gsl.EnterDrawState(GameStateItem.StateName.STARTT_SUMMARY);
 		}
 
 		public static void AddTerritoryCenteredAt(MapDrawControl aDrawControl, List<Drawer> aDrawL, int aX, int aY, Bitmap aFlag, int aTerritoryCount, Font territoryFont, HeadDir aDir)
@@ -862,7 +862,7 @@ namespace Crisis
 
 		public static void AddUnitsCenteredAt(string aBaseName, int aX, int aY, HeadDir aDir, List<AirCounter> aUnits, Utility.Side aSide,
 			Font unitFont, HeadDir aTextDir, Control aParent, bool aAddPlusMinus, List<Drawer> aUnitDrawL, Brush aStatusBrush,
-			int aBaseSize, bool aIsRetreating)
+			int aBaseSize = 10, bool aIsRetreating = false)
 		{
 			int curImageX = aX;
 			int curImageY = aY;
@@ -896,7 +896,7 @@ namespace Crisis
 				AddImageCenteredAt(outputDrawL, cenImageX, cenImageY, ac.Type + " unit", bm);
 				string numStr = ac.Count.ToString(); ;
 				Brush considerStatus = aStatusBrush;
-				if (ac.Health == AirCounter.Status.DESTROYED)
+				if (ac.Health == AirCounter.Status.DEAD)
 				{
 					considerStatus = Brushes.Red;
 				}
@@ -1236,7 +1236,7 @@ namespace Crisis
 
 			// Day-raid interceptor survivors go back to the Axis pool. Night raids leave the pool
 			// untouched.
-			if (ri.RType != RaidItem.RaidType.RAID_NIGHT)
+			if (ri.RType != RaidItem.RaidType.NIGHT)
 			{
 				ReloadAirStock(Utility.Work.AxisPlanes, axisFtrInt, axisFtrMtInt);
 			}
@@ -1345,22 +1345,22 @@ namespace Crisis
 			{
 				switch (bm.TypeValue)
 				{
-				case MilUnitItem.UnitType.B17B24:
+				case MilUnitItem.UnitType.BASBMB:
 					// Bomb points per surviving plane are 2.00 for B17B24, 1.50 medium, 1.25 light
 					// and 1.00 jet. Each type is truncated alone, so 3 medium bombers give 4 and 3
 					// light give 3. Other types add nothing.
 					bombs += (int)((bm.CountValue - bm.Loss) * 2.00);
 					break;
 
-				case MilUnitItem.UnitType.MEDIUM_BOMBER:
+				case MilUnitItem.UnitType.INTBMB:
 					bombs += (int)((bm.CountValue - bm.Loss) * 1.50);
 					break;
 
-				case MilUnitItem.UnitType.LIGHT_BOMBER:
+				case MilUnitItem.UnitType.ADVBMB:
 					bombs += (int)((bm.CountValue - bm.Loss) * 1.25);
 					break;
 
-				case MilUnitItem.UnitType.JET_BOMBER:
+				case MilUnitItem.UnitType.JETBMB:
 					bombs += (int)((bm.CountValue - bm.Loss) * 1.00);
 					break;
 				}

@@ -70,7 +70,7 @@ namespace Crisis
 
                 // The Next button's packed name points at Draws, but MouseClick below ignores the
                 // name.
-                string  bName = Utility.PackButtonNameGeneral("nextBtn", Utility.DisplayMode.Draws.ToString(), "");
+                string  bName = Utility.PackButtonNameGeneral("nextBtn", Utility.DisplayMode.NEXTTURN.ToString(), "");
                 // A new, larger font for the button only; the rows above have already used the 18
                 // pt font.
                 frontFont = new Font("Arial", 28, FontStyle.Bold);
@@ -98,13 +98,13 @@ namespace Crisis
             {
                 // Units are always drawn with Axis styling, whatever aSideName is.
                 MapDrawController.AddUnitsCenteredAt(aSideName + "AirLoss", 470, aY + 20,
-                                                  MapDrawController.HeadDir.RIGHT, lossL, Utility.Side.Axis, frontFont,
+                                                  MapDrawController.HeadDir.RIGHT, lossL, Utility.Side.AXIS, frontFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
             }
 
             List<AirCounter> gainL = (aSideName == "Axis"
                                         ? Utility.Work.AxisAirProduction
-                                        : Utility.Work.AlliedAirProduction).ToAirCounters(AirCounter.Status.Matched);
+                                        : Utility.Work.AlliedAirProduction).ToAirCounters(AirCounter.Status.ALIVE);
 
             // For any side but Axis, air gains show only "?", even though its production was
             // already converted above.
@@ -115,7 +115,7 @@ namespace Crisis
             }
 
             MapDrawController.AddUnitsCenteredAt(aSideName + "AirGain", 870, aY + 20,
-                                              MapDrawController.HeadDir.RIGHT, gainL, Utility.Side.Axis, frontFont,
+                                              MapDrawController.HeadDir.RIGHT, gainL, Utility.Side.AXIS, frontFont,
                                               MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
         }
 
@@ -133,17 +133,17 @@ namespace Crisis
             else
             {
                 MapDrawController.AddUnitsCenteredAt(aSideName + "GroundLoss", 470, aY + 20,
-                                                  MapDrawController.HeadDir.RIGHT, lossL, Utility.Side.Axis, frontFont,
+                                                  MapDrawController.HeadDir.RIGHT, lossL, Utility.Side.AXIS, frontFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
             }
 
             List<AirCounter> gainL = (aSideName == "Axis"
                                         ? Utility.Work.AxisGroundProduction
-                                        : Utility.Work.AlliedGroundProduction).ToAirCounters(AirCounter.Status.Matched);
+                                        : Utility.Work.AlliedGroundProduction).ToAirCounters(AirCounter.Status.ALIVE);
 
             // Gains are drawn with no empty check, unlike losses.
             MapDrawController.AddUnitsCenteredAt(aSideName + "GroundGain", 870, aY + 20,
-                                              MapDrawController.HeadDir.RIGHT, gainL, Utility.Side.Axis, frontFont,
+                                              MapDrawController.HeadDir.RIGHT, gainL, Utility.Side.AXIS, frontFont,
                                               MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
         }
 
@@ -165,12 +165,12 @@ namespace Crisis
             else
             {
                 MapDrawController.AddUnitsCenteredAt(aSideName + "GroundTotalAllies", 470, aY + 20,
-                                                  MapDrawController.HeadDir.RIGHT, lossL, Utility.Side.Allied, frontFont,
+                                                  MapDrawController.HeadDir.RIGHT, lossL, Utility.Side.WESTALLY, frontFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
             }
             List<AirCounter> gainL = Utility.Work.Fronts.GetTotalGround(true);
             MapDrawController.AddUnitsCenteredAt(aSideName + "GroundTotalAxis", 870, aY + 20,
-                                              MapDrawController.HeadDir.RIGHT, gainL, Utility.Side.Axis, frontFont,
+                                              MapDrawController.HeadDir.RIGHT, gainL, Utility.Side.AXIS, frontFont,
                                               MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
         }
 
@@ -182,7 +182,7 @@ namespace Crisis
 
             List<Drawer> drawList = new List<Drawer>();
 
-            MiscSetup(drawList, mDrawControl, Utility.DisplayMode.MIM);
+            MiscSetup(drawList, mDrawControl, Utility.DisplayMode.INDUSTRY);
 
             mDrawControl.Draw(drawList);
 
@@ -191,7 +191,7 @@ namespace Crisis
         public void MouseClick(string aButtonName, Point aMouseLoc)
         {
             // Any click, not only Next, moves the game to Draws.
-            Utility.Gsl.EnterDrawState(GameStateItem.StateName.Draws, GameStateItem.StateName.Draws);
+            Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY, GameStateItem.StateName.INDUSTRY);
         }
 
         public void EnterState(object obj)

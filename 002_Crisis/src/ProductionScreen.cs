@@ -36,7 +36,7 @@ namespace Crisis
         public ProductionScreen(MapDrawControl aDrawControl)
         {
             mDrawControl = aDrawControl;
-            NextState = GameStateItem.StateName.Draws;
+            NextState = GameStateItem.StateName.INDUSTRY;
         }
 
         public void ProductionSetup(List<Drawer> aDrawL,
@@ -59,21 +59,21 @@ namespace Crisis
                 CurAirScreen.DoubleTextDraw(aDrawL, 250, 150, "Off-Map Production", headerFont, Brushes.DarkRed, Brushes.Black, aParent);
 
                 // The off-map influence value is the amount shown on the squadron counter.
-                AirCounter ac = new AirCounter(MilUnitItem.UnitType.Squadron, Utility.Work.OffmapInfl, AirCounter.Status.Matched);
+                AirCounter ac = new AirCounter(MilUnitItem.UnitType.INFL, Utility.Work.OffmapInfl, AirCounter.Status.ALIVE);
                 int x = 190;
                 int y = 190;
                 // x and y go by ref, so they are reset before each unit.
-                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.Squadron + " #" + tenUp, ref x, ref y,
-                                                  MapDrawController.HeadDir.DOWN, ac, Utility.Side.Axis, smallFont,
+                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.INFL + " #" + tenUp, ref x, ref y,
+                                                  MapDrawController.HeadDir.DOWN, ac, Utility.Side.AXIS, smallFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral,
                                                   10, false);
                 tenUp++;
 
-                ac = new AirCounter(MilUnitItem.UnitType.Battalion, Utility.Work.OffmapAa, AirCounter.Status.Matched);
+                ac = new AirCounter(MilUnitItem.UnitType.AA, Utility.Work.OffmapAa, AirCounter.Status.ALIVE);
                 x = 240;
                 y = 190;
-                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.Battalion + " #" + tenUp, ref x, ref y,
-                                                  MapDrawController.HeadDir.DOWN, ac, Utility.Side.Axis, smallFont,
+                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.AA + " #" + tenUp, ref x, ref y,
+                                                  MapDrawController.HeadDir.DOWN, ac, Utility.Side.AXIS, smallFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral,
                                                   10, false);
                 tenUp++;
@@ -115,7 +115,7 @@ namespace Crisis
         {
             MilUnitItem.UnitType type = si.GetProductionType();
             var amount = si.ProdAmt;
-            AirCounter ac = new AirCounter(type, amount, AirCounter.Status.Matched);
+            AirCounter ac = new AirCounter(type, amount, AirCounter.Status.ALIVE);
 
             int x = si.X - 5;
             // The counter goes 30 px below the site; at 670 or below it moves back up 30 px to
@@ -126,7 +126,7 @@ namespace Crisis
             {
                 y -= 30;
             }
-            MapDrawController.AddUnitCenteredAt(type + " #" + aCurId, ref x, ref y, MapDrawController.HeadDir.DOWN, ac, Utility.Side.Axis, frontFont,
+            MapDrawController.AddUnitCenteredAt(type + " #" + aCurId, ref x, ref y, MapDrawController.HeadDir.DOWN, ac, Utility.Side.AXIS, frontFont,
                                               MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral, 10, false);
             // The caller's counter is advanced so the next unit gets the next number.
             aCurId++;

@@ -33,7 +33,7 @@ namespace Crisis {
 
 		private void SiteForm_Load( object sender, EventArgs e ) {
 			// The ownership percent is shown only when the owner side is NEW.
-			ownerLbl.Text = ( ( mRegion.OwnerValue == Utility.Side.NEW ) ? Utility.OwnerNameFromSide( mRegion.OwnerValue ) + " " + mRegion.PercentOwned + "%" : Utility.OwnerNameFromSide( mRegion.OwnerValue ) );
+			ownerLbl.Text = ( ( mRegion.OwnerValue == Utility.Side.AXIS ) ? Utility.OwnerNameFromSide( mRegion.OwnerValue ) + " " + mRegion.PercentOwned + "%" : Utility.OwnerNameFromSide( mRegion.OwnerValue ) );
 
 			bool isGermany = mRegion.IsInGermany();
 			// With no site, hide the site controls and return before any step that reads the site.
@@ -90,18 +90,18 @@ namespace Crisis {
 			// 9999 marks that no positive cost was found. Such a result is returned as 0.
 			int cheapest = 9999;
 			List<SiteItem.FacSize> facs = new List<SiteItem.FacSize>();
-			facs.Add( SiteItem.FacSize.CITY );
-			facs.Add( SiteItem.FacSize.TOWN );
+			facs.Add( SiteItem.FacSize.LRG );
+			facs.Add( SiteItem.FacSize.MED );
 			foreach ( SiteItem.FacSize f in facs ) {
 				List<SiteItem.SType> newOptimalTypes = new List<SiteItem.SType>();
-				newOptimalTypes.Add( SiteItem.SType.EXPANSION );
-				newOptimalTypes.Add( SiteItem.SType.PRODUCTION );
-				newOptimalTypes.Add( SiteItem.SType.RESOURCE );
-				newOptimalTypes.Add( SiteItem.SType.MILITARY );
-				newOptimalTypes.Add( SiteItem.SType.INFANTRY );
-				newOptimalTypes.Add( SiteItem.SType.AIRFIELD );
-				newOptimalTypes.Add( SiteItem.SType.ARMOR_ARTILLERY );
-				newOptimalTypes.Add( SiteItem.SType.AIRSTATION );
+				newOptimalTypes.Add( SiteItem.SType.AIRBAS );
+				newOptimalTypes.Add( SiteItem.SType.AIRINT );
+				newOptimalTypes.Add( SiteItem.SType.AIRADV );
+				newOptimalTypes.Add( SiteItem.SType.AIRJET );
+				newOptimalTypes.Add( SiteItem.SType.PZBAS );
+				newOptimalTypes.Add( SiteItem.SType.PZINT );
+				newOptimalTypes.Add( SiteItem.SType.PZADV );
+				newOptimalTypes.Add( SiteItem.SType.PZMONSTER );
 				foreach ( SiteItem.SType t in newOptimalTypes ) {
 					// Only costs above zero count, so a type and size with no upgrade path never
 					// sets the minimum.
@@ -129,14 +129,14 @@ namespace Crisis {
 		private void SetAAButtons() {
 			bool enabled = Utility.Work.Data.IsAddAAAvailable();
 			// No AA can be added once the site is at AA50.
-			if ( mSite.AALevel == AirCombatTables.AaType.AA50 || mSite.HpValue == 0 ) {
+			if ( mSite.AALevel == AirCombatTables.AaType.HEAVY || mSite.HpValue == 0 ) {
 				enabled = false;
 			}
 			addAAButton.Enabled = enabled;
 
 			int maxSpend = SiteUpgradeForm.GetMaxSpending();
 			// Moving needs at least one AA level to take away.
-			enabled = ( mSite.AALevel != AirCombatTables.AaType.AA_NONE && maxSpend >= 0 );
+			enabled = ( mSite.AALevel != AirCombatTables.AaType.NONE && maxSpend >= 0 );
 			moveAABtn.Enabled = enabled;
 		}
 

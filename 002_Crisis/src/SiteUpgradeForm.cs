@@ -46,9 +46,9 @@ namespace Crisis {
 
 			// Null it and run once to avoid resetting this object many times.
 			mSite = null;
-			mOrigSize = SiteItem.FacSize.SIMPLE;
+			mOrigSize = SiteItem.FacSize.SML;
 			mCurSize = mOrigSize;
-			mOrigType = SiteItem.SType.NOT_SET;
+			mOrigType = SiteItem.SType.NONE;
 			mCurType = mOrigType;
 			mTypeControls = new List<UpgradeControl>();
 			mSizeControls = new List<UpgradeControl>();
@@ -73,9 +73,9 @@ namespace Crisis {
 			mOrigType = mSite.TypeValue;
 			// ARMYFAC_IP has no type control, so keeping it would leave no active type and every
 			// click would be rejected. A medium basic-fighter factory is preselected instead.
-			if (mOrigType == SiteItem.SType.ARMYFAC_IP) {
-				mCurSize = SiteItem.FacSize.MEDIUM;
-				mCurType = SiteItem.SType.BASFIGHTER_IP;
+			if (mOrigType == SiteItem.SType.ARMY) {
+				mCurSize = SiteItem.FacSize.MED;
+				mCurType = SiteItem.SType.AIRBAS;
 			} else {
 				mCurSize = mOrigSize;
 				mCurType = mOrigType;
@@ -106,42 +106,42 @@ namespace Crisis {
 			mSizeControls.Add(mediumUpgrade);
 
 			// Now the implemented weapons.
-			SiteItem.SType monFtrType = SiteItem.SType.MONFIGHTER_IP;
+			SiteItem.SType monFtrType = SiteItem.SType.AIRJET;
 			monFtrUpgrade.Init(DoUpdateClick);
 			monFtrUpgrade.SetConst(monFtrType, SiteItem.GetShortDescLine(monFtrType));
 			mTypeControls.Add(monFtrUpgrade);
 
-			SiteItem.SType advFtrType = SiteItem.SType.ADVFIGHTER_IP;
+			SiteItem.SType advFtrType = SiteItem.SType.AIRADV;
 			advFtrUpgrade.Init(DoUpdateClick);
 			advFtrUpgrade.SetConst(advFtrType, SiteItem.GetShortDescLine(advFtrType));
 			mTypeControls.Add(advFtrUpgrade);
 
-			SiteItem.SType intFtrType = SiteItem.SType.INTFIGHTER_IP;
+			SiteItem.SType intFtrType = SiteItem.SType.AIRINT;
 			intFtrUpgrade.Init(DoUpdateClick);
 			intFtrUpgrade.SetConst(intFtrType, SiteItem.GetShortDescLine(intFtrType));
 			mTypeControls.Add(intFtrUpgrade);
 
-			SiteItem.SType basFtrType = SiteItem.SType.BASFIGHTER_IP;
+			SiteItem.SType basFtrType = SiteItem.SType.AIRBAS;
 			basFtrUpgrade.Init(DoUpdateClick);
 			basFtrUpgrade.SetConst(basFtrType, SiteItem.GetShortDescLine(basFtrType));
 			mTypeControls.Add(basFtrUpgrade);
 
-			SiteItem.SType monPzType = SiteItem.SType.MONTANK_IP;
+			SiteItem.SType monPzType = SiteItem.SType.PZMONSTER;
 			monPzUpgrade.Init(DoUpdateClick);
 			monPzUpgrade.SetConst(monPzType, SiteItem.GetShortDescLine(monPzType));
 			mTypeControls.Add(monPzUpgrade);
 
-			SiteItem.SType advPzType = SiteItem.SType.ADVTANK_IP;
+			SiteItem.SType advPzType = SiteItem.SType.PZADV;
 			advPzUpgrade.Init(DoUpdateClick);
 			advPzUpgrade.SetConst(advPzType, SiteItem.GetShortDescLine(advPzType));
 			mTypeControls.Add(advPzUpgrade);
 
-			SiteItem.SType intPzType = SiteItem.SType.INTTANK_IP;
+			SiteItem.SType intPzType = SiteItem.SType.PZINT;
 			intPzUpgrade.Init(DoUpdateClick);
 			intPzUpgrade.SetConst(intPzType, SiteItem.GetShortDescLine(intPzType));
 			mTypeControls.Add(intPzUpgrade);
 
-			SiteItem.SType basPzType = SiteItem.SType.BASTANK_IP;
+			SiteItem.SType basPzType = SiteItem.SType.PZBAS;
 			basPzUpgrade.Init(DoUpdateClick);
 			basPzUpgrade.SetConst(basPzType, SiteItem.GetShortDescLine(basPzType));
 			mTypeControls.Add(basPzUpgrade);
@@ -158,7 +158,7 @@ namespace Crisis {
 			int cost = DetermineCost(mCurType, mCurSize);
 
 			// Map the unchanged marker to zero so it falls into the "No Upgrade" branch.
-			if (cost == Utility.UP_CUR_EQUIV) {
+			if (cost == SiteItem.CURRENT) {
 				cost = 0;
 			}
 
@@ -202,24 +202,24 @@ namespace Crisis {
 			// Types outside these cases leave both the type and the size unchanged.
 			switch (checkType) {
 				// Cases that change mCurType
-				case SiteItem.SType.BASFIGHTER_IP:
-				case SiteItem.SType.INTFIGHTER_IP:
-				case SiteItem.SType.ADVFIGHTER_IP:
-				case SiteItem.SType.MONFIGHTER_IP:
-				case SiteItem.SType.BASTANK_IP:
-				case SiteItem.SType.INTTANK_IP:
-				case SiteItem.SType.ADVTANK_IP:
-				case SiteItem.SType.MONTANK_IP:
+				case SiteItem.SType.AIRBAS:
+				case SiteItem.SType.AIRINT:
+				case SiteItem.SType.AIRADV:
+				case SiteItem.SType.AIRJET:
+				case SiteItem.SType.PZBAS:
+				case SiteItem.SType.PZINT:
+				case SiteItem.SType.PZADV:
+				case SiteItem.SType.PZMONSTER:
 					newType = checkType;
 					break;
 
 				// Cases that change mCurSize from the size buttons
 				case SiteItem.SType.LARGE_FAC:
-					newSize = SiteItem.FacSize.LARGE;
+					newSize = SiteItem.FacSize.LRG;
 					break;
 
 				case SiteItem.SType.MEDIUM_FAC:
-					newSize = SiteItem.FacSize.MEDIUM;
+					newSize = SiteItem.FacSize.MED;
 					break;
 			}
 
@@ -256,14 +256,14 @@ namespace Crisis {
 			UpgradeControl.TriState state;
 			foreach (UpgradeControl uc in mTypeControls) {
 				cost = mSite.GetUpgradeCostFromCurrent(uc.GetTheType(), aSize);
-				if (cost == Utility.UP_NOT_VALID) {
+				if (cost == SiteItem.NOT_AVAIL) {
 					state = UpgradeControl.TriState.INACTIVE;
 				} else {
 					state = (uc.GetTheType() == aType) ? UpgradeControl.TriState.ACTIVE : UpgradeControl.TriState.POSSIBLE;
 					if (uc.GetTheType() == mOrigType) {
 						// The original type shows "(cur)" instead of a number; the same applies to
 						// the original size below.
-						cost = Utility.UP_CUR_EQUIV;
+						cost = SiteItem.CURRENT;
 					}
 				}
 				if (state == UpgradeControl.TriState.ACTIVE) activeType = true;
@@ -273,12 +273,12 @@ namespace Crisis {
 			foreach (UpgradeControl uc in mSizeControls) {
 				SiteItem.FacSize size = TypeToSize(uc.GetTheType());
 				cost = mSite.GetUpgradeCostFromCurrent(aType, size);
-				if (cost == Utility.UP_NOT_VALID) {
+				if (cost == SiteItem.NOT_AVAIL) {
 					state = UpgradeControl.TriState.INACTIVE;
 				} else {
 					state = (size == aSize) ? UpgradeControl.TriState.ACTIVE : UpgradeControl.TriState.POSSIBLE;
 					if (size == mOrigSize) {
-						cost = Utility.UP_CUR_EQUIV;
+						cost = SiteItem.CURRENT;
 					}
 				}
 
@@ -293,16 +293,16 @@ namespace Crisis {
 		private int DetermineCost(SiteItem.SType aType, SiteItem.FacSize aSize) {
 			// Unchanged selection; callers map this marker to a zero cost.
 			if ((aType == mOrigType) && (aSize == mOrigSize)) {
-				return Utility.UP_CUR_EQUIV;
+				return SiteItem.CURRENT;
 			}
 
 			// Can't make this smaller or type, and must be researched.
 			if ((SiteItem.IsTypeLessThan(aType, mOrigType)) || (aSize < mOrigSize)) {
-				return Utility.UP_NOT_VALID;
+				return SiteItem.NOT_AVAIL;
 			}
 
 			if (!IsResearched(aType)) {
-				return Utility.UP_NOT_VALID;
+				return SiteItem.NOT_AVAIL;
 			}
 
 			return mSite.GetUpgradeCostFromCurrent(aType, aSize);
@@ -310,12 +310,12 @@ namespace Crisis {
 
 		private SiteItem.SType SizeToType(SiteItem.FacSize aSize) {
 			switch (aSize) {
-				case SiteItem.FacSize.MEDIUM:
+				case SiteItem.FacSize.MED:
 					return SiteItem.SType.MEDIUM_FAC;
-				case SiteItem.FacSize.LARGE:
+				case SiteItem.FacSize.LRG:
 					return SiteItem.SType.LARGE_FAC;
 				default:
-					return SiteItem.SType.ARMYFAC_IP;
+					return SiteItem.SType.ARMY;
 			}
 		}
 
@@ -325,11 +325,11 @@ namespace Crisis {
 		private SiteItem.FacSize TypeToSize(SiteItem.SType curType) {
 			switch(curType) {
 				case SiteItem.SType.MEDIUM_FAC:
-					return SiteItem.FacSize.MEDIUM;
+					return SiteItem.FacSize.MED;
 				case SiteItem.SType.LARGE_FAC:
-					return SiteItem.FacSize.LARGE;
+					return SiteItem.FacSize.LRG;
 				default:
-					return SiteItem.FacSize.SIMPLE;
+					return SiteItem.FacSize.SML;
 			}
 		}
 
@@ -340,7 +340,7 @@ namespace Crisis {
 			}
 
 			// General types can only start small (for our purposes).
-			return SiteItem.FacSize.SIMPLE;
+			return SiteItem.FacSize.SML;
 		}
 
 		/// <summary>
@@ -348,13 +348,13 @@ namespace Crisis {
 		/// </summary>
 		public bool IsResearched(SiteItem.SType aType) {
 			switch (aType) {
-				case SiteItem.SType.ADVTANK_IP:
+				case SiteItem.SType.PZADV:
 					return ResearchItem.IsResearched("Advanced Panzers");
-				case SiteItem.SType.MONTANK_IP:
+				case SiteItem.SType.PZMONSTER:
 					return ResearchItem.IsResearched("Monster Panzers");
-				case SiteItem.SType.ADVFIGHTER_IP:
+				case SiteItem.SType.AIRADV:
 					return ResearchItem.IsResearched("Advanced Prop Fighters");
-				case SiteItem.SType.MONFIGHTER_IP:
+				case SiteItem.SType.AIRJET:
 					return ResearchItem.IsResearched("Jet Fighters");
 				default:
 					return true;
@@ -367,7 +367,7 @@ namespace Crisis {
 			int cost = DetermineCost(mCurType, mCurSize);
 
 			// If this is just the same as the original value, set it to 0.
-			if (cost == Utility.UP_CUR_EQUIV) {
+			if (cost == SiteItem.CURRENT) {
 				cost = 0;
 			}
 

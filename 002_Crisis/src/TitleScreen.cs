@@ -43,7 +43,7 @@ namespace Crisis
             BorderPen = new Pen(Brushes.Black, 3);
             // Defaults to random/Medium, so Start works before any click and that radio button
             // shows selected on the first draw.
-            mCurrentPack = Utility.PackButtonNameGeneral(BUTTONTYPE_GAMETYPE, "random", GameAttributeComplexList.GameLevel.Medium.ToString());
+            mCurrentPack = Utility.PackButtonNameGeneral(BUTTONTYPE_GAMETYPE, "random", GameAttributeComplexList.GameLevel.MEDIUM.ToString());
             mTitleGame = aTitleGame;
         }
 
@@ -86,13 +86,13 @@ namespace Crisis
             TextDrawer.AddDoubleText(aDrawL, aX, y, aTitle, aHdrFont, Brushes.DarkBlue, Brushes.LightGray);
             y += dy;
 
-            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.Easy.ToString(), "Easy", Brushes.Blue, Brushes.Black, false);
+            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.EASY.ToString(), "Easy", Brushes.Blue, Brushes.Black, false);
             y += dy;
-            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.Medium.ToString(), "Medium", Brushes.Blue, Brushes.Black, false);
+            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.MEDIUM.ToString(), "Medium", Brushes.Blue, Brushes.Black, false);
             y += dy;
-            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.Hard.ToString(), "Hard", Brushes.Blue, Brushes.Black, false);
+            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.HARD.ToString(), "Hard", Brushes.Blue, Brushes.Black, false);
             y += dy;
-            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.Expert.ToString(), "Expert", Brushes.Blue, Brushes.Black, false);
+            AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.EXPERT.ToString(), "Expert", Brushes.Blue, Brushes.Black, false);
         }
 
         private void AddRadioText(int aX, int y, List<Drawer> aDrawL, Font aHdrFont, Brush aRadioColor, string aButtonName, string aButtonType, string aText, Brush aText1Color, Brush aText2Color, bool aIsSelected)

@@ -27,7 +27,7 @@ namespace Crisis {
             mState = TriState.INACTIVE;
             mDesc = "";
             mCost = 0;
-            mType = SiteItem.SType.NOT_SET;
+            mType = SiteItem.SType.NONE;
         }
 
         public UpgradeControl(SiteItem.SType aType, TriState aState, String aDesc, int aCost) {
@@ -75,36 +75,36 @@ namespace Crisis {
 
         private void InitImage() {
             switch (mType) {
-                case SiteItem.SType.MONFIGHTER_IP:
+                case SiteItem.SType.AIRJET:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.airfac;
                     this.symbolBtn.BackColor = Utility.MonsterColor;
                     break;
-                case SiteItem.SType.ADVFIGHTER_IP:
+                case SiteItem.SType.AIRADV:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.airfac;
                     this.symbolBtn.BackColor = Utility.AdvColor;
                     break;
-                case SiteItem.SType.INTFIGHTER_IP:
+                case SiteItem.SType.AIRINT:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.airfac;
                     this.symbolBtn.BackColor = Utility.IntColor;
                     break;
-                case SiteItem.SType.BASFIGHTER_IP:
+                case SiteItem.SType.AIRBAS:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.airfac;
                     this.symbolBtn.BackColor = Utility.BasColor;
                     break;
 
-                case SiteItem.SType.MONTANK_IP:
+                case SiteItem.SType.PZMONSTER:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.tankfac;
                     this.symbolBtn.BackColor = Utility.MonsterColor;
                     break;
-                case SiteItem.SType.ADVTANK_IP:
+                case SiteItem.SType.PZADV:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.tankfac;
                     this.symbolBtn.BackColor = Utility.AdvColor;
                     break;
-                case SiteItem.SType.INTTANK_IP:
+                case SiteItem.SType.PZINT:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.tankfac;
                     this.symbolBtn.BackColor = Utility.IntColor;
                     break;
-                case SiteItem.SType.BASTANK_IP:
+                case SiteItem.SType.PZBAS:
                     this.symbolBtn.Image = global::Crisis.Properties.Resources.tankfac;
                     this.symbolBtn.BackColor = Utility.BasColor;
                     break;
@@ -134,9 +134,9 @@ namespace Crisis {
         private void ShowCost() {
             String costString;
             // Only the two marker values get text; a real cost leaves the second line blank.
-            if (mCost == Utility.UP_NOT_VALID) {
+            if (mCost == SiteItem.NOT_AVAIL) {
                 costString = "(-)";
-            } else if (mCost == Utility.UP_CUR_EQUIV) {
+            } else if (mCost == SiteItem.CURRENT) {
                 costString = "(cur)";
             } else {
                 costString = "";

@@ -29,6 +29,7 @@ namespace Crisis
     /// </summary>
     CRITICAL = 0, MODERATE = 1, MINOR = 2, NONE = 3
     }
+    public const int FLAGS_NONE = 0; // no SiteImageCluster.SHOW_* flag
     public const string TYPE_CROSSHAIRS_HEAVY = "crosshairsHeavy";
     public const string TYPE_CROSSHAIRS_MEDIUM = "crosshairsMedium";
     public const string TYPE_CROSSHAIRS_LIGHT = "crosshairsLight";

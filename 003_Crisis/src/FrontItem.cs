@@ -27,6 +27,10 @@ namespace Crisis
         public const String WESTERN_FRONT = "Western";
         public const String NORTHERN_FRONT = "Northern";
         public const String EASTERN_FRONT = "Eastern";
+        /// <summary>
+        /// PercentOwned of a fully held region.
+        /// </summary>
+        public const int HP_PER_REGION = 100;
 
         private string mName;
         private RegionList mRegions;

@@ -1091,7 +1091,8 @@ namespace Crisis
             ARMY,
             AA,
             INFL,
-            UNKNOWN
+            UNKNOWN,
+            All_Fighter // every fighter type at once, on the air screen
         };
     }
 }

@@ -30,7 +30,9 @@ namespace Crisis
         {
             DAYLIGHT = 0,
             NIGHT,
-            ITALY
+            ITALY,
+            REV,
+            GROUND_ATTACK
         }
 
         private int mRaidId;

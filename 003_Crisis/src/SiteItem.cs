@@ -62,7 +62,9 @@ namespace Crisis {
 		public enum FacSize { SML, MED, LRG }
 		public enum SType {
 			// The sequence of elements here must match the Java code else the DB & GUIs will get confused
-			ARMY, AIRBAS, AIRINT, AIRADV, AIRJET, SPECIAL1, SPECIAL2, INVASION, UBOAT, GENERAL, PZBAS, PZINT, PZADV, PZMONSTER, NONE
+			ARMY, AIRBAS, AIRINT, AIRADV, AIRJET, SPECIAL1, SPECIAL2, INVASION, UBOAT, GENERAL, PZBAS, PZINT, PZADV, PZMONSTER, NONE,
+			// Size tiles of the upgrade dialog, turned into FacSize by SiteUpgradeForm
+			LARGE_FAC, MEDIUM_FAC
 		}
 		public enum SiteButtonType { SITE, HAIR, FULL }
 

@@ -62,7 +62,11 @@ namespace Crisis
             TITLE,
             NEXTROUND,
             NEXTTURN,
-            NONE
+            NONE,
+            AADefend,
+            NEW_FIRECAST_PLAYER,
+            DECLARE_EVENT,
+            NEW_SEASON_ACTIONS
         }
 
         public const int NORMAL_BOX_WIDTH = 60;

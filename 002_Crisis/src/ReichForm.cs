@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+namespace Crisis {
+	// Placeholder under construction.
+	public class ReichForm : Form {
+	}
+}
