@@ -173,20 +173,20 @@ namespace Crisis
 
         // Axis
         MapDrawController.AddUnitsCenteredAt(aFront, aX - 70, aY - 60, MapDrawController.HeadDir.LEFT, 
-          axisLossesL,  Utility.Side.WESTALLY,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, false,
+          axisLossesL,  Utility.Side.AXIS,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, false,
           aDrawL, Brushes.White);
         MapDrawController.AddTerritoryCenteredAt(mDrawControl, aDrawL, aX, aY-60, Crisis.Properties.Resources.naziflag, axisCountries, headerFont, MapDrawController.HeadDir.UP);
         MapDrawController.AddUnitsCenteredAt(aFront, aX + 70, aY - 60, MapDrawController.HeadDir.RIGHT, 
-          axisArmiesL,  Utility.Side.WESTALLY,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, !aIsPrevious,
+          axisArmiesL,  Utility.Side.AXIS,  statsFont, MapDrawController.HeadDir.UP, mDrawControl, !aIsPrevious,
           aDrawL, Brushes.White);
 
         // Allies
         MapDrawController.AddUnitsCenteredAt(aFront, aX - 70, aY + 60, MapDrawController.HeadDir.LEFT, 
-          alliedLossesL, Utility.Side.AXIS, statsFont, MapDrawController.HeadDir.DOWN, mDrawControl, false,
+          alliedLossesL, Utility.Side.WESTALLY, statsFont, MapDrawController.HeadDir.DOWN, mDrawControl, false,
           aDrawL, Brushes.White);
         MapDrawController.AddTerritoryCenteredAt(mDrawControl, aDrawL, aX, aY+60, Crisis.Properties.Resources.usbflag, alliedCountries, headerFont, MapDrawController.HeadDir.DOWN);
         MapDrawController.AddUnitsCenteredAt(aFront, aX + 70, aY + 60, MapDrawController.HeadDir.RIGHT, 
-          alliedArmiesL, Utility.Side.AXIS, statsFont, MapDrawController.HeadDir.DOWN, mDrawControl, false,
+          alliedArmiesL, Utility.Side.WESTALLY, statsFont, MapDrawController.HeadDir.DOWN, mDrawControl, false,
           aDrawL, Brushes.White);
       }
       else

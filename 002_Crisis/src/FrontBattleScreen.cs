@@ -193,6 +193,7 @@ namespace Crisis
 
             int fullLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.FULL_LEFT);
             int heavyLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.HEAVY_LEFT);
+            int medLeftLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.MEDIUM_LEFT);
             int evenLoss = Utility.Work.Flanks.GetDistributionLoss(level, FlankList.Distribution.EVEN);
 
             // The selected distribution is drawn white and the others light grey.
@@ -206,7 +207,7 @@ namespace Crisis
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_DIST_MEDIUM, distrMedLeftArea,
                 fl.CurrentDistribution == FlankList.Distribution.MEDIUM_LEFT ? Brushes.White : Brushes.LightGray,
-                Pens.Black, "Med Left\r\n" + heavyLeftLoss + "% Loss", unitFont, Brushes.Black));
+                Pens.Black, "Med Left\r\n" + medLeftLoss + "% Loss", unitFont, Brushes.Black));
 
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_DIST_EVEN, distrEvenArea,
