@@ -95,7 +95,7 @@ namespace Crisis
             List<Drawer> vDrawList = new List<Drawer>();
             // The site list is reloaded on every draw, so changes such as added AA show up
             // immediately.
-            List<ExtendedSiteItem> vSiteL = MapDrawController.LoadMapSiteList(true, false, false);
+            List<ExtendedSiteItem> vSiteL = MapDrawController.LoadMapSiteList(true, false, true);
             CurAirSetup(vDrawList, mDrawControl, vSiteL);
             SetModeButtons(vDrawList, true, false, false);
             mDrawControl.Draw(vDrawList);

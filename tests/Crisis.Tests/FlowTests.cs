@@ -26,5 +26,19 @@ namespace Crisis.Tests
                 Assert.DoesNotContain(g.Drawn, d => d is TextButtonDrawer b && b.Name == FrontBattleScreen.BTN_DIST_MEDIUM);
             }
         }
+
+        [Fact]
+        public void AirScreenListsNightRaidsToo()
+        {
+            using (var g = StartAtIndustry())
+            {
+                Utility.Work.UseNightBombers = true;
+                Utility.Work.DoRaidSetup();
+                Assert.Contains(Utility.Work.Raids.TheListValue, r => r.RType == RaidItem.RaidType.NIGHT);
+                g.Click("airBtn");
+                Assert.Equal(GameStateItem.StateName.CURAIR_ORDERS, g.State);
+                Assert.Equal(Utility.Work.Raids.GetCount(), g.Drawn.OfType<ImageButtonDrawer>().Count(b => b.Name.StartsWith(CurAirScreen.BTN_AIR_SELECTRAID)));
+            }
+        }
     }
 }
