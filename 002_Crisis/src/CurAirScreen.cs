@@ -317,7 +317,7 @@ namespace Crisis
             aDrawL.Add(vForeText);
         }
 
-        private void DrawEffectsSection(List<Drawer> aDrawL, Rectangle rectangle, Control aParent, RaidItem aRi, SiteItem aSi)
+        public void DrawEffectsSection(List<Drawer> aDrawL, Rectangle rectangle, Control aParent, RaidItem aRi, SiteItem aSi)
         {
             int vY = rectangle.Y + 20;
             Font vBigFont = new Font("Arial", 16, FontStyle.Bold);
@@ -822,7 +822,7 @@ namespace Crisis
         /// Even indexes go to x 1250 and odd indexes to x 1410, in rows 140 apart starting at y 70.
         /// Index 6 and every higher index all map to (1250, 490).
         /// </summary>
-        private void SetRaidSummaryCenter(int i, out int x, out int y)
+        public void SetRaidSummaryCenter(int i, out int x, out int y)
         {
             int leftX = 1410;
             int rightX = 1250;
