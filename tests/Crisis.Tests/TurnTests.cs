@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Crisis;
+using Xunit;
+using S = Crisis.GameStateItem.StateName;
+
+namespace Crisis.Tests
+{
+    public class TurnTests
+    {
+        private static Game StartAtIndustry()
+        {
+            var g = new Game();
+            g.StartRandomGame(GameAttributeComplexList.GameLevel.EASY);
+            g.Click("nextBtn");
+            return g;
+        }
+
+        [Fact]
+        public void EndTurnRunsTheTurnBackToTheIndustryMap()
+        {
+            using (var g = StartAtIndustry())
+            {
+                var states = new HashSet<S>();
+                var titles = new List<string>();
+                // Turns are ended until an offensive has been fought to its end.
+                for (int turn = 0; turn < 10 && !titles.Any(t => t.Contains("End of Offensive")); turn++)
+                {
+                    DateTime date = Utility.Work.CurrentTurn;
+                    g.Control<Button>("endTurnButton").PerformClick();
+                    for (int step = 0; step < 60 && g.State != S.INDUSTRY; step++)
+                    {
+                        states.Add(g.State);
+                        if (g.State == S.FRONTBATTLE_ORDERS)
+                        {
+                            titles.Add(g.Drawn.OfType<TextDrawer>().First(t => t.Text.Contains(" Front, ")).Text);
+                            if (g.Drawn.Any(d => d is TextButtonDrawer b && b.Name == FrontBattleScreen.BTN_RESOLVE_HOLD))
+                            {
+                                g.Click(FrontBattleScreen.BTN_RESOLVE_HOLD);
+                                g.Click(FrontBattleScreen.BTN_DIST_FULLLEFT);
+                                Assert.Equal(FlankList.Distribution.FULL_LEFT, Utility.Work.Flanks.CurrentDistribution);
+                            }
+                        }
+                        g.Click("nextBtn");
+                    }
+                    Assert.Equal(S.INDUSTRY, g.State);
+                    Assert.Equal(date.AddMonths(1), Utility.Work.CurrentTurn);
+                }
+                Assert.Subset(states, new HashSet<S> { S.PREVAIR_RESULTS, S.FRONTBATTLE_ORDERS, S.STARTT_SUMMARY });
+                Assert.Contains(titles, t => t.EndsWith("Week 1"));
+                Assert.Contains(titles, t => t.EndsWith("Results"));
+                Assert.Contains(titles, t => t.EndsWith("End of Offensive"));
+                Assert.Contains(g.Seen, f => f.Text == "Turn Summary");
+            }
+        }
+
+        [Theory]
+        [InlineData("prevTurnIndustrialResultsToolStripMenuItem", S.PRODUCTION, "nextBtn")]
+        [InlineData("scoreBoardMenuItem", S.STARTT_SUMMARY, "nextBtn")]
+        [InlineData("situationMapToolStripMenuItem", S.PREVGROUND_RESULTS, "nextBtn")]
+        [InlineData("currentTurnGroundSituationToolStripMenuItem", S.CURGROUND_ORDERS, "facBtn")]
+        [InlineData("prevTurnAirCombatResultsToolStripMenuItem", S.PREVAIR_RESULTS, "nextBtn")]
+        [InlineData("currentAirSituationToolStripMenuItem", S.CURAIR_ORDERS, "facBtn")]
+        public void MenuScreenReturnsToTheIndustryMap(string aMenu, S aScreen, string aBack)
+        {
+            using (var g = StartAtIndustry())
+            {
+                g.Menu(aMenu);
+                Assert.Equal(aScreen, g.State);
+                g.Click(aBack);
+                Assert.Equal(S.INDUSTRY, g.State);
+                Assert.Contains(g.Drawn, d => d is ImageButtonDrawer b && b.Name == "airBtn");
+            }
+        }
+    }
+}
