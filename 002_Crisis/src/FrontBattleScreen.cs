@@ -53,14 +53,14 @@ namespace Crisis
             Commander curCmdr = curFront.CommanderValue;
 
             // Both results states share one results layout; every other state, including
-            // STARTOFFENSIVE, gets the orders layout with the resolve and distribution buttons.
+            // START_OFFENSE, gets the orders layout with the resolve and distribution buttons.
             if ((NextState == GameStateItem.StateName.ROUND_RESULTS)||
                 (NextState == GameStateItem.StateName.END_OFFENSE))
             {
                 actualDT = DisplayType.RESULTS;
             }
 
-            // STARTOFFENSIVE is checked first, so it counts as pre-offensive whatever the round;
+            // START_OFFENSE is checked first, so it counts as pre-offensive whatever the round;
             // past round 50 it is the end of the offensive, and otherwise a single round's
             // results.
             if (NextState == GameStateItem.StateName.START_OFFENSE)
@@ -438,7 +438,7 @@ namespace Crisis
         public void EnterState(FrontBattleEnterArgs aArg)
         {
             // On a null argument the front and next state keep their old values, which default to
-            // "Eastern" and STARTOFFENSIVE.
+            // "Eastern" and START_OFFENSE.
             if (aArg is null) ResultBox.ShowError("FrontBattleScreen.EnterState: got null arg");
             else
             {

@@ -99,24 +99,24 @@ namespace Crisis
 
 				ExtendedSiteItem.RepairNeed repairState = ExtendedSiteItem.RepairNeed.NONE;
 				// Repair state is set by overrides, in order; each later test wins. Example: MaxHp
-				// 9, Hp 5 gives BROKEN_DOWN from the gap of 4, then MINOR_DAMAGE because
+				// 9, Hp 5 gives MINOR from the gap of 4, then MODERATE because
 				// 9*0.66=5.94 >= 5.
 				if ((siteI.MaxHpValue - siteI.HpValue) >= 3)
 				{
 					repairState = ExtendedSiteItem.RepairNeed.MINOR;
 				}
-				// A site at 0 HP or below skips the damage grading and keeps BROKEN_DOWN, or
-				// NO_DANGER when its max is under 3.
+				// A site at 0 HP or below skips the damage grading and keeps MINOR, or
+				// NONE when its max is under 3.
 				if (siteI.HpValue > 0)
 				{
-					// Any live site at 1 or 2 HP falls into both tests and ends as MAJOR_DAMAGE,
+					// Any live site at 1 or 2 HP falls into both tests and ends as CRITICAL,
 					// whatever its max.
 					if ((siteI.MaxHpValue) * 0.66 >= siteI.HpValue || siteI.HpValue <= 2)
 					{
 						repairState = ExtendedSiteItem.RepairNeed.MODERATE;
 					}
-					// Example: MaxHp 9 gives 9*0.33=2.97, so Hp 2 is MAJOR_DAMAGE and Hp 3 stays
-					// MINOR_DAMAGE.
+					// Example: MaxHp 9 gives 9*0.33=2.97, so Hp 2 is CRITICAL and Hp 3 stays
+					// MODERATE.
 					if ((siteI.MaxHpValue) * 0.33 >= siteI.HpValue || siteI.HpValue <= 2)
 					{
 						repairState = ExtendedSiteItem.RepairNeed.CRITICAL;
@@ -136,7 +136,7 @@ namespace Crisis
 				{
 					int size = nextRaid.GetCombatPoints();
 					// Raid size is graded against the current distribution range; both bounds are
-					// inclusive for MEDIUM_RAID. Example: min 10, max 20 gives 9 SMALL, 10 to 20
+					// inclusive for MEDIUM. Example: min 10, max 20 gives 9 SMALL, 10 to 20
 					// MEDIUM, 21 LARGE.
 					if (size < raidMin)
 					{

@@ -68,7 +68,7 @@ namespace Crisis
                 CurAirScreen.DoubleTextDraw(aDrawL, GAIN_COLUMN, 520, "AXIS", frontFont, Brushes.Black, Brushes.White);
                 TotalGroundLine(aDrawL, "Total Current Ground", 550, frontFont, headerFont, aParent);
 
-                // The Next button's packed name points at Draws, but MouseClick below ignores the
+                // The Next button's packed name carries NEXTTURN, but MouseClick below ignores the
                 // name.
                 string  bName = Utility.PackButtonNameGeneral("nextBtn", Utility.DisplayMode.NEXTTURN.ToString(), "");
                 // A new, larger font for the button only; the rows above have already used the 18
@@ -190,7 +190,7 @@ namespace Crisis
 
         public void MouseClick(string aButtonName, Point aMouseLoc)
         {
-            // Any click, not only Next, moves the game to Draws.
+            // Any click, not only Next, moves the game to INDUSTRY.
             Utility.Gsl.EnterDrawState(GameStateItem.StateName.INDUSTRY, GameStateItem.StateName.INDUSTRY);
         }
 

@@ -17,7 +17,7 @@ namespace Crisis
         // ==========
         private static Logger logger = LogManager.GetCurrentClassLogger();
         /// <summary>
-        /// Defaults to Draws; EnterState can change it before the screen is shown.
+        /// Defaults to INDUSTRY; EnterState can change it before the screen is shown.
         /// </summary>
         GameStateItem.StateName NextState { get; set; }
 
