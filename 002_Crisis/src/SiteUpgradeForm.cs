@@ -71,9 +71,9 @@ namespace Crisis {
 			titleLbl.Text = "Update " + mSite.NameValue + " Installation ("+ Utility.Work.InfluencePoints + " Infl)";
 			mOrigSize = GetGeneralAsSmall(mSite);
 			mOrigType = mSite.TypeValue;
-			// ARMYFAC_IP has no type control, so keeping it would leave no active type and every
+			// A city (GENERAL) has no type control, so keeping it would leave no active type and every
 			// click would be rejected. A medium basic-fighter factory is preselected instead.
-			if (mOrigType == SiteItem.SType.ARMY) {
+			if (mOrigType == SiteItem.SType.GENERAL) {
 				mCurSize = SiteItem.FacSize.MED;
 				mCurType = SiteItem.SType.AIRBAS;
 			} else {
@@ -166,12 +166,14 @@ namespace Crisis {
 				ResultBox.ShowError("Invalid Upgrade");
 				this.DialogResult = DialogResult.No;
 				Close();
+				return;
 			}
 
 			if (cost == 0) {
 				ResultBox.ShowError("No Upgrade");
 				this.DialogResult = DialogResult.No;
 				Close();
+				return;
 			}
 
 			// Set the new type and size.
