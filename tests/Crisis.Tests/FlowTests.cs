@@ -6,18 +6,10 @@ namespace Crisis.Tests
 {
     public class FlowTests
     {
-        private static Game StartAtIndustry()
-        {
-            var g = new Game();
-            g.StartRandomGame(GameAttributeComplexList.GameLevel.MEDIUM);
-            g.Click("nextBtn");
-            return g;
-        }
-
         [Fact]
         public void CommanderBattleReturnsToDrawnIndustryMap()
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry())
             {
                 g.Click("commanderBtn:Western:face");
                 Assert.Equal(GameStateItem.StateName.FRONTBATTLE_ORDERS, g.State);
@@ -30,7 +22,7 @@ namespace Crisis.Tests
         [Fact]
         public void AirScreenListsNightRaidsToo()
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry())
             {
                 Utility.Work.UseNightBombers = true;
                 Utility.Work.DoRaidSetup();

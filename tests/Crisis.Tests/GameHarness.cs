@@ -105,6 +105,15 @@ namespace Crisis.Tests
             Application.DoEvents();
         }
 
+        /// <summary>A new game with a random start at the level, on the industry map.</summary>
+        public static Game AtIndustry(GameAttributeComplexList.GameLevel aLevel = GameAttributeComplexList.GameLevel.MEDIUM)
+        {
+            var g = new Game();
+            g.StartRandomGame(aLevel);
+            g.Click("nextBtn");
+            return g;
+        }
+
         /// <summary>Starts a random game at the level from the title screen.</summary>
         public void StartRandomGame(GameAttributeComplexList.GameLevel aLevel)
         {

@@ -39,6 +39,10 @@ namespace Crisis.Tests
                 string errmsg;
                 Assert.True(Utility.Work.GameAttributes.IsInDifficultyRange(GameAttributeComplexList.GameLevel.EXPERT, out errmsg), errmsg);
                 Assert.DoesNotContain(g.Seen, f => f is NewGameForm);
+                Assert.Contains(g.Seen, f => f.Text == "Turn Summary");
+                g.Click("nextBtn");
+                Assert.Equal(GameStateItem.StateName.INDUSTRY, g.State);
+                Assert.EndsWith("December 1, 1943", g.Control<Label>("titleLbl").Text);
             }
         }
 

@@ -19,15 +19,6 @@ namespace Crisis.Tests
                 .Where(n => n.StartsWith(CurAirScreen.BTN_AIR_SELECTRAID + ":")).ToList();
         }
 
-        private static Game StartAtIndustry()
-        {
-            var g = new Game();
-            g.StartRandomGame(GameAttributeComplexList.GameLevel.MEDIUM);
-            g.Click("nextBtn");
-            Assert.Equal(GameStateItem.StateName.INDUSTRY, g.State);
-            return g;
-        }
-
         /// <summary>Each raid shown by its own button and, once selected, its target, losses and HP.</summary>
         private static void AssertShowsRaid(Game g, int aIdx)
         {
@@ -46,7 +37,7 @@ namespace Crisis.Tests
         [Fact]
         public void EndTurnShowsEveryRaidThenNextGoesOnToTheOffensives()
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry())
             {
                 g.Control<Button>("endTurnButton").PerformClick();
                 Application.DoEvents();
@@ -68,7 +59,7 @@ namespace Crisis.Tests
         [Fact]
         public void MenuShowsLastTurnsRaidsAndNextReturnsToIndustry()
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry())
             {
                 g.Control<Button>("endTurnButton").PerformClick();
                 Application.DoEvents();
@@ -98,7 +89,7 @@ namespace Crisis.Tests
         [Fact]
         public void MenuWithNoRaidsLastTurnSaysSoAndNextReturnsToIndustry()
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry())
             {
                 g.Menu("prevTurnAirCombatResultsToolStripMenuItem");
                 Assert.Equal(GameStateItem.StateName.PREVAIR_RESULTS, g.State);

@@ -9,14 +9,6 @@ namespace Crisis.Tests
 {
     public class ReichTests
     {
-        private static Game Start()
-        {
-            var g = new Game();
-            g.StartRandomGame(GameAttributeComplexList.GameLevel.MEDIUM);
-            g.Click("nextBtn");
-            return g;
-        }
-
         /// <summary>
         /// Opens Reich > Purchase Reich Items and presses the named button when aPress is set;
         /// returns whether the button was on before and after (asserting in the timer would hang).
@@ -60,7 +52,7 @@ namespace Crisis.Tests
         [Fact]
         public void PurchasedAAFillsABoxAndCostsInfluence()
         {
-            using (var g = Start())
+            using (var g = Game.AtIndustry())
             {
                 int infl = Utility.Work.InfluencePoints;
                 Assert.Equal(new[] { "aaItem", "repairItem", null, null }, Boxes(g));
@@ -74,7 +66,7 @@ namespace Crisis.Tests
         [Fact]
         public void RocketFighterOfferedOnlyOnceResearched()
         {
-            using (var g = Start())
+            using (var g = Game.AtIndustry())
             {
                 Assert.Equal(new[] { false, false }, Buy(g, "buyRocketFtrBtn", false));
 
@@ -91,7 +83,7 @@ namespace Crisis.Tests
         [Fact]
         public void AABoxRaisesAAOnThePickedSiteAndEmpties()
         {
-            using (var g = Start())
+            using (var g = Game.AtIndustry())
             {
                 var before = Sites().ToDictionary(s => s, s => s.AALevel);
                 ClickBox(g, "reich0Pb");
@@ -105,7 +97,7 @@ namespace Crisis.Tests
         [Fact]
         public void RepairBoxRepairsTheDamagedSiteOrKeepsTheItemWhenNothingIsDamaged()
         {
-            using (var g = Start())
+            using (var g = Game.AtIndustry())
             {
                 foreach (SiteItem s in Sites())
                 {
@@ -127,7 +119,7 @@ namespace Crisis.Tests
         [Fact]
         public void NewTurnRaidsTargetDistinctReachableAxisSites()
         {
-            using (var g = Start())
+            using (var g = Game.AtIndustry())
             {
                 RaidItem[] raids = Utility.Work.Raids.TheListValue.ToArray();
                 Assert.NotEmpty(raids);

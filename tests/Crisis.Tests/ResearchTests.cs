@@ -28,14 +28,6 @@ namespace Crisis.Tests
             };
         }
 
-        private static Game Started()
-        {
-            var g = new Game();
-            g.StartRandomGame(GameAttributeComplexList.GameLevel.MEDIUM);
-            g.Click("nextBtn");
-            return g;
-        }
-
         /// <summary>The new turn as the end of a turn's chain enters it, then on to the industry map.</summary>
         private static void EndTurn(Game g)
         {
@@ -51,7 +43,7 @@ namespace Crisis.Tests
         [Fact]
         public void MenuChoosesOnOkAndRestoresOnCancel()
         {
-            using (var g = Started())
+            using (var g = Game.AtIndustry())
             {
                 Choose(g, ResearchItem.FAUST_NAME);
                 g.Menu("researchToolStripMenuItem");
@@ -70,7 +62,7 @@ namespace Crisis.Tests
         [Fact]
         public void TurnsAddPointsUntilCompletedThenAskForTheNext()
         {
-            using (var g = Started())
+            using (var g = Game.AtIndustry())
             {
                 Choose(g, ResearchItem.INCINFL_NAME);
                 g.Menu("researchToolStripMenuItem");
@@ -110,7 +102,7 @@ namespace Crisis.Tests
         [Fact]
         public void StartOptionsCompleteOrRemoveTechs()
         {
-            using (var g = Started())
+            using (var g = Game.AtIndustry())
             {
                 int asked = Asked(g);
                 AdjustStart(g, GameAttributeComplexList.START_JET_ID, GameAttributeComplexList.START_ADV_AIR_ID,
@@ -133,7 +125,7 @@ namespace Crisis.Tests
         [Fact]
         public void SaveThenLoadBringsTheResearchBack()
         {
-            using (var g = Started())
+            using (var g = Game.AtIndustry())
             {
                 Choose(g, ResearchItem.INCINFL_NAME);
                 g.Menu("researchToolStripMenuItem");

@@ -14,14 +14,6 @@ namespace Crisis.Tests
     /// </summary>
     public class SiteTests
     {
-        private static Game Industry()
-        {
-            var g = new Game();
-            g.StartRandomGame(GameAttributeComplexList.GameLevel.MEDIUM);
-            g.Click("nextBtn");
-            return g;
-        }
-
         /// <summary>Clicks the site's button; a raided site is clicked on its site area inside the crosshairs.</summary>
         private static void ClickSite(Game g, string aSite)
         {
@@ -60,7 +52,7 @@ namespace Crisis.Tests
         [Fact]
         public void UpgradeBuysAnAffordableSizeAndSpendsTheInfluenceShown()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 SiteItem s = Site("Gottingen");
                 Utility.Work.InfluencePoints = 10;
@@ -84,7 +76,7 @@ namespace Crisis.Tests
         [Fact]
         public void CityUpgradeStartsFromAMediumFighterFactoryAndTakesTypeAndSizeTiles()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 SiteItem s = Site("Dresden");
                 Assert.Equal(SiteItem.SType.GENERAL, s.TypeValue);
@@ -107,7 +99,7 @@ namespace Crisis.Tests
         [Fact]
         public void InvalidOrUnchangedUpgradeIsRefusedAndChangesNothing()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 SiteItem s = Site("Gottingen");
                 int influence = Utility.Work.InfluencePoints;
@@ -136,7 +128,7 @@ namespace Crisis.Tests
         [Fact]
         public void RepairUsesTheTurnsRepairItemOnTheSite()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 SiteItem s = Site("Gottingen");
                 s.HpValue = 10;
@@ -154,7 +146,7 @@ namespace Crisis.Tests
         [Fact]
         public void AddAAUsesTheTurnsAAItemOnTheSite()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 g.Answer = Steps(f => Press(f, "addAAButton"));
                 ClickSite(g, "Gottingen");
@@ -166,7 +158,7 @@ namespace Crisis.Tests
         [Fact]
         public void MoveAACostsInfluenceAndReturnsTheItem()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 SiteItem s = Site("Gottingen");
                 s.AALevel = AirCombatTables.AaType.MEDIUM;
@@ -182,7 +174,7 @@ namespace Crisis.Tests
         [Fact]
         public void AirRaidOpensTheAirScreenOnTheSitesRaid()
         {
-            using (var g = Industry())
+            using (var g = Game.AtIndustry())
             {
                 RaidItem raid = Enumerable.Range(0, Utility.Work.Raids.GetCount()).Select(i => Utility.Work.Raids[i])
                     .First(r => r.RType != RaidItem.RaidType.GROUND_ATTACK);

@@ -10,18 +10,10 @@ namespace Crisis.Tests
 {
     public class TurnTests
     {
-        private static Game StartAtIndustry()
-        {
-            var g = new Game();
-            g.StartRandomGame(GameAttributeComplexList.GameLevel.EASY);
-            g.Click("nextBtn");
-            return g;
-        }
-
         [Fact]
         public void EndTurnRunsTheTurnBackToTheIndustryMap()
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry(GameAttributeComplexList.GameLevel.EASY))
             {
                 var states = new HashSet<S>();
                 var titles = new List<string>();
@@ -65,7 +57,7 @@ namespace Crisis.Tests
         [InlineData("currentAirSituationToolStripMenuItem", S.CURAIR_ORDERS, "facBtn")]
         public void MenuScreenReturnsToTheIndustryMap(string aMenu, S aScreen, string aBack)
         {
-            using (var g = StartAtIndustry())
+            using (var g = Game.AtIndustry(GameAttributeComplexList.GameLevel.EASY))
             {
                 g.Menu(aMenu);
                 Assert.Equal(aScreen, g.State);
