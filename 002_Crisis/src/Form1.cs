@@ -949,7 +949,7 @@ namespace Crisis
                     ResultBox.ShowError("Unable to find Central front", null);
                     return;
                 }
-                wf.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
+                wf.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
                 isResearch = true;
             }
             // Runs once, after all the research-granting options, so the player picks a new
@@ -1047,19 +1047,20 @@ namespace Crisis
             {
                 Utility.Work.OffmapInfl -= 10;
             }
-            // Hands the current Eastern region and the three before it to the Axis, moving the
-            // cursor back once between each. For example, a cursor at 7 makes regions 7, 6, 5 and
-            // 4 Axis and leaves the cursor at 4. This needs CurIdxValue to be at least 3.
+            // Hands the current Eastern region and the three before it to the Soviets, moving the
+            // cursor back once between each, so the Germans start 3 areas back. For example, a
+            // cursor at 7 makes regions 7, 6, 5 and 4 Soviet and leaves the cursor at 4. This needs
+            // CurIdxValue to be at least 3.
             if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_RUSSIAN_DISASTER_ID))
             {
                 FrontItem ef = Utility.Work.Fronts.GetFrontByName("Eastern");
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.AXIS);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.EASTALLY);
                 ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.AXIS);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.EASTALLY);
                 ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.AXIS);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.EASTALLY);
                 ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.AXIS);
+                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.EASTALLY);
             }
             // Hands three Southern regions to the Allies, starting at the current one and moving
             // the cursor back twice. For example, a cursor at 5 gives regions 5, 4 and 3 and

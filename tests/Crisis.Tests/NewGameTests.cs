@@ -106,6 +106,35 @@ namespace Crisis.Tests
         }
 
         [Fact]
+        public void RussianDisasterStartsTheEasternFrontThreeRegionsBack()
+        {
+            using (var g = new Game())
+            {
+                g.Answer = PickAndOk(g, new List<bool>(), "Russian Disaster");
+                StartSelected(g, GameAttributeComplexList.GameLevel.HARD);
+                Assert.Equal(GameStateItem.StateName.STARTT_SUMMARY, g.State);
+                int axis, allied;
+                Utility.Work.Fronts.GetFrontByName("Eastern").RegionsValue.CountRegionsPerSide(out axis, out allied);
+                Assert.Equal(new[] { 9, 4 }, new[] { axis, allied });
+            }
+        }
+
+        [Fact]
+        public void AdvancedTanksJoinCentralsOneEntry()
+        {
+            using (var g = new Game())
+            {
+                g.Answer = PickAndOk(g, new List<bool>(), "Advanced Tanks");
+                StartSelected(g, GameAttributeComplexList.GameLevel.EASY);
+                Assert.Equal(GameStateItem.StateName.STARTT_SUMMARY, g.State);
+                MilUnitList central = Utility.GetFrontByName("Central").AxisArmiesValue;
+                var advTanks = Enumerable.Range(0, central.GetCount()).Select(central.GetItem)
+                    .Where(u => u.TypeValue == MilUnitItem.UnitType.ADVTANK).Select(u => u.CountValue);
+                Assert.Equal(new[] { 12 }, advTanks);
+            }
+        }
+
+        [Fact]
         public void CancelReturnsToTitle()
         {
             using (var g = new Game())
