@@ -247,13 +247,14 @@ namespace Crisis
         
         /// <summary>
         /// Each step returns early if the front, its defended region or the region's first site is
-        /// null, so the parts drawn up to that point stay on screen.
+        /// null, so the parts drawn up to that point stay on screen. A front with no defended region
+        /// yet (index below 1) draws no site, since GetDefendedRegion would mark it lost.
         /// </summary>
         private void DrawFirstSite(MapDrawControl mDrawControl, FrontItem curFront, int aX, int aY, List<Drawer> aDrawL)
         {
             Font regionFont = new Font("Arial", 18, FontStyle.Bold);
             Font cityFont = new Font("Arial", 14, FontStyle.Bold);
-            if (curFront is null) return;
+            if (curFront is null || curFront.RegionsValue.CurIdxValue < 1) return;
             RegionItem fRegion = curFront.GetDefendedRegion();
             if (fRegion is null) return;
             CurAirScreen.DoubleTextDraw(aDrawL, aX + 50, aY, "Region " + fRegion.PercentOwned + "% Axis", regionFont,

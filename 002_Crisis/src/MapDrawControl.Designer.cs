@@ -46,7 +46,7 @@ namespace Crisis
             // MapDrawControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.pictureBox1);
             this.Name = "MapDrawControl";
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();

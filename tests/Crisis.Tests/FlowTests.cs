@@ -11,11 +11,17 @@ namespace Crisis.Tests
         {
             using (var g = Game.AtIndustry())
             {
+                int central = Utility.GetFrontByName(FrontItem.CENTRAL_FRONT).RegionsValue.CurIdxValue;
                 g.Click("commanderBtn:Western:face");
                 Assert.Equal(GameStateItem.StateName.FRONTBATTLE_ORDERS, g.State);
                 g.Click("nextBtn");
                 Assert.Equal(GameStateItem.StateName.INDUSTRY, g.State);
                 Assert.DoesNotContain(g.Drawn, d => d is TextButtonDrawer b && b.Name == FrontBattleScreen.BTN_DIST_MEDIUM);
+                // Drawing the unopened Western front's battle screen leaves both fronts as they were.
+                Assert.Equal(-1, Utility.GetFrontByName(FrontItem.WESTERN_FRONT).RegionsValue.CurIdxValue);
+                Assert.Equal(central, Utility.GetFrontByName(FrontItem.CENTRAL_FRONT).RegionsValue.CurIdxValue);
+                g.Control<System.Windows.Forms.Button>("endTurnButton").PerformClick();
+                Assert.Equal(GameStateItem.StateName.PREVAIR_RESULTS, g.State);
             }
         }
 
