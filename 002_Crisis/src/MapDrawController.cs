@@ -371,6 +371,18 @@ namespace Crisis
 
 			case GameStateItem.StateName.INC_TURN:
 				{
+					// The turn's ground combat is over: each front keeps its armies, territories and
+					// the turn's date for the previous turn's ground screen.
+					foreach (FrontItem fi in Utility.Work.Fronts)
+					{
+						fi.PrevAxisArmiesValue = new MilUnitList(fi.AxisArmiesValue);
+						fi.PrevAlliedArmiesValue = new MilUnitList(fi.AlliedArmiesValue);
+						int axisCount, alliedCount;
+						fi.RegionsValue.CountRegionsPerSide(out axisCount, out alliedCount);
+						fi.PrevAxisTerritoriesValue = axisCount;
+						fi.PrevAlliedTerritoriesValue = alliedCount;
+						fi.PrevReportDateValue = Utility.FormatWordTime(Utility.Work.CurrentTurn);
+					}
 					Utility.Work.IncrementTurn();
 
 					List<ResultLine> mesgs = new List<ResultLine>();

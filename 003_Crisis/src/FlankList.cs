@@ -1080,6 +1080,9 @@ namespace Crisis
                 fi.PrevAxisLossesValue.AddToStock(item.AxisDeadPile);
                 fi.PrevAlliedLossesValue.AddToStock(item.AlliedDeadPile);
             }
+            // The regions lost in this offensive show as the retreat icon on the previous turn's
+            // ground screen.
+            fi.PrevAxisRetreatValue = RegionLoss;
 
             // Set up the flanks for the next battle. Moved to after setting fronnt
             // forces so UI could use flank forces

@@ -800,7 +800,7 @@ namespace Crisis
         }
 
         /// <summary>
-        /// Previous losses are reset for both sides on every front.
+        /// Previous losses and the retreat count are reset for both sides on every front.
         /// </summary>
         public void ClearGroundLosses()
         {
@@ -808,6 +808,7 @@ namespace Crisis
             {
                 fi.PrevAxisLossesValue.Reset();
                 fi.PrevAlliedLossesValue.Reset();
+                fi.PrevAxisRetreatValue = 0;
             }
         }
 

@@ -48,6 +48,54 @@ namespace Crisis.Tests
             }
         }
 
+        [Fact]
+        public void PreviousTurnGroundScreenShowsTheTurnFought()
+        {
+            using (var g = Game.AtIndustry(GameAttributeComplexList.GameLevel.EASY))
+            {
+                // Maneuver keeps a front quiet; Hold on the Eastern front makes its offensive
+                // certain, and an Eastern front left with 3 panzers loses regions to it.
+                foreach (FrontItem f in Utility.Work.Fronts) f.CommanderValue.Resolve = Commander.RESOLVE_MANEUVER;
+                FrontItem east = Utility.Work.Fronts.GetFrontByName("Eastern");
+                east.AxisArmiesValue = new MilUnitList();
+                east.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 3));
+                g.Click("commanderBtn:Eastern:face");
+                g.Click(FrontBattleScreen.BTN_RESOLVE_HOLD);
+                g.Click("nextBtn");
+                for (int turn = 0; turn < 2; turn++)
+                {
+                    DateTime date = Utility.Work.CurrentTurn;
+                    var afterCombat = new Dictionary<string, string>();
+                    g.Control<Button>("endTurnButton").PerformClick();
+                    for (int step = 0; step < 60 && g.State != S.INDUSTRY; step++)
+                    {
+                        if (g.State == S.PREVAIR_RESULTS || g.State == S.FRONTBATTLE_ORDERS)
+                        {
+                            foreach (FrontItem f in Utility.Work.Fronts)
+                            {
+                                int axis, allied;
+                                f.RegionsValue.CountRegionsPerSide(out axis, out allied);
+                                afterCombat[f.NameValue] = f.AxisArmiesValue.ToXML() + f.AlliedArmiesValue.ToXML() + axis + "/" + allied;
+                            }
+                        }
+                        g.Click("nextBtn");
+                    }
+                    g.Menu("situationMapToolStripMenuItem");
+                    Assert.Contains(g.Drawn, d => d is TextDrawer t && t.Text == Utility.FormatWordTime(date));
+                    foreach (FrontItem f in Utility.Work.Fronts)
+                    {
+                        Assert.Equal(afterCombat[f.NameValue], f.PrevAxisArmiesValue.ToXML() + f.PrevAlliedArmiesValue.ToXML()
+                            + f.PrevAxisTerritoriesValue + "/" + f.PrevAlliedTerritoriesValue);
+                    }
+                    int losses = east.PrevAxisLossesValue.GetTotalCount() + east.PrevAlliedLossesValue.GetTotalCount();
+                    Assert.Equal(turn == 0, losses > 0);
+                    Assert.Equal(turn == 0 ? 3 : 0, east.PrevAxisRetreatValue);
+                    g.Click("nextBtn");
+                    foreach (FrontItem f in Utility.Work.Fronts) f.CommanderValue.Resolve = Commander.RESOLVE_MANEUVER;
+                }
+            }
+        }
+
         [Theory]
         [InlineData("prevTurnIndustrialResultsToolStripMenuItem", S.PRODUCTION, "nextBtn")]
         [InlineData("scoreBoardMenuItem", S.STARTT_SUMMARY, "nextBtn")]
