@@ -247,8 +247,8 @@ namespace Crisis
         
         /// <summary>
         /// Each step returns early if the front, its defended region or the region's first site is
-        /// null, so the parts drawn up to that point stay on screen. A front with no defended region
-        /// yet (index below 1) draws no site, since GetDefendedRegion would mark it lost.
+        /// null, so the parts drawn up to that point stay on screen. A front with no defended
+        /// region yet (index below 1) draws no site, since GetDefendedRegion would mark it lost.
         /// </summary>
         private void DrawFirstSite(MapDrawControl mDrawControl, FrontItem curFront, int aX, int aY, List<Drawer> aDrawL)
         {
