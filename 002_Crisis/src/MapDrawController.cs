@@ -1246,25 +1246,28 @@ namespace Crisis
 
 			ReportAirResults(mesgs, raidMesgL, raidMesg, destroyedMesg, sitename, opposed, damage, brsh);
 
+			// The raid's record holds, per type, the planes that flew and all of their losses. It is
+			// taken before ReloadAirStock takes the losses off the counts, and as AddToStock keeps
+			// an existing entry's Loss, the second group's losses are added to it here.
+			foreach (MilUnitItem af in axisFtrInt)
+			{
+				ri.AxisPlanesValue.AddToStock(af);
+			}
+			foreach (MilUnitItem af in axisFtrMtInt)
+			{
+				MilUnitItem recorded = ri.AxisPlanesValue.GetType(af.TypeValue);
+				ri.AxisPlanesValue.AddToStock(af);
+				if (recorded != null)
+				{
+					recorded.Loss += af.Loss;
+				}
+			}
+
 			// Day-raid interceptor survivors go back to the Axis pool. Night raids leave the pool
 			// untouched.
 			if (ri.RType != RaidItem.RaidType.NIGHT)
 			{
 				ReloadAirStock(Utility.Work.AxisPlanes, axisFtrInt, axisFtrMtInt);
-			}
-
-			// Losses are added back onto the counts stored with the raid. ReloadAirStock
-			// subtracted them only when the count was above the loss, so counts not reduced there
-			// end up raised by the loss.
-			foreach (MilUnitItem af in axisFtrInt)
-			{
-				af.CountValue += af.Loss;
-				ri.AxisPlanesValue.AddToStock(af);
-			}
-			foreach (MilUnitItem af in axisFtrMtInt)
-			{
-				af.CountValue += af.Loss;
-				ri.AxisPlanesValue.AddToStock(af);
 			}
 
 			ri.AlliedPlanesValue.AddToStock(alliedBmb);

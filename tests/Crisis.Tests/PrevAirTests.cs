@@ -57,6 +57,40 @@ namespace Crisis.Tests
         }
 
         [Fact]
+        public void RaidRecordHoldsThePlanesSentAndAllTheirLosses()
+        {
+            using (var g = Game.AtIndustry())
+            {
+                // Every fighter is sent: the basic and intermediate ones to one day raid, where
+                // they fight as two groups, and a single advanced one to another.
+                Utility.Work.AxisPlanes.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVFTR, 1));
+                int[] raids = Enumerable.Range(0, Utility.Work.Raids.GetCount()).Where(i => Utility.Work.Raids[i].RType != RaidItem.RaidType.NIGHT).Take(2).ToArray();
+                g.Menu("currentAirSituationToolStripMenuItem");
+                g.Click(Utility.PackButtonNameGeneral(CurAirScreen.BTN_AIR_SELECTRAID, raids[0].ToString(), ""));
+                g.Click(Utility.PackButtonNameGeneral(CurAirScreen.BTN_AIR_ADJUSTCOUNT, MilUnitItem.UnitType.BASFTR.ToString(), "ll"));
+                g.Click(Utility.PackButtonNameGeneral(CurAirScreen.BTN_AIR_ADJUSTCOUNT, MilUnitItem.UnitType.INTFTR.ToString(), "ll"));
+                g.Click(Utility.PackButtonNameGeneral(CurAirScreen.BTN_AIR_SELECTRAID, raids[1].ToString(), ""));
+                g.Click(Utility.PackButtonNameGeneral(CurAirScreen.BTN_AIR_ADJUSTCOUNT, MilUnitItem.UnitType.ADVFTR.ToString(), "ll"));
+                MilUnitList[] sent = raids.Select(i => new MilUnitList(Utility.Work.Raids[i].AxisPlanesValue)).ToArray();
+                g.Click("facBtn");
+                g.Control<Button>("endTurnButton").PerformClick();
+                Application.DoEvents();
+
+                // The pool now holds only the survivors of the fighters sent.
+                for (int r = 0; r < raids.Length; r++)
+                {
+                    MilUnitList record = Utility.Work.PreviousRaids[raids[r]].AxisPlanesValue;
+                    foreach (MilUnitItem s in sent[r])
+                    {
+                        int back = Utility.Work.AxisPlanes.GetType(s.TypeValue)?.CountValue ?? 0;
+                        Assert.Equal(s.CountValue, record.GetType(s.TypeValue).CountValue);
+                        Assert.Equal(s.CountValue - back, record.GetType(s.TypeValue).Loss);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void MenuShowsLastTurnsRaidsAndNextReturnsToIndustry()
         {
             using (var g = Game.AtIndustry())
