@@ -320,16 +320,18 @@ namespace Crisis
         }
 
         /// <summary>
-        /// Loading always reads the single fixed save file into fresh WorkingValues.
+        /// Loading always reads the single fixed save file into fresh WorkingValues, which replace
+        /// the running game only when the read succeeds.
         /// </summary>
         private void LoadGameAction()
         {
-            Utility.Work = new WorkingValues();
-            if (!Utility.Work.ReadFile(saveGameName))
+            WorkingValues loaded = new WorkingValues();
+            if (!loaded.ReadFile(saveGameName))
             {
                 ResultBox.ShowError("Failed to load game from 'gamesav.xml'", null);
                 return;
             }
+            Utility.Work = loaded;
             
             // StartUpGame loads these images only for new games, so the load path loads them here.
             Utility.Work.Data.LoadImages(Properties.Resources.aagun20, Properties.Resources.greenwrench);

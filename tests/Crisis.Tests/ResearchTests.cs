@@ -150,5 +150,25 @@ namespace Crisis.Tests
                 Assert.Equal(fronts, Utility.Work.Fronts.ToXML());
             }
         }
+
+        [Fact]
+        public void FailedLoadLeavesTheRunningGame()
+        {
+            using (var g = Game.AtIndustry())
+            {
+                System.IO.File.Delete("gamesav.xml");
+                var date = Utility.Work.CurrentTurn;
+                g.Menu("loadGameToolStripMenuItem");
+                Assert.Contains(g.ResultLines(), l => l.EndsWith("Failed to load game from 'gamesav.xml'"));
+                Assert.Equal(date, Utility.Work.CurrentTurn);
+
+                g.Control<Button>("endTurnButton").PerformClick();
+                Assert.Equal(GameStateItem.StateName.PREVAIR_RESULTS, g.State);
+                g.Menu("saveGameToolStripMenuItem");
+                WorkingValues saved = new WorkingValues();
+                Assert.True(saved.ReadFile("gamesav.xml"));
+                Assert.Equal(date, saved.CurrentTurn);
+            }
+        }
     }
 }
