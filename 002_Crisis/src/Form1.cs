@@ -1113,8 +1113,8 @@ namespace Crisis
         }
 
         /// <summary>
-        /// Cancel keeps the form open. Yes saves and then closes even if the save fails. No closes
-        /// without saving.
+        /// Cancel keeps the form open. Yes saves and then closes even if the save fails; with no
+        /// game running it closes without saving, like No. No closes without saving.
         /// </summary>
         private void Form1_FormClosing(Object sender, FormClosingEventArgs e)
         {
@@ -1126,7 +1126,7 @@ namespace Crisis
                 return;
             }
                   
-            if (dr == DialogResult.Yes)
+            if (dr == DialogResult.Yes && Utility.Work != null)
             {
                 this.SaveGameAction(); // else if no, using the cancel=> FALSE will cause pgm to end          
             }

@@ -36,6 +36,20 @@ namespace Crisis.Tests
         }
 
         [Fact]
+        public void ClosingOnTheTitleScreenWithYesQuitsWithoutSaving()
+        {
+            System.IO.File.Delete("gamesav.xml");
+            Utility.Work = null; // no game yet, as when the program starts
+            using (var g = new Game())
+            {
+                g.Answer = f => DialogResult.Yes;
+                g.Main.Close();
+                Assert.True(g.Main.IsDisposed);
+                Assert.False(System.IO.File.Exists("gamesav.xml"));
+            }
+        }
+
+        [Fact]
         public void ClosingWithYesSavesTheGameAndQuits()
         {
             System.IO.File.Delete("gamesav.xml");
