@@ -31,6 +31,7 @@ namespace Crisis.Tests
             using (var g = Game.AtIndustry())
             {
                 Utility.Work.UseNightBombers = true;
+                Utility.Work.UseItalianBombers = false; // Italian bombers would take the night raid's place
                 Utility.Work.DoRaidSetup();
                 Assert.Contains(Utility.Work.Raids.TheListValue, r => r.RType == RaidItem.RaidType.NIGHT);
                 g.Click("airBtn");
