@@ -63,7 +63,7 @@ namespace BugComp
             mLastSelected.SetSelected(true);
             var cliea = new CustomListItemEventArgs();
             cliea.Lci = mLastSelected;
-            OnListSelectionChange(this, cliea);
+            OnListSelectionChange?.Invoke(this, cliea);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace BugComp
         private void DeleteItem(object sender, CustomListItemEventArgs e)
         {
             this.mLastSelected = e.Lci;
-            OnListItemDelete(this, e);
+            OnListItemDelete?.Invoke(this, e);
         }
         #endregion
 
@@ -188,8 +188,12 @@ namespace BugComp
         {
             Control c;
             c = this.flowLayoutPanel1.Controls[name];
+            if (c == this.mLastSelected)
+            {
+                this.mLastSelected = null;
+            }
             this.flowLayoutPanel1.Controls.Remove(c);
-            c.Dispose();
+            c?.Dispose();
 
             this.SetupAnchors();
         }
