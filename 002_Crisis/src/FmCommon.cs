@@ -262,9 +262,8 @@ namespace Crisis
                     aPb2.Visible = true;
                     aPb3.Visible = false;
                     aAaLevel.Text = @"Medium AA";
-                    // Medium is the only level that turns AutoSize on and leaves TextAlign unset,
-                    // so its label shrinks to its text and drops the centred width computed above.
-                    aAaLevel.AutoSize = true;
+                    aAaLevel.AutoSize = false;
+                    aAaLevel.TextAlign = ContentAlignment.MiddleCenter;
                     break;
                 case AirCombatTables.AaType.HEAVY:
                     aPb1.Visible = true;

@@ -33,6 +33,7 @@ namespace Crisis
                 Pen tBlackPen = new Pen(Brushes.Black);
                 tGraphics.Clear(Color.White);
                 tGraphics.DrawLine(tBlackPen, 0, 0, 200, 200);
+                tBlackPen.Dispose();
                 tGraphics.Dispose();
             }
 

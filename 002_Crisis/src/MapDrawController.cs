@@ -577,6 +577,7 @@ namespace Crisis
 				{
 					BulgeForm form = new BulgeForm();
 					DialogResult dr = form.ShowDialog();
+					form.Dispose();
 					switch (dr)
 					{
 					case DialogResult.Yes:
@@ -624,7 +625,10 @@ namespace Crisis
 				if (mesgs.Count > 0)
 				{
 					// The summary shows only when this turn added lines.
-					ResultBox.ShowFormatted("Turn Summary", false, 1400, 850, new Font("Lucida Sans Typewriter", 16.0f), mDrawControl, mesgs, MessageBoxButtons.OK);
+					using (Font summaryFont = new Font("Lucida Sans Typewriter", 16.0f))
+					{
+						ResultBox.ShowFormatted("Turn Summary", false, 1400, 850, summaryFont, mDrawControl, mesgs, MessageBoxButtons.OK);
+					}
 				}
 			}
 

@@ -21,7 +21,9 @@ namespace Crisis {
 		public void Init( RegionItem aRegion, SiteItem aSite ) {
 			mRegion = aRegion;
 			mSite = aSite;
-			FmCommon.DisplayAA( mSite.AALevel, aaPb1, aaPb2, aaPb3, aaLabel );
+			if ( mSite != null ) {
+				FmCommon.DisplayAA( mSite.AALevel, aaPb1, aaPb2, aaPb3, aaLabel );
+			}
 		}
 
 		private RegionItem mRegion = null;
