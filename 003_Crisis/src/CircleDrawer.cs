@@ -80,9 +80,9 @@ namespace Crisis
         #region ##### METHODS ####
         public override bool Draw(Graphics g)
         {
-            // ItemBrush is required even for an outline drawn with ItemPen, so a pen-only circle
-            // returns false.
-            if ( ItemBrush == null || Width < 1 || Height < 1 ) {
+            // A fill needs ItemBrush and an outline needs ItemPen; without it the method returns
+            // false.
+            if ( ( Fill ? ItemBrush == null : ItemPen == null ) || Width < 1 || Height < 1 ) {
                 return(false);
             }
 

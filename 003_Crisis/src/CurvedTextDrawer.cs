@@ -148,6 +148,7 @@ namespace Crisis
                     // the base point before rotation applies.
                     matrix.Translate(-characterBounds.Width / 2, -textHeight);
                     path.Transform(matrix);
+                    matrix.Dispose();
 
                     graphics.FillPath(brush, path);
                 }
@@ -205,6 +206,7 @@ namespace Crisis
                     matrix.Rotate(angle);
                     matrix.Translate(-characterBounds.Width / 2, -textHeight);
                     path.Transform(matrix);
+                    matrix.Dispose();
 
                     graphics.FillPath(brush, path);
                 }

@@ -415,7 +415,6 @@ namespace Crisis
 		        return false;
             }
             
-            aEvents.Add(new ResultLine("Additional " + aCnt + " Allied troops arrive on " + aFrontName + " front.", ResultBox.CenterState.CENTER));
             MilUnitItem.UnitType ut = MilUnitItem.StringToUnitType(aType);
             if (ut == MilUnitItem.UnitType.UNKNOWN)
             {
@@ -423,6 +422,7 @@ namespace Crisis
                     ResultBox.CenterState.LEFT));
                 return false;
             }
+            aEvents.Add(new ResultLine("Additional " + aCnt + " Allied troops arrive on " + aFrontName + " front.", ResultBox.CenterState.CENTER));
 
             // The same count goes into both the front's Allied armies and the Allied ground
             // production stock, each as its own MilUnitItem instance.

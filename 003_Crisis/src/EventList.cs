@@ -438,9 +438,12 @@ namespace Crisis
             {
                 // The StreamWriter(path) constructor creates or overwrites the file and writes
                 // UTF-8.
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName);
-                sw.Write(ToXML());
-                sw.Close();
+                string xml = ToXML();
+                using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName))
+                {
+                    sw.Write(xml);
+                    sw.Close();
+                }
             }
             catch (Exception ex)
             {

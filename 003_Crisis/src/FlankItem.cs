@@ -367,9 +367,12 @@ namespace Crisis
 			{
 				// Overwrites any file already at fileName. StreamWriter writes UTF-8 by default,
 				// which matches the writer used in ToXML.
-				StreamWriter file = new StreamWriter( fileName );
-				file.Write( ToXML() );
-				file.Close();
+				string xml = ToXML();
+				using ( StreamWriter file = new StreamWriter( fileName ) )
+				{
+					file.Write( xml );
+					file.Close();
+				}
 			}
 			catch ( Exception ex )
 			{

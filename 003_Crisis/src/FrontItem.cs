@@ -477,9 +477,12 @@ namespace Crisis
         {
             try
             {
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName);
-                sw.Write(this.ToXML());
-                sw.Close();
+                string xml = this.ToXML();
+                using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName))
+                {
+                    sw.Write(xml);
+                    sw.Close();
+                }
             }
             catch (Exception e)
             {

@@ -92,11 +92,12 @@ namespace Crisis
         /// </summary>
         public void Set(FrontList aFrom)
         {
-            mTheList = new List<FrontItem>();
+            List<FrontItem> newList = new List<FrontItem>();
             foreach (FrontItem aItem in aFrom)
             {
-                mTheList.Add(new FrontItem(aItem));
+                newList.Add(new FrontItem(aItem));
             }
+            mTheList = newList;
 
             mCurIdx = aFrom.mCurIdx;
         }
@@ -340,9 +341,12 @@ namespace Crisis
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
-                sw.Write(ToXML());
-                sw.Close();
+                string xml = ToXML();
+                using (StreamWriter sw = new StreamWriter(fileName))
+                {
+                    sw.Write(xml);
+                    sw.Close();
+                }
             }
             catch (Exception e)
             {

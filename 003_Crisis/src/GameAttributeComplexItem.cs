@@ -302,10 +302,13 @@ namespace Crisis
     {
       try
       {
-        // The XML is produced only after the file has been opened for writing.
-        StreamWriter sw = new StreamWriter(fileName);
-        sw.Write(this.ToXML());
-        sw.Close();
+        // The XML is produced before the file is opened, so a failure leaves the file as it was.
+        string xml = this.ToXML();
+        using (StreamWriter sw = new StreamWriter(fileName))
+        {
+          sw.Write(xml);
+          sw.Close();
+        }
       }
       catch (Exception ex)
       {

@@ -27,11 +27,12 @@ namespace Crisis
     private const int NorwayId = 303;
     private const int B29Id = 304;
     private const int EarlyDdayId = 305;
-    private const int StrongItalyId = 305;
+    private const int StrongItalyId = 310;
     private const int EconomyId = 306;
     private const int DisasterId = 307;
     private const int Bombing6Id = 308;
     private const int ProximityId = 309;
+    private const int AlliedBlitzId = 311;
 
     // Advantage choices
     public const bool HAS_ADVANTAGE = true;
@@ -162,12 +163,13 @@ namespace Crisis
 
     public void Set(GameAttributeComplexList aFrom)
     {
-      mTheList = new List<GameAttributeComplexItem>();
+      List<GameAttributeComplexItem> newList = new List<GameAttributeComplexItem>();
       foreach (GameAttributeComplexItem item in aFrom.mTheList)
       {
         GameAttributeComplexItem newItem = new GameAttributeComplexItem(item);
-        mTheList.Add(newItem);
+        newList.Add(newItem);
       }
+      mTheList = newList;
       mCurIdx = aFrom.mCurIdx;
     }
 
@@ -944,7 +946,7 @@ namespace Crisis
       item.AttributesValue.AddItem(attribute);
       resultList.AddItem(item);
 
-      item = new GameAttributeComplexItem(EarlyDdayId, "Italy", new GameAttributeList(), false, true, true);
+      item = new GameAttributeComplexItem(StrongItalyId, "Italy", new GameAttributeList(), false, true, true);
 
       attribute = new GameAttributeItem(START_STRONG_ITALY_ID, "Strong Italy", "Italians start with factories and basic tanks", HAS_ADVANTAGE, NO_DISADVANTAGE);
       item.AttributesValue.AddItem(attribute);
@@ -959,7 +961,7 @@ namespace Crisis
       resultList.AddItem(item);
 
 
-      item = new GameAttributeComplexItem(ProximityId, "Allied Blitz", new GameAttributeList(), false, true, false);
+      item = new GameAttributeComplexItem(AlliedBlitzId, "Allied Blitz", new GameAttributeList(), false, true, false);
 
       attribute = new GameAttributeItem(START_NO_ALLIED_BLITZ_ID, "Mobile Defense", "No Allied Blitzkrieg", HAS_ADVANTAGE,NO_DISADVANTAGE);
       item.AttributesValue.AddItem(attribute);
@@ -975,13 +977,13 @@ namespace Crisis
       item.AttributesValue.AddItem(attribute);
       resultList.AddItem(item);
 
-      item = new GameAttributeComplexItem(EconomyId, "Disaster", new GameAttributeList(), false, false, true);
+      item = new GameAttributeComplexItem(DisasterId, "Disaster", new GameAttributeList(), false, false, true);
 
       attribute = new GameAttributeItem(START_RUSSIAN_DISASTER_ID, "Russian Disaster", "Germans start 3 areas back on Eastern Front", NO_ADVANTAGE, NO_DISADVANTAGE);
       item.AttributesValue.AddItem(attribute);
       resultList.AddItem(item);
       
-      item = new GameAttributeComplexItem(EconomyId, "Bombing", new GameAttributeList(), false, false, true);
+      item = new GameAttributeComplexItem(Bombing6Id, "Bombing", new GameAttributeList(), false, false, true);
 
       attribute = new GameAttributeItem(START_NIGHT_BOMBING_ID, "Night Bombing", "British bomb one target per turn", NO_ADVANTAGE, NO_DISADVANTAGE);
       item.AttributesValue.AddItem(attribute);

@@ -85,13 +85,14 @@ namespace Crisis
         }
         public void Set(GameAttributeList aFrom)
         {
-            // ReadFile passes FromXML's result here. An empty file gives null, this throws, and
-            // ReadFile returns false.
-            mTheList = new List<GameAttributeItem>();
+            // ReadFile passes FromXML's result here. An empty file gives null, this throws before
+            // the list is replaced, and ReadFile returns false.
+            List<GameAttributeItem> newList = new List<GameAttributeItem>();
             foreach (GameAttributeItem item in aFrom.mTheList)
             {
-                mTheList.Add(new GameAttributeItem(item));
+                newList.Add(new GameAttributeItem(item));
             }
+            mTheList = newList;
             mCurIdx = aFrom.mCurIdx;
         }
 

@@ -250,9 +250,12 @@ namespace Crisis
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
-                sw.Write(ToXML());
-                sw.Close();
+                string xml = ToXML();
+                using (StreamWriter sw = new StreamWriter(fileName))
+                {
+                    sw.Write(xml);
+                    sw.Close();
+                }
             }
             catch (Exception e)
             {

@@ -393,9 +393,12 @@ namespace Crisis
         {
             try
             {
-                StreamWriter outf = new StreamWriter(fileName);
-                outf.Write(this.ToXML());
-                outf.Close();
+                string xml = this.ToXML();
+                using (StreamWriter outf = new StreamWriter(fileName))
+                {
+                    outf.Write(xml);
+                    outf.Close();
+                }
             }
             catch (Exception e)
             {

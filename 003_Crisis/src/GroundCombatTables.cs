@@ -143,14 +143,14 @@ namespace Crisis {
         /// <param name="aNum"></param>
         /// <returns> the column index, clamped to the first and last column, or -1 if not found </returns>
         internal int FindColumnIndex(int aNum) {
-            // Points below 1 clamp to the first column and points above 15 clamp to the last
-            // column (17 points). This means the 16 column is never reached through clamping.
+            // Points below 1 clamp to the first column and points above 16 clamp to the last
+            // column (17 points).
             if (aNum < 1) {
                 return 0;
-            } else if (aNum > 15) {
+            } else if (aNum > 16) {
                 return 16;
             }
-            // Inside the 1..15 range the column is found by matching ArmyPoints. Columns are
+            // Inside the 1..16 range the column is found by matching ArmyPoints. Columns are
             // loaded with ArmyPoints i+1, so this returns aNum-1.
             for (int i = 0; i < Columns.Count; i++) {
                 GroundCombatColumn locCol = Columns[i];
@@ -212,14 +212,15 @@ namespace Crisis {
             // An index of -1 means the front has not been entered yet. The first success places it
             // on the fixed start region for that front.
             if (locFIt.RegionsValue.CurIdxValue == -1) { //first success, enter the front
-                // The entrance and advance messages are built but not added to aMesgs.
                 string locMesg = GetEntranceMessage(aFrontName);
+                aMesgs.Add(new ResultLine(locMesg, ResultBox.CenterState.CENTER));
                 locStartRegion = GetStartArea(aFrontName);
                 // This assumes FindId returns an index of the start region in the front's region
                 // list. The value it gives for an unknown id is not handled here.
                 locFIt.RegionsValue.CurIdxValue = locFIt.RegionsValue.FindId(locStartRegion);
             } else {
                 string aMesg = GetAdvanceMessage(aFrontName);
+                aMesgs.Add(new ResultLine(aMesg, ResultBox.CenterState.CENTER));
                 // Advancing walks the region list downward, from the start region toward index 0.
                 locFIt.RegionsValue.CurIdxValue--;
                 if (locFIt.RegionsValue.CurIdxValue < 0) {

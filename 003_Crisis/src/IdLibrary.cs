@@ -90,7 +90,7 @@ namespace Crisis
         {
             switch (aCurDepth)
             {
-                case LogDocDepth.MAX    : return LogDocDepth.MAX;
+                case LogDocDepth.MAX    : return LogDocDepth.FULL;
                 case LogDocDepth.FULL   : return LogDocDepth.MODERATE;
             }
             // Both MODERATE and MINIMUM land here, so MINIMUM is the floor.

@@ -142,9 +142,10 @@ namespace Crisis
         {
             // Makes a deep copy through the MilUnitItem copy constructor. Hits is not copied and
             // keeps its previous value.
-            mTheList = new List<MilUnitItem>();
+            List<MilUnitItem> newList = new List<MilUnitItem>();
             foreach (MilUnitItem item in aFrom)
-                mTheList.Add(new MilUnitItem(item));
+                newList.Add(new MilUnitItem(item));
+            mTheList = newList;
             mCurIdx = aFrom.mCurIdx;
         }       //Set()
 
@@ -502,8 +503,8 @@ namespace Crisis
                 string xml = theStream.ReadToEnd();
                 theStream.Close();
                 MilUnitList item = FromXML(xml);
-                // An empty file gives a null list here, and Set fails on it after clearing
-                // mTheList. ReadFile then returns false with this list left empty.
+                // An empty file gives a null list here, and Set fails on it before mTheList is
+                // replaced. ReadFile then returns false with this list left as it was.
                 Set(item);
             }
 

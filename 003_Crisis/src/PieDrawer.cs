@@ -100,9 +100,9 @@ namespace Crisis
         #region ##### METHODS #####
         public override bool Draw(Graphics g)
         {
-            // ItemBrush is required even when only the outline is drawn with ItemPen, so a
-            // pen-only slice returns false and paints nothing.
-            if (ItemBrush == null || Width < 1 || Height < 1)
+            // A fill needs ItemBrush and an outline needs ItemPen; without it the slice returns
+            // false and paints nothing.
+            if ((Fill ? ItemBrush == null : ItemPen == null) || Width < 1 || Height < 1)
             {
                 return false;
             }

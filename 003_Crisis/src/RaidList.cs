@@ -382,9 +382,12 @@ namespace Crisis
             try
             {
                 // An existing file is overwritten.
-                StreamWriter writer = new StreamWriter(fileName);
-                writer.Write(ToXML());
-                writer.Close();
+                string xml = ToXML();
+                using (StreamWriter writer = new StreamWriter(fileName))
+                {
+                    writer.Write(xml);
+                    writer.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -399,9 +402,12 @@ namespace Crisis
         {
             try
             {
-                StreamReader reader = new StreamReader(fileName);
-                string xml = reader.ReadToEnd();
-                reader.Close();
+                string xml;
+                using (StreamReader reader = new StreamReader(fileName))
+                {
+                    xml = reader.ReadToEnd();
+                    reader.Close();
+                }
                 // An empty file gives null here, and Set then throws, so the result is false. This
                 // list keeps its old contents on any failure, because Set runs last.
                 RaidList newValue = FromXML(xml);

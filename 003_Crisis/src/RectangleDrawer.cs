@@ -37,11 +37,11 @@ namespace Crisis {
             ItemPen = aPen;
         }
         /// <summary>
-        /// ItemBrush is required even for an outline, and a width or height below 1 draws nothing;
-        /// in both cases the method returns false.
+        /// A fill needs ItemBrush and an outline needs ItemPen, and a width or height below 1 draws
+        /// nothing; in these cases the method returns false.
         /// </summary>
         public override bool Draw(Graphics g) {
-            if (ItemBrush == null || Width < 1 || Height < 1) {
+            if ((Fill ? ItemBrush == null : ItemPen == null) || Width < 1 || Height < 1) {
                 return false;
             }
             if (Fill) {

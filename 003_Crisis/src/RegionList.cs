@@ -126,11 +126,12 @@ namespace Crisis
         /// </summary>
         public void Set(RegionList aFrom)
         {
-            this.mTheList = new List<RegionItem>();
+            List<RegionItem> newList = new List<RegionItem>();
             foreach (RegionItem ai in aFrom)
             {
-                this.mTheList.Add(new RegionItem(ai));
+                newList.Add(new RegionItem(ai));
             }
+            this.mTheList = newList;
 
             this.mCurIdx = aFrom.mCurIdx;
             return;
@@ -421,9 +422,12 @@ namespace Crisis
         {
             try
             {
-                StreamWriter fw = new StreamWriter(fileName);
-                fw.Write(this.ToXML());
-                fw.Close();
+                string xml = this.ToXML();
+                using (StreamWriter fw = new StreamWriter(fileName))
+                {
+                    fw.Write(xml);
+                    fw.Close();
+                }
             }
             catch (Exception ex)
             {

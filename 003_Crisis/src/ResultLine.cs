@@ -238,10 +238,9 @@ namespace Crisis {
 					pos = pbWidth - this.PixelWidth;
 					break;
 
-				// LEFT and any other value start at the box's left edge, and StartX is not used
-				// here.
+				// LEFT and any other value start StartX pixels from the box's left edge.
 				default:
-					pos = 0;
+					pos = StartX;
 					break;
 			}
 			return pos;

@@ -412,15 +412,15 @@ namespace Crisis
         // draw the backround and the site image
         if (unDestroyedSiteImg != null && FlagAttribute(aFlags, SHOW_UNDESTROYED))
         {
-          // The intact image uses the site offsets, which are correct only when both images are
-          // the same size.
-          graphics.DrawRectangle(Pens.Black, siteOffsetX - 1, siteOffsetY - 1, unDestroyedSiteWidth + 2, unDestroyedSiteHeight + 2);
+          // The intact image is centred by its own offsets, as its size may differ from the
+          // crater's.
+          graphics.DrawRectangle(Pens.Black, unDestroyedSiteOffsetX - 1, unDestroyedSiteOffsetY - 1, unDestroyedSiteWidth + 2, unDestroyedSiteHeight + 2);
           if (!unDestroyedisNoBackground)
           {
-            SolidBrush brush = new SolidBrush(BackgroundImageColor);
-            graphics.FillRectangle(brush, siteOffsetX, siteOffsetY, unDestroyedSiteWidth, unDestroyedSiteHeight);
+            using (SolidBrush brush = new SolidBrush(BackgroundImageColor))
+              graphics.FillRectangle(brush, unDestroyedSiteOffsetX, unDestroyedSiteOffsetY, unDestroyedSiteWidth, unDestroyedSiteHeight);
           }
-          graphics.DrawImage(unDestroyedSiteImg, siteOffsetX, siteOffsetY);
+          graphics.DrawImage(unDestroyedSiteImg, unDestroyedSiteOffsetX, unDestroyedSiteOffsetY);
         }
         else
         {
@@ -429,8 +429,8 @@ namespace Crisis
             graphics.DrawRectangle(Pens.Black, siteOffsetX - 1, siteOffsetY - 1, siteWidth + 2, siteHeight + 2);
             if (!isNoBackground)
             {
-              SolidBrush brush = new SolidBrush(BackgroundImageColor);
-              graphics.FillRectangle(brush, siteOffsetX, siteOffsetY, siteWidth, siteHeight);
+              using (SolidBrush brush = new SolidBrush(BackgroundImageColor))
+                graphics.FillRectangle(brush, siteOffsetX, siteOffsetY, siteWidth, siteHeight);
             }
             graphics.DrawImage(siteImg, siteOffsetX, siteOffsetY);
           }

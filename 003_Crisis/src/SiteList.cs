@@ -100,14 +100,14 @@ namespace Crisis
     // Make this object be a deep copy of aFrom's values:
     public void Set(SiteList aFrom)
     {
-      // mTheList is replaced before aFrom is read. If aFrom is null, the foreach throws after this
-      // object has already been emptied, which is the state ReadFile leaves behind on an empty
-      // file.
-      mTheList = new List<SiteItem>();
+      // mTheList is replaced only after aFrom is read. If aFrom is null, the foreach throws and
+      // this object keeps its contents, which is what ReadFile leaves behind on an empty file.
+      List<SiteItem> newList = new List<SiteItem>();
       // Each item is copied through the SiteItem copy constructor, so the two lists share no
       // items. mCurIdx is taken as it stands, even if it is out of range for the copied list.
       foreach (SiteItem aItem in aFrom)
-        mTheList.Add(new SiteItem(aItem));
+        newList.Add(new SiteItem(aItem));
+      mTheList = newList;
       mCurIdx = aFrom.mCurIdx;
     }    // end Set
 
@@ -409,8 +409,8 @@ namespace Crisis
         StreamReader reader = new StreamReader(fileName);
         string contents = reader.ReadToEnd();
         reader.Close();
-        // An empty file gives null here, and Set(null) then throws. This leaves the list emptied
-        // and returns false.
+        // An empty file gives null here, and Set(null) then throws. This leaves the list as it
+        // was and returns false.
         SiteList item = FromXML(contents);
         Set(item);
       }

@@ -304,10 +304,14 @@ namespace Crisis
     {
       try
       {
-        // If Write throws, the writer is never closed, because Close is not in a finally block.
-        StreamWriter sw = new StreamWriter( fileName );
-        sw.Write( ToXML() );
-        sw.Close();
+        // The XML is produced before the file is opened, and the writer is closed even if Write
+        // throws.
+        string xml = ToXML();
+        using ( StreamWriter sw = new StreamWriter( fileName ) )
+        {
+          sw.Write( xml );
+          sw.Close();
+        }
       }
       catch ( Exception exc )
       {
