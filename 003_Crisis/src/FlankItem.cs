@@ -371,7 +371,6 @@ namespace Crisis
 				using ( StreamWriter file = new StreamWriter( fileName ) )
 				{
 					file.Write( xml );
-					file.Close();
 				}
 			}
 			catch ( Exception ex )

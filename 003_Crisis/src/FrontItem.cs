@@ -481,7 +481,6 @@ namespace Crisis
                 using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName))
                 {
                     sw.Write(xml);
-                    sw.Close();
                 }
             }
             catch (Exception e)

@@ -307,7 +307,6 @@ namespace Crisis
         using (StreamWriter sw = new StreamWriter(fileName))
         {
           sw.Write(xml);
-          sw.Close();
         }
       }
       catch (Exception ex)

@@ -254,7 +254,6 @@ namespace Crisis
                 using (StreamWriter sw = new StreamWriter(fileName))
                 {
                     sw.Write(xml);
-                    sw.Close();
                 }
             }
             catch (Exception e)

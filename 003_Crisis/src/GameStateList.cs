@@ -397,7 +397,6 @@ namespace Crisis
                 using (StreamWriter outf = new StreamWriter(fileName))
                 {
                     outf.Write(xml);
-                    outf.Close();
                 }
             }
             catch (Exception e)

@@ -386,7 +386,6 @@ namespace Crisis
                 using (StreamWriter writer = new StreamWriter(fileName))
                 {
                     writer.Write(xml);
-                    writer.Close();
                 }
             }
             catch (Exception ex)
@@ -406,7 +405,6 @@ namespace Crisis
                 using (StreamReader reader = new StreamReader(fileName))
                 {
                     xml = reader.ReadToEnd();
-                    reader.Close();
                 }
                 // An empty file gives null here, and Set then throws, so the result is false. This
                 // list keeps its old contents on any failure, because Set runs last.

@@ -426,7 +426,6 @@ namespace Crisis
                 using (StreamWriter fw = new StreamWriter(fileName))
                 {
                     fw.Write(xml);
-                    fw.Close();
                 }
             }
             catch (Exception ex)

@@ -310,7 +310,6 @@ namespace Crisis
         using ( StreamWriter sw = new StreamWriter( fileName ) )
         {
           sw.Write( xml );
-          sw.Close();
         }
       }
       catch ( Exception exc )
