@@ -61,9 +61,7 @@ namespace BugComp
             }
             mLastSelected = (CustomListBoxItem)sender;
             mLastSelected.SetSelected(true);
-            var cliea = new CustomListItemEventArgs();
-            cliea.Lci = mLastSelected;
-            OnListSelectionChange?.Invoke(this, cliea);
+            OnListSelectionChange?.Invoke(this, new CustomListItemEventArgs { Lci = mLastSelected });
         }
 
         /// <summary>

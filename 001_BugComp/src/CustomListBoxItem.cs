@@ -78,9 +78,7 @@ namespace BugComp
                 b = Math.Min(255, b + 16);
             }
 
-            Color colSel = Color.FromArgb(( int )a, r,g,b);
-
-            return colSel;
+            return Color.FromArgb(a, r, g, b);
         }
 
         public bool Selected { get;set; }
