@@ -41,7 +41,7 @@ namespace BugComp
             this.AutoScaleMode = AutoScaleMode.None;
         }
 
-        #region Projections
+        #region Events
         public delegate void ListSelectionEventHandler(object sender, CustomListItemEventArgs e);
         public event ListSelectionEventHandler OnListSelectionChange;
         public delegate void ListItemDeleteEventHandler(object sender, CustomListItemEventArgs e);
@@ -77,7 +77,7 @@ namespace BugComp
 
         private CustomListBoxItem mLastSelected;
 
-        #region Menu structure
+        #region List operations
         public CustomListBoxItem GetSelectedItem()
         {
             return this.mLastSelected;

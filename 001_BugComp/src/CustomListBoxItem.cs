@@ -38,7 +38,7 @@ namespace BugComp
         }
         #endregion
 
-        #region Projections
+        #region Events
         public delegate void SelectionEventHandler(object sender, EventArgs e);
         public event SelectionEventHandler OnSelectionChange;
 
@@ -86,7 +86,7 @@ namespace BugComp
         public long Id { get;set; }
         #endregion
 
-        #region Impelementation
+        #region Implementation
         public void Set(long aId)
         {
             this.Id = aId;
@@ -117,7 +117,7 @@ namespace BugComp
         /// Clicks on the item's own surface report the item itself as the sender, which
         /// CustomListBox casts back to CustomListBoxItem.
         /// </summary>
-        private void CustomListControlItem_Click(object sender, EventArgs e)
+        private void CustomListBoxItem_Click(object sender, EventArgs e)
         {
             OnSelectionChange(this, EventArgs.Empty);
         }
@@ -161,7 +161,7 @@ namespace BugComp
             this.AutoScaleMode = AutoScaleMode.None;
             this.Name = "CustomListBoxItem";
             this.Size = new System.Drawing.Size(426, 55);
-            this.Click += CustomListControlItem_Click;
+            this.Click += CustomListBoxItem_Click;
             this.ResumeLayout(false);
         }
 
