@@ -106,20 +106,20 @@ namespace Crisis
         /// Once escorts run out, each later call sees 0 remaining and puts its whole count into the
         /// dest group.
         /// </summary>
-        private static void PullEscorts(ref int remainingEscorts, int aBasCnt, ref int ptorBasCnt, ref int  destBasCnt)
+        private static void PullEscorts(ref int remainingEscorts, int aGradeCnt, ref int ptorGradeCnt, ref int  destGradeCnt)
         {
-            if (aBasCnt >= remainingEscorts)
+            if (aGradeCnt >= remainingEscorts)
             {
-                ptorBasCnt      = ptorBasCnt  + remainingEscorts;
-                destBasCnt      = destBasCnt + (aBasCnt - remainingEscorts);
+                ptorGradeCnt    = ptorGradeCnt  + remainingEscorts;
+                destGradeCnt    = destGradeCnt + (aGradeCnt - remainingEscorts);
                 remainingEscorts    = 0;
             }
             else
             {
                 // This assigns rather than adds, so it depends on the caller having set the ptor
                 // value to 0 before each call.
-                ptorBasCnt      = aBasCnt;
-                remainingEscorts    = remainingEscorts - aBasCnt;
+                ptorGradeCnt    = aGradeCnt;
+                remainingEscorts    = remainingEscorts - aGradeCnt;
             }
         }
 
@@ -195,7 +195,7 @@ namespace Crisis
         /// since only losses are taken off.
         /// </summary>
         private static void DeadAliveGroups(
-            List<AirCounter> rslt, List<AirCounter> aDeadGroup,
+            List<AirCounter> aAliveGroup, List<AirCounter> aDeadGroup,
             MilUnitList aUnits, MilUnitItem.UnitType aType)
         {
             MilUnitItem         unit        = aUnits.GetType(aType);
@@ -211,7 +211,7 @@ namespace Crisis
                 if (unit.Retreat > 0)
                     AddAirGroup(aDeadGroup, unit.Retreat, aType, Status.RETREATING);
                 if (activeCnt > 0)
-                    AddAirGroup(rslt, activeCnt, aType, Status.ALIVE);
+                    AddAirGroup(aAliveGroup, activeCnt, aType, Status.ALIVE);
             }
         }
 
