@@ -96,10 +96,10 @@ namespace Crisis
       Cluster = null;
     }
 
-    public ExtendedSiteItem(SiteItem aSi, RaidSz aIsRaid, bool aIsIntercepted, RepairNeed aRepair)
+    public ExtendedSiteItem(SiteItem aSi, RaidSz aRaidSize, bool aIsIntercepted, RepairNeed aRepair)
       : base(aSi)
     {
-      RaidSize = aIsRaid;
+      RaidSize = aRaidSize;
       IsIntercepted = aIsIntercepted;
       Repair = aRepair;
       Cluster = null;
