@@ -286,13 +286,13 @@ namespace Crisis
             string fileName = "testEvent.xml";
             logger.Info("");
             logger.Info("Tester:1:");
-            EventItem emptyEvent, fi2, fi2_copy;
+            EventItem emptyEvent, sampleEvent, copiedEvent;
             try
             {
                 emptyEvent = new EventItem();
-                fi2 = BuildSample(1);
-                fi2_copy = new EventItem(fi2);
-                fi2_copy.ETypeValue = EventItem.EType.ADVANCE;
+                sampleEvent = BuildSample(1);
+                copiedEvent = new EventItem(sampleEvent);
+                copiedEvent.ETypeValue = EventItem.EType.ADVANCE;
             }
             catch (Exception e)
             {
@@ -301,10 +301,10 @@ namespace Crisis
             }
             try
             {
-                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(fi2) + "]");
+                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(sampleEvent) + "]");
                 logger.Info("");
-                fi2.Logit(LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
-                fi2_copy.Logit(LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
+                sampleEvent.Logit(LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
+                copiedEvent.Logit(LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
             }
             catch (Exception e)
             {
@@ -314,7 +314,7 @@ namespace Crisis
             try
             {
                 logger.Info("");
-                if (!fi2.WriteFile(fileName))
+                if (!sampleEvent.WriteFile(fileName))
                 {
                     logger.Info("Tester: WriteFile(" + fileName + ") failed, returning false");
                     return false;
@@ -455,10 +455,10 @@ namespace Crisis
                         new MilUnitItem(MilUnitItem.UnitType.INTTANK, 28));
                 }
                 aEvents.Add(new ResultLine(mText, Utility.UnhappyBrush, ResultBox.CenterState.CENTER));
-                int axisElim, alliedElim, axisTotal, alliedToral;
+                int axisElim, alliedElim, axisTotal, alliedTotal;
                 // The elimination and total counts are produced but not used here; the combat
                 // results reach the UI through aEvents.
-                GroundCombatTable.AdvanceSide(aFrontName, aEvents, out axisElim, out alliedElim, out axisTotal, out alliedToral);
+                GroundCombatTable.AdvanceSide(aFrontName, aEvents, out axisElim, out alliedElim, out axisTotal, out alliedTotal);
             }
             else
             {
