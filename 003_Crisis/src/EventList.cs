@@ -494,8 +494,8 @@ namespace Crisis
             // This is a relative name, so the file lands in the current working directory and is
             // overwritten on each run.
             String fn = "testEvent.xml";
-            EventItem TEItem, TEItem2, TEItem3;
-            EventList testListOgIV1;
+            EventItem sampleItem, sampleItem2, sampleItem3;
+            EventList originalList;
             EventList testList;
             Int32 gotIdx;
 
@@ -503,25 +503,25 @@ namespace Crisis
             try
             {
                 logger.Info("");
-                testListOgIV1 =
+                originalList =
                     new EventList(new List<EventItem>(), 2);
-                TEItem = EventItem.BuildSample(1);
+                sampleItem = EventItem.BuildSample(1);
                 // Create a list with one item.
-                testListOgIV1.AddItem(TEItem);
+                originalList.AddItem(sampleItem);
                 // Make sure no runtime exception in list of 1.
-                logger.Info("Tester:2: 1 item list string=[" + testListOgIV1.ToString() + "]");
+                logger.Info("Tester:2: 1 item list string=[" + originalList.ToString() + "]");
 
                 // Copy the passed list, then overload the copy.
                 testList =
-                    new EventList(testListOgIV1);
+                    new EventList(originalList);
                 // Add a second item.
-                TEItem2 = EventItem.BuildSample(2);
-                // testList's first item is the same object as testListOgIV1's, shared by the copy
+                sampleItem2 = EventItem.BuildSample(2);
+                // testList's first item is the same object as originalList's, shared by the copy
                 // constructor. The items added here are new objects built by AddItem.
-                testList.AddItem(TEItem2);
+                testList.AddItem(sampleItem2);
                 // Add a third item.
-                TEItem3 = EventItem.BuildSample(3);
-                testList.AddItem(TEItem3);
+                sampleItem3 = EventItem.BuildSample(3);
+                testList.AddItem(sampleItem3);
                 testList.Logit(LogLevel.Info, "", "Tester:3: List2:",
                     IdLibrary.LogDocDepth.MAX);
             }
@@ -574,13 +574,13 @@ namespace Crisis
                     return false;
                 }
                 // Read in the list on the lesser one, overwriting it.
-                if (!testListOgIV1.ReadFile(fn))
+                if (!originalList.ReadFile(fn))
                 {
                     logger.Info("Tester:8: ReadFile(" + fn + ") failed, returning false");
                     return false;
                 }
                 // We should now have 2 items.
-                testListOgIV1.Logit(LogLevel.Info, "", "Tester:9: Read " + fn + ":",
+                originalList.Logit(LogLevel.Info, "", "Tester:9: Read " + fn + ":",
                     IdLibrary.LogDocDepth.MAX);
             }
             catch (Exception ex)
@@ -598,28 +598,28 @@ namespace Crisis
         /// <returns></returns>
         public static EventList BuildSample(Int32 aValue)
         {
-            EventItem TEItem;
+            EventItem sampleItem;
             // Samples start with CurIdx 1. The values 1, 2 and 3 give three items built from that
             // sample; anything else gives three built from sample -1.
             EventList result =
                 new EventList(new List<EventItem>(), 1);
             if (aValue == 1 || aValue == 2 || aValue == 3)
             {
-                TEItem = EventItem.BuildSample(aValue);
-                result.AddItem(TEItem);
-                TEItem = EventItem.BuildSample(aValue);
-                result.AddItem(TEItem);
-                TEItem = EventItem.BuildSample(aValue);
-                result.AddItem(TEItem);
+                sampleItem = EventItem.BuildSample(aValue);
+                result.AddItem(sampleItem);
+                sampleItem = EventItem.BuildSample(aValue);
+                result.AddItem(sampleItem);
+                sampleItem = EventItem.BuildSample(aValue);
+                result.AddItem(sampleItem);
             }
             else // Else to default not compatible.
             {
-                TEItem = EventItem.BuildSample(-1);
-                result.AddItem(TEItem);
-                TEItem = EventItem.BuildSample(-1);
-                result.AddItem(TEItem);
-                TEItem = EventItem.BuildSample(-1);
-                result.AddItem(TEItem);
+                sampleItem = EventItem.BuildSample(-1);
+                result.AddItem(sampleItem);
+                sampleItem = EventItem.BuildSample(-1);
+                result.AddItem(sampleItem);
+                sampleItem = EventItem.BuildSample(-1);
+                result.AddItem(sampleItem);
             }
             return result;
         }
