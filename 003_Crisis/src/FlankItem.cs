@@ -312,12 +312,12 @@ namespace Crisis
 		{
 			try
 			{
-				XmlSerializer xml = new XmlSerializer( typeof ( FlankItem ) );
+				XmlSerializer xmlSerializer = new XmlSerializer( typeof ( FlankItem ) );
 
 				// Switch to Utf8 encoding, to support any player-entered name characters.
 				using ( StringWriter output = new IdLibrary.Utf8StringWriter() )
 				{
-					xml.Serialize( output, this );
+					xmlSerializer.Serialize( output, this );
 
 					return output.ToString();
 				}
@@ -409,23 +409,23 @@ namespace Crisis
 		}
 
 		/// <summary>
-		/// Writes testFlank.xml to the current directory, reads it back into the empty fi1, and
+		/// Writes testFlank.xml to the current directory, reads it back into emptyFlank, and
 		/// logs it. Returns false on the first failing step.
 		/// </summary>
 		public static bool Tester()
 		{
-			string testFileClass = "testFlank.xml";
+			string fileName = "testFlank.xml";
 
 			logger.Info( "" );
 			logger.Info( "Tester:1:" );
 
-			FlankItem fi1, fi2, fi3;
+			FlankItem emptyFlank, sampleFlank, copiedFlank;
 			try
 			{
-				fi1 = new FlankItem();
-				fi2 = BuildSample( 1 );
-				fi3 = new FlankItem( fi2 );
-				fi3.FlankIdValue = 2;
+				emptyFlank = new FlankItem();
+				sampleFlank = BuildSample( 1 );
+				copiedFlank = new FlankItem( sampleFlank );
+				copiedFlank.FlankIdValue = 2;
 			}
 			catch ( Exception ex )
 			{
@@ -434,12 +434,12 @@ namespace Crisis
 			}
 			try
 			{
-				logger.Info( "Tester: ToStringP(fi2)=[" + ToStringP( fi2 ) + "]" );
+				logger.Info( "Tester: ToStringP(fi2)=[" + ToStringP( sampleFlank ) + "]" );
 
 				logger.Info( "" );
-				fi2.Logit( LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX );
+				sampleFlank.Logit( LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX );
 
-				fi3.Logit( LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM );
+				copiedFlank.Logit( LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM );
 			}
 			catch ( Exception ex )
 			{
@@ -450,18 +450,18 @@ namespace Crisis
 			try
 			{
 				logger.Info( "" );
-				if ( !fi2.WriteFile( testFileClass ) )
+				if ( !sampleFlank.WriteFile( fileName ) )
 				{
-					logger.Info( "Tester: WriteFile(" + testFileClass + ") failed, returning false" );
+					logger.Info( "Tester: WriteFile(" + fileName + ") failed, returning false" );
 					return false;
 				}
 
-				if ( !fi1.ReadFile( testFileClass ) )
+				if ( !emptyFlank.ReadFile( fileName ) )
 				{
-					logger.Info( "Tester: Read " + testFileClass + " failed, returning false" );
+					logger.Info( "Tester: Read " + fileName + " failed, returning false" );
 					return false;
 				}
-				fi1.Logit( LogLevel.Info, "", "Tester: Read " + testFileClass + ":", IdLibrary.LogDocDepth.MAX );
+				emptyFlank.Logit( LogLevel.Info, "", "Tester: Read " + fileName + ":", IdLibrary.LogDocDepth.MAX );
 			}
 			catch ( Exception ex )
 			{
@@ -479,7 +479,7 @@ namespace Crisis
 		{
 			logger.Info( "BuildSample: aValue='" + aValue + "'" );
 
-			FlankItem p1 = null;
+			FlankItem sampleFlank = null;
 			if ( aValue == 1 )
 			{
 				int newFlankId = 1;
@@ -490,8 +490,8 @@ namespace Crisis
 				MilUnitList newAlliedPlanes = new MilUnitList( MilUnitList.BuildSample( aValue )  );
 				MilUnitList newAxisPlanes = new MilUnitList( MilUnitList.BuildSample( aValue )  );
 
-				p1 = new FlankItem( newFlankId, newTargetSiteId, newFlankSize, newFlankName, newAlliedPlanes,
-				                    newAxisPlanes );
+				sampleFlank = new FlankItem( newFlankId, newTargetSiteId, newFlankSize, newFlankName, newAlliedPlanes,
+				                             newAxisPlanes );
 			}
 			else if ( aValue == 2 )
 			{
@@ -503,8 +503,8 @@ namespace Crisis
 				MilUnitList newAlliedPlanes = new MilUnitList( MilUnitList.BuildSample( aValue )  );
 				MilUnitList newAxisPlanes = new MilUnitList( MilUnitList.BuildSample( aValue )  );
 
-				p1 = new FlankItem( newFlankId, newTargetSiteId, newFlankSize, newFlankName, newAlliedPlanes,
-				                    newAxisPlanes );
+				sampleFlank = new FlankItem( newFlankId, newTargetSiteId, newFlankSize, newFlankName, newAlliedPlanes,
+				                             newAxisPlanes );
 			}
 			else if ( aValue == 3 )
 			{
@@ -516,14 +516,14 @@ namespace Crisis
 				MilUnitList newAlliedPlanes = new MilUnitList( MilUnitList.BuildSample( aValue )  );
 				MilUnitList newAxisPlanes = new MilUnitList( MilUnitList.BuildSample( aValue )  );
 
-				p1 = new FlankItem( newFlankId, newTargetSiteId, newFlankSize, newFlankName, newAlliedPlanes,
-				                    newAxisPlanes );
+				sampleFlank = new FlankItem( newFlankId, newTargetSiteId, newFlankSize, newFlankName, newAlliedPlanes,
+				                             newAxisPlanes );
 			}
 			else
 			{
-				p1 = new FlankItem();
+				sampleFlank = new FlankItem();
 			}
-			return p1;
+			return sampleFlank;
 		}
 		
 		// Updates the sample item. Required method for each new class.
@@ -546,14 +546,14 @@ namespace Crisis
 		private void LoadCountsFromTanks()
 		{
 			MilUnitList mul = AxisAliveValue;
-			MilUnitItem mui2 = mul.GetType( MilUnitItem.UnitType.BASTANK );
-			AxisBasCnt = mui2 == null ? 0 : mui2.CountValue;
-			mui2 = mul.GetType( MilUnitItem.UnitType.INTTANK );
-			AxisIntCnt = mui2 == null ? 0 : mui2.CountValue;
-			mui2 = mul.GetType( MilUnitItem.UnitType.ADVTANK );
-			AxisAdvCnt = mui2 == null ? 0 : mui2.CountValue;
-			mui2 = mul.GetType( MilUnitItem.UnitType.MONSTERTANK );
-			AxisMonsterCnt = mui2 == null ? 0 : mui2.CountValue;
+			MilUnitItem tank = mul.GetType( MilUnitItem.UnitType.BASTANK );
+			AxisBasCnt = tank == null ? 0 : tank.CountValue;
+			tank = mul.GetType( MilUnitItem.UnitType.INTTANK );
+			AxisIntCnt = tank == null ? 0 : tank.CountValue;
+			tank = mul.GetType( MilUnitItem.UnitType.ADVTANK );
+			AxisAdvCnt = tank == null ? 0 : tank.CountValue;
+			tank = mul.GetType( MilUnitItem.UnitType.MONSTERTANK );
+			AxisMonsterCnt = tank == null ? 0 : tank.CountValue;
 		}
 
 		// Takes the given percentage of the original reserve list and extracts that force
@@ -586,9 +586,9 @@ namespace Crisis
 		// Fires each side at the other and resolves deaths and retreats.
 		internal void ResolveCombat( FrontItem fi )
 		{
-			MilUnitList aliveL, retreatL;
-			aliveL = new MilUnitList();
-			retreatL = new MilUnitList();
+			MilUnitList alliedAliveL, axisAliveL;
+			alliedAliveL = new MilUnitList();
+			axisAliveL = new MilUnitList();
 
 			int pulseLen = 30; // In seconds
 			// Both sides fire before any dead are pulled out, so units killed this round still
@@ -604,19 +604,19 @@ namespace Crisis
 			// Extract the dead units into the dead list.
 			foreach ( MilUnitItem mui in AxisAliveValue )
 			{
-				mui.ExtractDeadAndRetreating( AxisDeadValue, AxisRetreatingValue, retreatL );
+				mui.ExtractDeadAndRetreating( AxisDeadValue, AxisRetreatingValue, axisAliveL );
 			}
 			// From here the axis alive list is the list built in the loop. The previous list
 			// object is dropped.
-			AxisAliveValue = retreatL;
+			AxisAliveValue = axisAliveL;
 
 			// Replace allied alive list with the remaining alive units.
 			// Extract the dead units into the dead list.
 			foreach ( MilUnitItem mui in AlliedAliveValue )
 			{
-				mui.ExtractDeadAndRetreating( AlliedDeadValue, AlliedRetreatingValue, aliveL );
+				mui.ExtractDeadAndRetreating( AlliedDeadValue, AlliedRetreatingValue, alliedAliveL );
 			}
-			AlliedAliveValue = aliveL;
+			AlliedAliveValue = alliedAliveL;
 
 		}
 
