@@ -370,7 +370,7 @@ namespace Crisis
         /// <returns></returns>
         public FlankList FromXML(string xml)
         {
-            FlankList FIs = null;
+            FlankList newList = null;
             // Null or empty input returns null rather than throwing. Parse errors are logged and
             // rethrown wrapped. The method does not modify this instance.
             if (xml != null && xml.Length > 0)
@@ -381,7 +381,7 @@ namespace Crisis
                     // XmlSerializer writes and reads only public members. The private list and
                     // index travel through TheListValue and CurIdxValue. It also needs the public
                     // parameterless constructor.
-                    FIs = (FlankList)ser.Deserialize(new StringReader(xml));
+                    newList = (FlankList)ser.Deserialize(new StringReader(xml));
                 }
                 catch (Exception ex)
                 {
@@ -389,7 +389,7 @@ namespace Crisis
                     throw (new Exception("FromXML", ex));
                 }
             }
-            return FIs;
+            return newList;
         }
 
         /// <summary>
@@ -433,8 +433,8 @@ namespace Crisis
 
                 // FromXML returns null for an empty file. Set then throws, and the catch turns
                 // that into a false return.
-                FlankList FIs = this.FromXML(xml);
-                this.Set(FIs);
+                FlankList newList = this.FromXML(xml);
+                this.Set(newList);
             }
             catch (Exception ex)
             {
@@ -453,36 +453,36 @@ namespace Crisis
         public static FlankList BuildSample(int aValue)
         {
             string name = "front";
-            FlankList BIs;
+            FlankList sampleList;
 
             // The sample starts at index 1 with no items. Any value other than 1 to 3 builds three
             // default (-1) flanks.
-            BIs = new FlankList(new List<FlankItem>(), 1, name, Distribution.EVEN,0);
+            sampleList = new FlankList(new List<FlankItem>(), 1, name, Distribution.EVEN,0);
             if (aValue == 1 || aValue == 2 || aValue == 3)
             {
                 FlankItem item1;
                 item1 = FlankItem.BuildSample(aValue);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(aValue);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(aValue);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
             }
             else
             {
                 FlankItem item1;
                 item1 = FlankItem.BuildSample(-1);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(-1);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(-1);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
             }
-            return BIs;
+            return sampleList;
         }
 
         /// <summary>
