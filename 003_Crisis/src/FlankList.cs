@@ -688,8 +688,8 @@ namespace Crisis
         {
             int retLoss = 0;
 
-            if (aResolve == 60) retLoss = 40;
-            else if (aResolve == 30) retLoss = 20;
+            if (aResolve == Commander.RESOLVE_WITHDRAW) retLoss = 40;
+            else if (aResolve == Commander.RESOLVE_MANEUVER) retLoss = 20;
 
             // When the break is a level 1 or above add 20 for each additional level. 
             if (aLevel == 1) retLoss += 20;
@@ -991,7 +991,7 @@ namespace Crisis
             // move to the new region
             ri = fi.GetDefendedRegion();
             // Example: over of -15 leaves the region stepped back to at 85%.
-            if (ri != null) ri.PercentOwned = 100 + over;
+            if (ri != null) ri.PercentOwned = FrontItem.HP_PER_REGION + over;
         }
 
         /// <summary>
@@ -1004,10 +1004,10 @@ namespace Crisis
             // Calculate remaining percentage then turn the excess
             // into 100% territory in battle lines so we can then
             // conquer once more than get into conquered ones.
-            int over = ri.PercentOwned - 100;
+            int over = ri.PercentOwned - FrontItem.HP_PER_REGION;
             // The region is pinned at 100 and the excess carries forward. Example: 130% owned
             // gives 30% in the next region.
-            ri.PercentOwned = 100;
+            ri.PercentOwned = FrontItem.HP_PER_REGION;
 
             List<ResultLine> summary = new List<ResultLine>();
 
