@@ -514,14 +514,14 @@ namespace Crisis
             try
             {
                 System.IO.StreamReader sr = new System.IO.StreamReader(fileName);
-                string tmp1 = sr.ReadToEnd();
+                string xml = sr.ReadToEnd();
                 sr.Close();
                 // An empty file makes FromXML return null, and Set then throws. The catch turns
                 // that into a false result.
-                FrontItem tmp2 = this.FromXML(tmp1);
+                FrontItem loadedFront = this.FromXML(xml);
                 // The loaded values are copied into this instance, so anything that already holds
                 // a reference to it sees the new state.
-                this.Set(tmp2);
+                this.Set(loadedFront);
             }
             catch (Exception e)
             {
@@ -541,15 +541,15 @@ namespace Crisis
             string fileName = "testFront.xml";
             logger.Info("");
             logger.Info("Tester:1:");
-            FrontItem fi1;
-            FrontItem fi2;
-            FrontItem fi3;
+            FrontItem emptyFront;
+            FrontItem sampleFront;
+            FrontItem copiedFront;
             try
             {
-                fi1 = new FrontItem();
-                fi2 = FrontItem.BuildSample(1);
-                fi3 = new FrontItem(fi2);
-                fi3.NameValue = "bbb";
+                emptyFront = new FrontItem();
+                sampleFront = FrontItem.BuildSample(1);
+                copiedFront = new FrontItem(sampleFront);
+                copiedFront.NameValue = "bbb";
             }
             catch (Exception e)
             {
@@ -558,10 +558,10 @@ namespace Crisis
             }
             try
             {
-                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(fi2) + "]");
+                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(sampleFront) + "]");
                 logger.Info("");
-                fi2.Logit(NLog.LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
-                fi3.Logit(NLog.LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
+                sampleFront.Logit(NLog.LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
+                copiedFront.Logit(NLog.LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
             }
             catch (Exception e)
             {
@@ -571,19 +571,19 @@ namespace Crisis
             try
             {
                 logger.Info("");
-                if (fi2.WriteFile(fileName) == false)
+                if (sampleFront.WriteFile(fileName) == false)
                 {
                     logger.Info("Tester: WriteFile(" + fileName + ") failed, returning false");
                     return false;
                 }
-                // The file is read into fi1, which started as a default front, so the logged
-                // result shows whether the write and read round trip restored fi2's values.
-                if (fi1.ReadFile(fileName) == false)
+                // The file is read into emptyFront, which started as a default front, so the logged
+                // result shows whether the write and read round trip restored sampleFront's values.
+                if (emptyFront.ReadFile(fileName) == false)
                 {
                     logger.Info("Tester: Read " + fileName + " failed, returning false");
                     return false;
                 }
-                fi1.Logit(NLog.LogLevel.Info, "", "Tester: Read " + fileName + ":", IdLibrary.LogDocDepth.MAX);
+                emptyFront.Logit(NLog.LogLevel.Info, "", "Tester: Read " + fileName + ":", IdLibrary.LogDocDepth.MAX);
             }
             catch (Exception e)
             {
@@ -613,36 +613,36 @@ namespace Crisis
         public static FrontItem BuildSample(int aValue)
         {
             logger.Info("BuildSample: aValue='"+aValue+"'");
-            string tmpName;
-            RegionList tmpRegions;
-            MilUnitList tmpAx = new MilUnitList();
-            MilUnitList tmpAy = new MilUnitList();
-            FrontItem tmpRet;
+            string name;
+            RegionList regions;
+            MilUnitList axisArmies = new MilUnitList();
+            MilUnitList alliedArmies = new MilUnitList();
+            FrontItem sampleFront;
             // Values 1 to 3 give named sample fronts built from the matching RegionList sample, at
             // efficiency 80 with turns 1 and 2. Any other value gives a default front from Reset.
             if (aValue == 1)
             {
-                tmpName = "aaa";
-                tmpRegions = new RegionList(RegionList.BuildSample(aValue));
-                tmpRet = new FrontItem(tmpName, tmpRegions, tmpAx, tmpAy, new MilUnitList(), 80, 80, new Commander(), 1, 2);
+                name = "aaa";
+                regions = new RegionList(RegionList.BuildSample(aValue));
+                sampleFront = new FrontItem(name, regions, axisArmies, alliedArmies, new MilUnitList(), 80, 80, new Commander(), 1, 2);
             }
             else if (aValue == 2)
             {
-                tmpName = "bbb";
-                tmpRegions = new RegionList(RegionList.BuildSample(aValue));
-                tmpRet = new FrontItem(tmpName, tmpRegions, tmpAx, tmpAy, new MilUnitList(), 80, 80, new Commander(), 1, 2);
+                name = "bbb";
+                regions = new RegionList(RegionList.BuildSample(aValue));
+                sampleFront = new FrontItem(name, regions, axisArmies, alliedArmies, new MilUnitList(), 80, 80, new Commander(), 1, 2);
             }
             else if (aValue == 3)
             {
-                tmpName = "ccc";
-                tmpRegions = new RegionList(RegionList.BuildSample(aValue));
-                tmpRet = new FrontItem(tmpName, tmpRegions, tmpAx, tmpAy, new MilUnitList(), 80, 80, new Commander(), 1, 2);
+                name = "ccc";
+                regions = new RegionList(RegionList.BuildSample(aValue));
+                sampleFront = new FrontItem(name, regions, axisArmies, alliedArmies, new MilUnitList(), 80, 80, new Commander(), 1, 2);
             }
             else
             {
-                tmpRet = new FrontItem();
+                sampleFront = new FrontItem();
             }
-            return tmpRet;
+            return sampleFront;
         }
        /// <summary>
        /// This only renames the front to "bbb" and always reports success.
