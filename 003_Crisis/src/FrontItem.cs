@@ -421,8 +421,7 @@ namespace Crisis
                 using (var sww = new IdLibrary.Utf8StringWriter())
                 {
                     xmlWriter.Serialize(sww, this);
-                    string result = sww.ToString();
-                    return result;
+                    return sww.ToString();
                 }
             }
             catch (Exception e)
