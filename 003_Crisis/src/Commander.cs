@@ -134,7 +134,7 @@ namespace Crisis
             // Combat power is shown in units of 3500, using integer division. Friendly power is
             // figured at efficiency 100 and then halved. For example, 70000 gives 20, which
             // becomes 10.
-            mFriendlyCP = fItem.AxisArmiesValue.GetCombatPower(true, 100) / 3500; ;
+            mFriendlyCP = fItem.AxisArmiesValue.GetCombatPower(true, 100) / 3500;
             mFriendlyCP /= 2;
             mEnemyCP = fItem.AlliedArmiesValue.GetCombatPower(false, fItem.AlliedEfficiency) / 3500;
             // Only Central shows air power. Other fronts keep it at 0.
