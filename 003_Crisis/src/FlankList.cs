@@ -370,7 +370,7 @@ namespace Crisis
         /// <returns></returns>
         public FlankList FromXML(string xml)
         {
-            FlankList FIs = null;
+            FlankList newList = null;
             // Null or empty input returns null rather than throwing. Parse errors are logged and
             // rethrown wrapped. The method does not modify this instance.
             if (xml != null && xml.Length > 0)
@@ -381,7 +381,7 @@ namespace Crisis
                     // XmlSerializer writes and reads only public members. The private list and
                     // index travel through TheListValue and CurIdxValue. It also needs the public
                     // parameterless constructor.
-                    FIs = (FlankList)ser.Deserialize(new StringReader(xml));
+                    newList = (FlankList)ser.Deserialize(new StringReader(xml));
                 }
                 catch (Exception ex)
                 {
@@ -389,7 +389,7 @@ namespace Crisis
                     throw (new Exception("FromXML", ex));
                 }
             }
-            return FIs;
+            return newList;
         }
 
         /// <summary>
@@ -433,8 +433,8 @@ namespace Crisis
 
                 // FromXML returns null for an empty file. Set then throws, and the catch turns
                 // that into a false return.
-                FlankList FIs = this.FromXML(xml);
-                this.Set(FIs);
+                FlankList newList = this.FromXML(xml);
+                this.Set(newList);
             }
             catch (Exception ex)
             {
@@ -453,36 +453,36 @@ namespace Crisis
         public static FlankList BuildSample(int aValue)
         {
             string name = "front";
-            FlankList BIs;
+            FlankList sampleList;
 
             // The sample starts at index 1 with no items. Any value other than 1 to 3 builds three
             // default (-1) flanks.
-            BIs = new FlankList(new List<FlankItem>(), 1, name, Distribution.EVEN,0);
+            sampleList = new FlankList(new List<FlankItem>(), 1, name, Distribution.EVEN,0);
             if (aValue == 1 || aValue == 2 || aValue == 3)
             {
                 FlankItem item1;
                 item1 = FlankItem.BuildSample(aValue);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(aValue);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(aValue);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
             }
             else
             {
                 FlankItem item1;
                 item1 = FlankItem.BuildSample(-1);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(-1);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
 
                 item1 = FlankItem.BuildSample(-1);
-                BIs.AddItem(item1);
+                sampleList.AddItem(item1);
             }
-            return BIs;
+            return sampleList;
         }
 
         /// <summary>
@@ -688,8 +688,8 @@ namespace Crisis
         {
             int retLoss = 0;
 
-            if (aResolve == 60) retLoss = 40;
-            else if (aResolve == 30) retLoss = 20;
+            if (aResolve == Commander.RESOLVE_WITHDRAW) retLoss = 40;
+            else if (aResolve == Commander.RESOLVE_MANEUVER) retLoss = 20;
 
             // When the break is a level 1 or above add 20 for each additional level. 
             if (aLevel == 1) retLoss += 20;
@@ -991,7 +991,7 @@ namespace Crisis
             // move to the new region
             ri = fi.GetDefendedRegion();
             // Example: over of -15 leaves the region stepped back to at 85%.
-            if (ri != null) ri.PercentOwned = 100 + over;
+            if (ri != null) ri.PercentOwned = FrontItem.HP_PER_REGION + over;
         }
 
         /// <summary>
@@ -1004,10 +1004,10 @@ namespace Crisis
             // Calculate remaining percentage then turn the excess
             // into 100% territory in battle lines so we can then
             // conquer once more than get into conquered ones.
-            int over = ri.PercentOwned - 100;
+            int over = ri.PercentOwned - FrontItem.HP_PER_REGION;
             // The region is pinned at 100 and the excess carries forward. Example: 130% owned
             // gives 30% in the next region.
-            ri.PercentOwned = 100;
+            ri.PercentOwned = FrontItem.HP_PER_REGION;
 
             List<ResultLine> summary = new List<ResultLine>();
 
