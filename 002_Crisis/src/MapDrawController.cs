@@ -154,13 +154,12 @@ namespace Crisis
 
 				if (!aShowOnlyRaids || nextRaid != null)
 				{
-					ExtendedSiteItem si2 = new ExtendedSiteItem(siteI, raidState, hasPlanes, repairState);
+					ExtendedSiteItem extendedSite = new ExtendedSiteItem(siteI, raidState, hasPlanes, repairState);
 
 					// With night shown, the cluster gets flag value 64; otherwise it gets no
 					// flags.
-					int aBcFlags = (aShowNight ? 64 : 0);
-					si2.Cluster = new SiteImageCluster(si2, Utility.Rii, true, null, aBcFlags);
-					retL.Add(si2);
+					extendedSite.Cluster = new SiteImageCluster(extendedSite, Utility.Rii, true, null, (aShowNight ? SiteImageCluster.SHOW_NIGHT : 0));
+					retL.Add(extendedSite);
 				}
 			}
 
@@ -240,9 +239,7 @@ namespace Crisis
 				return;
 			}
 
-			GameStateItem.StateName sName = current.CurStateValue;
-
-			switch (sName)
+			switch (current.CurStateValue)
 			{
 			case GameStateItem.StateName.FRONTBATTLE_ORDERS:
 				mFrontBattleScreen.EnterState(aArg1 as FrontBattleEnterArgs);
@@ -427,13 +424,13 @@ namespace Crisis
 				// Resolve 30 means this front never attacks. Resolve 15 always attacks (target
 				// 100). Every other value has a 30% chance. The Western front adds 20, giving 120
 				// (still certain) or 50%.
-				if (normOff == 30)
+				if (normOff == Commander.RESOLVE_MANEUVER)
 				{
 					continue;
 				}
 
 				int roll = Utility.rnd.Next(100);
-				int target = (normOff == 15) ? 100 : 30;
+				int target = (normOff == Commander.RESOLVE_HOLD) ? 100 : 30;
 				if (Utility.Work.Fronts[curIdx].NameValue == "Western")
 				{
 					target += 20;
@@ -656,11 +653,11 @@ namespace Crisis
 
 			Utility.Work.BulgeFront = aFrontName;
 
-			FrontItem aFront = Utility.Work.Fronts.GetFrontByName(aFrontName);
+			FrontItem front = Utility.Work.Fronts.GetFrontByName(aFrontName);
 
 			Utility.Work.Flanks = FlankList.SetupFlankList(aFrontName, FlankList.Distribution.EVEN, 0);
 
-			RegionItem toPush = aFront.GetDefendedRegion();
+			RegionItem toPush = front.GetDefendedRegion();
 			// A front with no defended region gets no territory change, but it keeps the new flank
 			// list and BulgeFront.
 			if (toPush == null)
@@ -669,16 +666,15 @@ namespace Crisis
 			}
 			// Adds 100 percent ownership to the defended region. Each overflow past HP_PER_REGION
 			// gains one region, at most two, and Gain1Region may swap or null the ref.
-			int addToOwned = 100;
-			toPush.PercentOwned += addToOwned;
+			toPush.PercentOwned += 100;
 			if (toPush.PercentOwned > FrontItem.HP_PER_REGION)
 			{
-				Utility.Work.Flanks.Gain1Region(ref toPush, aFront);
+				Utility.Work.Flanks.Gain1Region(ref toPush, front);
 			}
 
 			if (toPush != null && toPush.PercentOwned > FrontItem.HP_PER_REGION)
 			{
-				Utility.Work.Flanks.Gain1Region(ref toPush, aFront);
+				Utility.Work.Flanks.Gain1Region(ref toPush, front);
 			}
 		}
 
@@ -883,12 +879,10 @@ namespace Crisis
 			int curImageX = aX;
 			int curImageY = aY;
 
-			List<Drawer> unitDrawL = aUnitDrawL;
-
 			foreach (AirCounter ac in aUnits)
 			{
 				AddUnitCenteredAt(aBaseName, ref curImageX, ref curImageY, aDir, ac, aSide, unitFont, aTextDir, aParent,
-					aAddPlusMinus, unitDrawL, aStatusBrush, aBaseSize, aIsRetreating);
+					aAddPlusMinus, aUnitDrawL, aStatusBrush, aBaseSize, aIsRetreating);
 			}
 		}
 
@@ -910,7 +904,7 @@ namespace Crisis
 				FmCommon.SelectUnitImages(ac.Type, aSide, size, ac.Health, out bm, aIsRetreating);
 
 				AddImageCenteredAt(outputDrawL, cenImageX, cenImageY, ac.Type + " unit", bm);
-				string numStr = ac.Count.ToString(); ;
+				string numStr = ac.Count.ToString();
 				Brush considerStatus = aStatusBrush;
 				if (ac.Health == AirCounter.Status.DEAD)
 				{
@@ -1028,9 +1022,7 @@ namespace Crisis
 			int imageLeft = aX - aImage.Width / 2;
 			int imageTop = aY - aImage.Height / 2;
 
-			ImageDrawer id = new ImageDrawer(imageLeft, imageTop, aImageName, aImage);
-
-			drawL.Add(id);
+			drawL.Add(new ImageDrawer(imageLeft, imageTop, aImageName, aImage));
 		}
 
 		public static void SetTextOffset(Control aParent, int cenImageX, int cenImageY, TextDrawer aTextD, Bitmap bm, HeadDir aTextDir,
@@ -1214,9 +1206,9 @@ namespace Crisis
 			string sitename = (si != null ? si.GetSiteLocation() : "Site #" + ri.TargetSiteIdValue);
 
 			use1 = !use1;
-			int totalAllies;
+			int targetDamage;
 			List<Kvp> addResults = new List<Kvp>();
-			List<string> raidMesgL = ri.RaidResults(out alliedBmb, out alliedMtFtr, out axisFtrInt, out axisFtrMtInt, out totalAllies, addResults);
+			List<string> raidMesgL = ri.RaidResults(out alliedBmb, out alliedMtFtr, out axisFtrInt, out axisFtrMtInt, out targetDamage, addResults);
 
 			// Only bombers that survived the interception count toward damage.
 			int bmbLeft = alliedBmb.GetTotalCount() - alliedBmb.GetTotalLosses();
@@ -1387,13 +1379,13 @@ namespace Crisis
 			return bombs;
 		}
 
-		private ResultLine RaidReportLine(string aLoc, string aOpposed, string aDamage, Brush headerBrush)
+		private ResultLine RaidReportLine(string aLoc, string aOpposed, string aDamage, Brush aBrush)
 		{
 			// Fixed-width columns of 36, 12 and 32 keep the report aligned in the typewriter font.
 			// Longer text pushes the later columns right.
 			string rLine = string.Format("{0,-36} {1,-12} {2,-32}", aLoc, aOpposed, aDamage);
 
-			return new ResultLine(rLine, headerBrush, ResultBox.CenterState.CENTER);
+			return new ResultLine(rLine, aBrush, ResultBox.CenterState.CENTER);
 		}
 	}
 }
