@@ -89,7 +89,7 @@ namespace Crisis
             }
         }
 
-        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point unitedLeft)
+        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
         {
             
             List<Drawer> vDrawList = new List<Drawer>();

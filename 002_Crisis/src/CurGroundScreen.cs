@@ -267,7 +267,7 @@ namespace Crisis
     /// Rebuilds the whole draw list on every call. Drawing always goes through mDrawControl, and
     /// aDrawControl and aJunkL are not read.
     /// </summary>
-    public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+    public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
     {
       List<Drawer> theDrawL = new List<Drawer>();
       CurGroundSetup(theDrawL, mDrawControl);

@@ -377,7 +377,7 @@ namespace Crisis
         /// The passed list and point are not used; a fresh list is built on every call, so drawers
         /// never pile up across redraws.
         /// </summary>
-        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2) 
+        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc) 
         {
             List<Drawer> drawList = new List<Drawer>();
             FrontBattleSetup(drawList, mDrawControl);

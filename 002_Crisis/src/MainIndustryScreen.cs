@@ -192,7 +192,7 @@ namespace Crisis
         /// The arguments are not read; the screen always draws into the control given to the
         /// constructor.
         /// </summary>
-        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
         {
             List<Drawer> drawList = new List<Drawer>();
             MainIndustrySetup(drawList, mDrawControl, Utility.DisplayMode.INDUSTRY);

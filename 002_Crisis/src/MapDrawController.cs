@@ -507,7 +507,7 @@ namespace Crisis
 			}
 		}
 
-		public void DrawState(List<Drawer> aJunkL, Point arg2)
+		public void DrawState(List<Drawer> aJunkL, Point aMouseLoc)
 		{
 			GameStateItem current = Utility.Gsl.GetCurrentItem();
 			if (current == null)
@@ -520,39 +520,39 @@ namespace Crisis
 			switch (current.CurStateValue)
 			{
 			case GameStateItem.StateName.FRONTBATTLE_ORDERS:
-				mFrontBattleScreen.Draw(mDrawControl, aJunkL, arg2);
+				mFrontBattleScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.PRODUCTION:
-				mProductionScreen.Draw(mDrawControl, aJunkL, arg2);
+				mProductionScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.PREVGROUND_RESULTS:
-				mPrevGroundScreen.Draw(mDrawControl, aJunkL, arg2);
+				mPrevGroundScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.CURGROUND_ORDERS:
-				mCurGroundScreen.Draw(mDrawControl, aJunkL, arg2);
+				mCurGroundScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.PREVAIR_RESULTS:
-				mPrevAirScreen.Draw(mDrawControl, aJunkL, arg2);
+				mPrevAirScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.TITLE:
-				mTitleScreen.Draw(mDrawControl, aJunkL, arg2);
+				mTitleScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.CURAIR_ORDERS:
-				mCurAirScreen.Draw(mDrawControl, aJunkL, arg2);
+				mCurAirScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.STARTT_SUMMARY:
-				mMiscScreen.Draw(mDrawControl, aJunkL, arg2);
+				mMiscScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 
 			case GameStateItem.StateName.INDUSTRY:
-				mMainIndustryScreen.Draw(mDrawControl, aJunkL, arg2);
+				mMainIndustryScreen.Draw(mDrawControl, aJunkL, aMouseLoc);
 				break;
 			}
 		}

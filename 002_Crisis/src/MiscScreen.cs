@@ -177,7 +177,7 @@ namespace Crisis
         /// <summary>
         /// The arguments are not read; MIM is passed on but not used.
         /// </summary>
-        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
         {
 
             List<Drawer> drawList = new List<Drawer>();

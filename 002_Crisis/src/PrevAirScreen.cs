@@ -156,7 +156,7 @@ namespace Crisis
     #endregion
 
     #region Interface IGameState
-    public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+    public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
     {
       List<Drawer> theDrawL = new List<Drawer>();
       PrevAirSetup(theDrawL);

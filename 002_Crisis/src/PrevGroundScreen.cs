@@ -273,7 +273,7 @@ namespace Crisis
     /// <summary>
     /// Rebuilds the list on each call. Drawing always goes through mDrawControl.
     /// </summary>
-    public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+    public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
     {
       List<Drawer> theDrawL = new List<Drawer>();
       PrevGroundSetup(theDrawL, mDrawControl);

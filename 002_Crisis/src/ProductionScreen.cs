@@ -132,7 +132,7 @@ namespace Crisis
             aCurId++;
         }
 
-        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
         {
 
             List<Drawer> drawList = new List<Drawer>();

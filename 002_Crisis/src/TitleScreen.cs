@@ -108,7 +108,7 @@ namespace Crisis
             TextDrawer.AddDoubleText(aDrawL, aX + 60, y, aText, aHdrFont, aText1Color, aText2Color);
         }
 
-        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point arg2)
+        public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
         {
             List<Drawer> drawList = new List<Drawer>();
             TitleSetup(drawList, mDrawControl);
