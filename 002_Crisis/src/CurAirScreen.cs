@@ -152,10 +152,10 @@ namespace Crisis
         {
             // A raid on the given site takes priority. Otherwise the first raid is chosen. With no
             // raids at all, CurrentIdx keeps its previous value.
-            int vi = Utility.Work.Raids.FindTargetSiteId(aSiteId);
-            if (vi >= 0)
+            int vRaidIdx = Utility.Work.Raids.FindTargetSiteId(aSiteId);
+            if (vRaidIdx >= 0)
             {
-                CurrentIdx = vi;
+                CurrentIdx = vRaidIdx;
             } 
             else if (Utility.Work.Raids.GetCount() > 0)
                 {
@@ -192,10 +192,9 @@ namespace Crisis
                 // been drawn.
                 SetRaidSummaryCenter(vRaidIdx, out vx, out vy);
                 vSi = Utility.Work.Fronts.GetSiteById(vRi.TargetSiteIdValue);
-                ExtendedSiteItem parkSi = siteL.Find(op => op.IdValue == vSi.IdValue);
-                DrawTargetButton(aDrawL, parkSi, vRaidIdx, vx, vy, CurrentIdx);
-                Brush vBrush = Brushes.Black;
-                DoubleTextDraw(aDrawL, vx, vy + 70, vSi.NameValue, vFont, vBrush, Brushes.White, aParent);
+                ExtendedSiteItem vExtendedSite = siteL.Find(esi => esi.IdValue == vSi.IdValue);
+                DrawTargetButton(aDrawL, vExtendedSite, vRaidIdx, vx, vy, CurrentIdx);
+                DoubleTextDraw(aDrawL, vx, vy + 70, vSi.NameValue, vFont, Brushes.Black, Brushes.White, aParent);
             }
             // A REV raid can still be the selection, because CurrentIdx is only range-checked and
             // not checked against the raid type.
@@ -203,24 +202,24 @@ namespace Crisis
             {
                 RaidItem vRi = Utility.Work.Raids[CurrentIdx];
                 DrawRaidDetails(aDrawL, vRi, CurrentIdx, aParent);
-            };
+            }
         }
 
         private void DrawRaidDetails(List<Drawer> aDrawL, RaidItem aRi, int curIdx, Control aParent)
         {
-            SiteItem vSites = Utility.Work.Fronts.GetSiteById(aRi.TargetSiteIdValue);
+            SiteItem vSite = Utility.Work.Fronts.GetSiteById(aRi.TargetSiteIdValue);
             Font vBigFont = new Font("Arial", 24, FontStyle.Bold);
             Font vNormalfont = new Font("Arial", 14);
-            TextDrawer.AddDoubleText(aDrawL, 520, 70, "Raid at " + vSites.NameValue, vBigFont, Brushes.OrangeRed, Brushes.Black);
+            TextDrawer.AddDoubleText(aDrawL, 520, 70, "Raid at " + vSite.NameValue, vBigFont, Brushes.OrangeRed, Brushes.Black);
 
             DrawContenders(aRi, vNormalfont, aDrawL, new Rectangle(350, 140, 600, 300), mDrawControl, false);
 
             DrawControlPad(aDrawL, aRi, new Rectangle(320, 460, 660, 200));
 
-            DrawTargetSection(aDrawL, new Rectangle(1240, 460, 200, 200), vSites, aParent);
+            DrawTargetSection(aDrawL, new Rectangle(1240, 460, 200, 200), vSite, aParent);
 
             Rectangle vRight = new Rectangle(20, 460, 280, 400);
-            DrawEffectsSection(aDrawL, vRight, aParent, aRi, vSites);
+            DrawEffectsSection(aDrawL, vRight, aParent, aRi, vSite);
         }
 
         private void DrawTargetSection(List<Drawer> aDrawL, Rectangle rectangle, SiteItem aSi, Control aParent)
@@ -297,8 +296,7 @@ namespace Crisis
             // The shadow copy is offset by 1 px and added first, so the coloured text is drawn
             // over it. The width returned is that of the coloured text, and DrawTargetSection uses
             // it to place the "+" button.
-            TextDrawer vBackText = new TextDrawer(centerX+1, centerY+1, aText, f, aBackBrush, aParent);
-            aDrawL.Add(vBackText);
+            aDrawL.Add(new TextDrawer(centerX+1, centerY+1, aText, f, aBackBrush, aParent));
             TextDrawer vForeText = new TextDrawer(centerX, centerY, aText, f, aForeBrush, aParent);
             aDrawL.Add(vForeText);
             return (int)(vForeText.Size.Width);
@@ -311,10 +309,8 @@ namespace Crisis
         public static void DoubleTextDraw(List<Drawer> aDrawL, int aLeftX, int aLeftY, String aText, Font f, Brush aForeBrush,
             Brush aBackBrush)
         {
-            TextDrawer vBackText = new TextDrawer(aLeftX + 1, aLeftY + 1, aText, f, aBackBrush);
-            aDrawL.Add(vBackText);
-            TextDrawer vForeText = new TextDrawer(aLeftX, aLeftY, aText, f, aForeBrush);
-            aDrawL.Add(vForeText);
+            aDrawL.Add(new TextDrawer(aLeftX + 1, aLeftY + 1, aText, f, aBackBrush));
+            aDrawL.Add(new TextDrawer(aLeftX, aLeftY, aText, f, aForeBrush));
         }
 
         public void DrawEffectsSection(List<Drawer> aDrawL, Rectangle rectangle, Control aParent, RaidItem aRi, SiteItem aSi)
@@ -322,8 +318,7 @@ namespace Crisis
             int vY = rectangle.Y + 20;
             Font vBigFont = new Font("Arial", 16, FontStyle.Bold);
             Font vNormalfont = new Font("Arial", 14);
-            String vEffectsTitle = "Effects";
-            DoubleTextDraw(aDrawL, rectangle.X + rectangle.Width / 2, vY, vEffectsTitle, vBigFont, Brushes.LightCoral, Brushes.Black, aParent);
+            DoubleTextDraw(aDrawL, rectangle.X + rectangle.Width / 2, vY, "Effects", vBigFont, Brushes.LightCoral, Brushes.Black, aParent);
 
             List<String> vDescList = new List<String>();
             List<Brush> vBrushes;
@@ -520,18 +515,18 @@ namespace Crisis
             return true;
         }
         
-        private bool AddAa(string arg1, string arg2)
+        private bool AddAa(string aSiteName, string aUnused)
         {
             // This repeats the availability check made when the "+" button was drawn, because a
             // button from an earlier draw can still be clicked.
             if (Utility.Work.Data.IsAddAAAvailable())
             {
-                SiteItem vTargetSite  = Utility.Work.Fronts.GetSiteByName(arg1);
+                SiteItem vTargetSite  = Utility.Work.Fronts.GetSiteByName(aSiteName);
                 // Site names must be unique for this lookup. The name packed into the button is
                 // the only key.
                 if (vTargetSite == null)
                 {
-                    ResultBox.ShowError("Unable to find site '" + arg1 + "'", null, ResultBox.CenterState.CENTER,
+                    ResultBox.ShowError("Unable to find site '" + aSiteName + "'", null, ResultBox.CenterState.CENTER,
                         MessageBoxButtons.OK);
                     return false;
                 }
@@ -674,48 +669,48 @@ namespace Crisis
             int vLeftX = aRect.X + aRect.Width / 2 - 50;
             int vRightX = aRect.X + aRect.Width / 2 + 50;
 
-            List<AirCounter> abombers;
-            List<AirCounter> adBombers;
-            List<AirCounter> aEscorts;
-            List<AirCounter> adEscorts;
-            List<AirCounter> aInterceptors;
-            List<AirCounter> adInterceptors;
-            List<AirCounter> aDestroyers;
-            List<AirCounter> adDestroyers;
-            CreateCounters(aRi, out abombers, out adBombers, out aEscorts, out adEscorts,
-                out aInterceptors, out adInterceptors, out aDestroyers, out adDestroyers, true, aShowDead);
+            List<AirCounter> vBombers;
+            List<AirCounter> vDeadBombers;
+            List<AirCounter> vEscorts;
+            List<AirCounter> vDeadEscorts;
+            List<AirCounter> vInterceptors;
+            List<AirCounter> vDeadInterceptors;
+            List<AirCounter> vDestroyers;
+            List<AirCounter> vDeadDestroyers;
+            CreateCounters(aRi, out vBombers, out vDeadBombers, out vEscorts, out vDeadEscorts,
+                out vInterceptors, out vDeadInterceptors, out vDestroyers, out vDeadDestroyers, true, aShowDead);
             
             if (aShowDead)
             {
                 aDrawL.Add(new ImageDrawer(vLeftX - Resources.usbflag.Width, aRect.Y + 20, "usbflag", Resources.usbflag));
                 int yloc = vUpY;
                 MapDrawController.AddUnitsCenteredAt("raidbmb", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT, 
-                    abombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL, 
+                    vBombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL, 
                     Brushes.DeepSkyBlue, 5, false);
                 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidbmbd", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT,
-                    adBombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vDeadBombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
                 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidftr", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT,
-                    aEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
                 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidftrd", vLeftX, aRect.Y + yloc, MapDrawController.HeadDir.LEFT,
-                    adEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vDeadEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
             }
             else
             {
                 aDrawL.Add(new ImageDrawer(vLeftX - Resources.usbflag.Width, aRect.Y + 30, "usbflag", Resources.usbflag));
                 MapDrawController.AddUnitsCenteredAt("raidbmb", vLeftX, aRect.Y + 100, MapDrawController.HeadDir.LEFT,
-                    abombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vBombers, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 10, false);
                 MapDrawController.AddUnitsCenteredAt("raidftr", vLeftX, aRect.Y + 180, MapDrawController.HeadDir.LEFT,
-                    aEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vEscorts, Utility.Side.WESTALLY, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 10, false);
             }
             
@@ -725,32 +720,32 @@ namespace Crisis
                 aDrawL.Add(new ImageDrawer(vRightX, aRect.Y + 20, "naziflag", Resources.naziflag));
                 int yloc = vUpY;
                 MapDrawController.AddUnitsCenteredAt("raidest", vRightX, aRect.Y + yloc, MapDrawController.HeadDir.RIGHT,
-                    aDestroyers, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vDestroyers, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidestd", vRightX, aRect.Y + yloc, MapDrawController.HeadDir.RIGHT,
-                    adDestroyers, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vDeadDestroyers, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidint", vRightX, aRect.Y + yloc, MapDrawController.HeadDir.RIGHT,
-                    aInterceptors, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vInterceptors, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
 
                 yloc = yloc + vMarg;
                 MapDrawController.AddUnitsCenteredAt("raidint2", vRightX, aRect.Y + yloc, MapDrawController.HeadDir.RIGHT,
-                    adInterceptors, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vDeadInterceptors, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 5, false);
             }
             else
             {
                 aDrawL.Add(new ImageDrawer(vRightX, aRect.Y + 30, "naziflag", Resources.naziflag));
                 MapDrawController.AddUnitsCenteredAt("raidest", vRightX, aRect.Y + 100, MapDrawController.HeadDir.RIGHT,
-                    aDestroyers, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vDestroyers, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 10, false);
                 MapDrawController.AddUnitsCenteredAt("raidint", vRightX, aRect.Y + 180, MapDrawController.HeadDir.RIGHT,
-                    aInterceptors, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
+                    vInterceptors, Utility.Side.AXIS, aUnitFont, MapDrawController.HeadDir.DOWN, aDrawControl, false, aDrawL,
                     Brushes.DeepSkyBlue, 10, false);
             }
 
@@ -806,9 +801,9 @@ namespace Crisis
             // Only the selected raid's target gets the light border; all others are drawn dark
             // grey.
             Color bColor = raidIdx == aCurrentIdx ? System.Drawing.Color.GhostWhite : System.Drawing.Color.DarkGray;
-            int vBorder = 14;
-            SiteImageCluster vSiC = new SiteImageCluster(si,  Utility.Rii, false, bColor, vBorder);
-            vPlot = vSiC.FillExtendedButtonImage(vBorder);
+            int vFlags = 14;
+            SiteImageCluster vSiC = new SiteImageCluster(si,  Utility.Rii, false, bColor, vFlags);
+            vPlot = vSiC.FillExtendedButtonImage(vFlags);
 
             String vButton = Utility.PackButtonNameGeneral(BTN_AIR_SELECTRAID, raidIdx.ToString(), "");
             // The given x, y is the centre of the button image, so the top-left is offset by half
@@ -824,37 +819,37 @@ namespace Crisis
         /// </summary>
         public void SetRaidSummaryCenter(int i, out int x, out int y)
         {
-            int leftX = 1410;
-            int rightX = 1250;
+            int rightX = 1410;
+            int leftX = 1250;
             switch (i)
             {
                 case 0:
-                    x = rightX;
+                    x = leftX;
                     y = 70;
                     break;
                 case 1:
-                    x = leftX;
+                    x = rightX;
                     y = 70;
                     break;
                 case 2:
-                    x = rightX;
+                    x = leftX;
                     y = 210;
                     break;
                 case 3:
-                    x = leftX;
+                    x = rightX;
                     y = 210;
                     break;
                 case 4:
-                    x = rightX;
+                    x = leftX;
                     y = 350;
                     break;
                 case 5:
-                    x = leftX;
+                    x = rightX;
                     y = 350;
                     break;
                 case 6:
                 default:
-                    x = rightX;
+                    x = leftX;
                     y = 490;
                     break;
             }
