@@ -107,41 +107,35 @@ namespace Crisis
             }
 
             int fsCount = fl.GetCount();
-            FlankItem fi1 = null;
-            FlankItem fi2 = null;
-            FlankItem fi3 = null;
             // At most three flanks are drawn, each in a fixed 430-wide column 440 apart (X = 10,
             // 450, 890); any flank past the third is not shown.
             if (fsCount > 0)
             {
-                fi1 = fl[0];
-                AddFlankPanel(aDrawL, Brushes.Brown, fi1, alliedSide, 10, 110, 430, 500); // X, Y, W, H
+                AddFlankPanel(aDrawL, Brushes.Brown, fl[0], alliedSide, 10, 110, 430, 500); // X, Y, W, H
             }
             if (fsCount > 1)
             {
-                fi2 = fl[1];
-                AddFlankPanel(aDrawL, Brushes.Violet, fi2, alliedSide, 450, 110, 430, 500); // X, Y, W, H
+                AddFlankPanel(aDrawL, Brushes.Violet, fl[1], alliedSide, 450, 110, 430, 500); // X, Y, W, H
             }
             if (fsCount > 2)
             {
-                fi3 = fl[2];
-                AddFlankPanel(aDrawL, Brushes.Orange, fi3, alliedSide, 890, 110, 430, 500); // X, Y, W, H
+                AddFlankPanel(aDrawL, Brushes.Orange, fl[2], alliedSide, 890, 110, 430, 500); // X, Y, W, H
             }
 
             // The next state rides in the button name, but the click handler only looks at the
             // first part and reads NextState from the field.
             string onNext = Utility.PackButtonNameGeneral("nextBtn", NextState.ToString(), "");
-            Font aFont24 = new Font("Arial", 28, FontStyle.Bold);
-            aDrawL.Add(new TextButtonDrawer(mDrawControl, onNext, new Rectangle(1350, 650, 100, 45), Brushes.Black, Pens.LightGray, "Next", aFont24, Brushes.White));
+            Font nextFont = new Font("Arial", 28, FontStyle.Bold);
+            aDrawL.Add(new TextButtonDrawer(mDrawControl, onNext, new Rectangle(1350, 650, 100, 45), Brushes.Black, Pens.LightGray, "Next", nextFont, Brushes.White));
         }
 
         private void DrawFlagSite(List<Drawer> aDrawL, FrontItem curFront)
         {
             // The flag comes from the flank list's front name, not the curFront passed in.
-            Bitmap credFlag = GetAlliedFlag(Utility.Work.Flanks.FrontName, Utility.Rii);
+            Bitmap alliedFlag = GetAlliedFlag(Utility.Work.Flanks.FrontName, Utility.Rii);
 
             // Both flags are right-aligned 20 pixels in from x = 1490, whatever their width.
-            aDrawL.Add(new ImageDrawer((1490 - credFlag.Width) - 20, 300, "alliedflag", credFlag));
+            aDrawL.Add(new ImageDrawer((1490 - alliedFlag.Width) - 20, 300, "alliedflag", alliedFlag));
             aDrawL.Add(new ImageDrawer((1490 - Properties.Resources.naziflag.Width) - 20, 390, "naziflag", Properties.Resources.naziflag));
             DrawFirstSite(mDrawControl, curFront, mDrawControl.DrawArea.Width / 2 - 80, mDrawControl.DrawArea.Height - 70, aDrawL);
         }
@@ -227,7 +221,7 @@ namespace Crisis
             // level.
             int withLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.RESOLVE_WITHDRAW);
             int maneuverLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.RESOLVE_MANEUVER);
-            int holdLoss = Utility.Work.Flanks.GetResolveLoss(level, 15);
+            int holdLoss = Utility.Work.Flanks.GetResolveLoss(level, Commander.RESOLVE_HOLD);
 
             // The button matching the commander's current resolve is drawn white and the rest
             // light grey, marking the active choice.
@@ -240,7 +234,7 @@ namespace Crisis
                 Pens.Black, "Maneuver\r\n" + maneuverLoss + "% Loss", unitFont, Brushes.Black));
 
             aDrawL.Add(new TextButtonDrawer(mDrawControl, BTN_RESOLVE_HOLD, holdArea,
-                cmd.Resolve == 15 ? Brushes.White : Brushes.LightGray,
+                cmd.Resolve == Commander.RESOLVE_HOLD ? Brushes.White : Brushes.LightGray,
                 Pens.Black, "Hold\r\n" + holdLoss + "% Loss", unitFont, Brushes.Black));
 
         }
@@ -250,7 +244,7 @@ namespace Crisis
         /// null, so the parts drawn up to that point stay on screen. A front with no defended
         /// region yet (index below 1) draws no site, since GetDefendedRegion would mark it lost.
         /// </summary>
-        private void DrawFirstSite(MapDrawControl mDrawControl, FrontItem curFront, int aX, int aY, List<Drawer> aDrawL)
+        private void DrawFirstSite(MapDrawControl aDrawControl, FrontItem curFront, int aX, int aY, List<Drawer> aDrawL)
         {
             Font regionFont = new Font("Arial", 18, FontStyle.Bold);
             Font cityFont = new Font("Arial", 14, FontStyle.Bold);
@@ -258,16 +252,15 @@ namespace Crisis
             RegionItem fRegion = curFront.GetDefendedRegion();
             if (fRegion is null) return;
             CurAirScreen.DoubleTextDraw(aDrawL, aX + 50, aY, "Region " + fRegion.PercentOwned + "% Axis", regionFont,
-          Brushes.Black, Brushes.DarkOliveGreen, mDrawControl);
+          Brushes.Black, Brushes.DarkOliveGreen, aDrawControl);
             SiteItem siteValue = fRegion.GetFirstSite();
             if (siteValue is null) return;
             // The site image cluster is built from the shared resource images before drawing.
             ExtendedSiteItem exsite = new ExtendedSiteItem(siteValue);
-            exsite.Cluster = new SiteImageCluster(exsite, Utility.Rii, true, null, 0);
-            int adjust = 0;
-            exsite.DrawSite(mDrawControl, aX - 30, aY + 20, aDrawL, Utility.Rii, adjust);
+            exsite.Cluster = new SiteImageCluster(exsite, Utility.Rii, true, null, ExtendedSiteItem.FLAGS_NONE);
+            exsite.DrawSite(aDrawControl, aX - 30, aY + 20, aDrawL, Utility.Rii, ExtendedSiteItem.FLAGS_NONE);
             CurAirScreen.DoubleTextDraw(aDrawL, aX + 50, aY + 35, siteValue.NameValue, cityFont,
-         Brushes.Black, Brushes.DarkOliveGreen, mDrawControl);
+         Brushes.Black, Brushes.DarkOliveGreen, aDrawControl);
         }
 
         void AddFlankPanel(List<Drawer> aDrawL, Brush aBackBrush, FlankItem aFi, Utility.Side aAlliedSide,
@@ -364,13 +357,10 @@ namespace Crisis
         
         bool SelectResolve(int aResolve)
         {
-            bool retVal = false;
             // The front is looked up by name again; a click only reaches here from buttons drawn
             // after FrontBattleSetup found that front.
-            Commander commanderFront = Utility.Work.Fronts.GetFrontByName(FrontName).CommanderValue;
-            commanderFront.Resolve = aResolve;
-            retVal = true;
-            return retVal;
+            Utility.Work.Fronts.GetFrontByName(FrontName).CommanderValue.Resolve = aResolve;
+            return true;
         }
 
         /// <summary>
@@ -401,7 +391,7 @@ namespace Crisis
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
                 case BTN_RESOLVE_HOLD:
-                    SelectResolve(15);
+                    SelectResolve(Commander.RESOLVE_HOLD);
                     Draw(mDrawControl, null, Point.Empty); // forces a draw refresh
                     return;
 
