@@ -286,16 +286,16 @@ namespace Crisis
         /// <summary>
         /// Only Cancel aborts. Any other dialog result starts the game.
         /// </summary>
-        private void NewGameAction(GameAttributeComplexList.GameLevel diff)
+        private void NewGameAction(GameAttributeComplexList.GameLevel aLevel)
         {
             // deal with the events of starting a new game
             NewGameForm newGameFm = new NewGameForm();
             // Set before ShowDialog so the dialog sees the chosen level; it is read back after the
             // dialog closes.
-            newGameFm.mDifficultyLevel = diff; // set what this game was started at
+            newGameFm.mDifficultyLevel = aLevel; // set what this game was started at
 
-            DialogResult choiceSide = newGameFm.ShowDialog();
-            if (choiceSide == DialogResult.Cancel)
+            DialogResult choice = newGameFm.ShowDialog();
+            if (choice == DialogResult.Cancel)
             {
                 return;
             }
@@ -561,10 +561,10 @@ namespace Crisis
         /// The Tag is the purpose string stored by SetPictureRBox. Only "aaItem" and "repairItem"
         /// do anything; any other tag, or a sender that is not a PictureBox, is ignored.
         /// </summary>
-        private void ReichPbClickAction(object arg1)
+        private void ReichPbClickAction(object aSender)
         {
             // expand on meaning: which pic was clicked and what is the purpose?
-            PictureBox pbClicked = arg1 as PictureBox;
+            PictureBox pbClicked = aSender as PictureBox;
             if (pbClicked == null)
             {
                 return;
@@ -811,13 +811,12 @@ namespace Crisis
         /// </summary>
         private GameStateItem CreateWithStandardControllers(GameStateItem.StateName aState)
         {
-            GameStateItem gsi = new GameStateItem(
+            return new GameStateItem(
                 aState,
                 new Action<string, Point>(this.mController.MouseClickState),
                 new Action<List<Drawer>, Point>(this.mController.DrawState),
                 new Action<string>(this.mController.LeaveState),
                 new Action<object>(this.mController.EnterState));
-            return gsi;
         }
 
         /// <summary>
@@ -871,7 +870,7 @@ namespace Crisis
                     return;
                 }
             }
-            if (ngf.Gacl.IsAttributeChosen(105))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_GROUNDDULLARD_ID))
             {
                 if (!Utility.Work.Research.MakeUnworkableResearch(ResearchItem.ADVPZ_NAME, out sErr))
                 {
@@ -921,13 +920,13 @@ namespace Crisis
                     ResultBox.ShowError("Unable to research monster tank tech: " + sErr, null);
                     return;
                 }
-                FrontItem wf = Utility.GetFrontByName("Central"); // only one with Tiger Fac
-                if (wf == null)
+                FrontItem centralFront = Utility.GetFrontByName("Central"); // only one with Tiger Fac
+                if (centralFront == null)
                 {
                     ResultBox.ShowError("Unable to find Central front", null);
                     return;
                 }
-                wf.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.MONSTERTANK, 3));
+                centralFront.AxisArmiesValue.AddItem(new MilUnitItem(MilUnitItem.UnitType.MONSTERTANK, 3));
                 isResearch = true;
             }
             if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ADV_TANK_ID))
@@ -945,13 +944,13 @@ namespace Crisis
                     return;
                 }
                 si.TypeValue = SiteItem.SType.PZADV;
-                FrontItem wf = Utility.GetFrontByName("Central");
-                if (wf == null)
+                FrontItem centralFront = Utility.GetFrontByName("Central");
+                if (centralFront == null)
                 {
                     ResultBox.ShowError("Unable to find Central front", null);
                     return;
                 }
-                wf.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
+                centralFront.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
                 isResearch = true;
             }
             // Runs once, after all the research-granting options, so the player picks a new
@@ -1020,13 +1019,13 @@ namespace Crisis
                 si.FacSizeValue = SiteItem.FacSize.MED;
                 si.HpValue = 8;
                 si.MaxHpValue = 8;
-                FrontItem nf = Utility.GetFrontByName("Southern");
-                if (nf == null)
+                FrontItem southernFront = Utility.GetFrontByName("Southern");
+                if (southernFront == null)
                 {
                     ResultBox.ShowError("Unable to find Southern front", null);
                     return;
                 }
-                nf.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 30)); // extra sherman divisions
+                southernFront.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 30)); // extra sherman divisions
 
                 si = Utility.Work.Fronts.GetSiteByName("Milan");
                 if (si == null)
@@ -1045,7 +1044,7 @@ namespace Crisis
             {
                 Utility.Work.OffmapInfl += 10;
             }
-            if (ngf.Gacl.IsAttributeChosen(106))
+            if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_SLUGGISH_ECONOMY_ID))
             {
                 Utility.Work.OffmapInfl -= 10;
             }
@@ -1069,12 +1068,12 @@ namespace Crisis
             // leaves the cursor at 3.
             if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_ITALIAN_DISASTER_ID))
             {
-                FrontItem ef = Utility.Work.Fronts.GetFrontByName(FrontItem.SOUTHERN_FRONT);
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
-                ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
-                ef.RegionsValue.CurIdxValue--;
-                ef.RegionsValue[ef.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
+                FrontItem southernFront = Utility.Work.Fronts.GetFrontByName(FrontItem.SOUTHERN_FRONT);
+                southernFront.RegionsValue[southernFront.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
+                southernFront.RegionsValue.CurIdxValue--;
+                southernFront.RegionsValue[southernFront.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
+                southernFront.RegionsValue.CurIdxValue--;
+                southernFront.RegionsValue[southernFront.RegionsValue.CurIdxValue].SetOwner(Utility.Side.WESTALLY);
             }
             if (ngf.Gacl.IsAttributeChosen(GameAttributeComplexList.START_NIGHT_BOMBING_ID))
             {
