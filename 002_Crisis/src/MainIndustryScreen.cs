@@ -116,15 +116,15 @@ namespace Crisis
                      || (esi.NameValue == "Milan"
                       && s.RegionsValue.CurIdxValue < 2))
                     {
-                        flags |= 128; 
+                        flags |= SiteImageCluster.SHOW_BREAKTHROUGH; 
                     }
                     if (Utility.ShowFronts)
                     {
-                        flags |= 1;
+                        flags |= SiteImageCluster.SHOW_FRONT;
                     }
                     if (Utility.ShowAa)
                     {
-                        flags |= 16;
+                        flags |= SiteImageCluster.SHOW_AA;
                     }
 
                     // Threat markers are added only for sites that DrawSite reports as drawn, so
@@ -181,8 +181,7 @@ namespace Crisis
             // The 40x30 box starts 10 px right of the site, and the text is drawn at +30,+15, the
             // box's centre. A site at (500, 300) gets its box from (510, 300) to (550, 330) and
             // its text at (530, 315).
-            Rectangle r = new Rectangle(si.X + 10, si.Y, 40, 30);
-            aDrawL.Add(new RectangleDrawer(r, true, Brushes.Black, Pens.DarkGray));
+            aDrawL.Add(new RectangleDrawer(new Rectangle(si.X + 10, si.Y, 40, 30), true, Brushes.Black, Pens.DarkGray));
 
             CurAirScreen.DoubleTextDraw(aDrawL, si.X + 30, si.Y + 15, aRetreatChance.ToString() + "%",
               frontFont, Brushes.Pink, Brushes.White, aParent);
