@@ -289,8 +289,8 @@ namespace Crisis
       string plusOrMinus;
       MapDrawController.UnPackButtonName(aButtonName, out frontStr, out unitType, out plusOrMinus);
 
-      FrontItem aFront = Utility.Work.Fronts.GetFrontByName(frontStr);
-      if (aFront == null)
+      FrontItem front = Utility.Work.Fronts.GetFrontByName(frontStr);
+      if (front == null)
       {
         MessageBox.Show("Unable to find front '" + frontStr + "'");
         return;
@@ -318,14 +318,14 @@ namespace Crisis
       // Any text other than "plus", in any case, is treated as a move back to Central.
       if (plusOrMinus.ToLower() == "plus") { plus = true; }
 
-      MilUnitItem aItem = aFront.AxisArmiesValue.GetType(t);
+      MilUnitItem frontItem = front.AxisArmiesValue.GetType(t);
 
       MilUnitItem centralItem = centralFront.AxisArmiesValue.GetType(t);
       // The source of the move must hold at least one unit of the type, or only a warning sound
       // plays.
       if (plus == false)
       {
-        if (aItem == null || aItem.CountValue < 1)
+        if (frontItem == null || frontItem.CountValue < 1)
         {
           System.Media.SystemSounds.Exclamation.Play();
           return;
@@ -348,15 +348,15 @@ namespace Crisis
         if (t10 < 1) { t10 = 1; }
         // Take from central add to military front
         centralFront.AxisArmiesValue.DeductFromStock(new MilUnitItem(t,t10));
-        aFront.AxisArmiesValue.AddToStock(new MilUnitItem(t,t10));
+        front.AxisArmiesValue.AddToStock(new MilUnitItem(t,t10));
       }
       else
       {
         // Same 10% rule, taken from the front's own stock. For example, 34 gives 3.
-        int t10 = (int)(aItem.CountValue * 0.1);
+        int t10 = (int)(frontItem.CountValue * 0.1);
         if (t10 < 1) { t10 = 1; }
         // Take from military front add to central
-        aFront.AxisArmiesValue.DeductFromStock(new MilUnitItem(t,t10));
+        front.AxisArmiesValue.DeductFromStock(new MilUnitItem(t,t10));
         centralFront.AxisArmiesValue.AddToStock(new MilUnitItem(t,t10));
       }
 
