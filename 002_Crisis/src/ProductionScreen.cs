@@ -48,7 +48,7 @@ namespace Crisis
             Font headerFont = new Font("Arial", 18, FontStyle.Bold);
             // Numbers each unit drawer, starting at 1 and going up by one per unit, to keep their
             // names different: the off-map units get #1 and #2, and sites start at #3.
-            int tenUp = 1;
+            int curId = 1;
             try
             {
                 aDrawL.Add(new ImageDrawer(0, 0, "europeSat2", Properties.Resources.europeSat2));
@@ -63,20 +63,20 @@ namespace Crisis
                 int x = 190;
                 int y = 190;
                 // x and y go by ref, so they are reset before each unit.
-                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.INFL + " #" + tenUp, ref x, ref y,
+                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.INFL + " #" + curId, ref x, ref y,
                                                   MapDrawController.HeadDir.DOWN, ac, Utility.Side.AXIS, smallFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral,
                                                   10, false);
-                tenUp++;
+                curId++;
 
                 ac = new AirCounter(MilUnitItem.UnitType.AA, Utility.Work.OffmapAa, AirCounter.Status.ALIVE);
                 x = 240;
                 y = 190;
-                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.AA + " #" + tenUp, ref x, ref y,
+                MapDrawController.AddUnitCenteredAt(MilUnitItem.UnitType.AA + " #" + curId, ref x, ref y,
                                                   MapDrawController.HeadDir.DOWN, ac, Utility.Side.AXIS, smallFont,
                                                   MapDrawController.HeadDir.DOWN, aParent, false, aDrawL, Brushes.Coral,
                                                   10, false);
-                tenUp++;
+                curId++;
 
                 // Sites are drawn before their production counters, so the counters paint on top
                 // of them.
@@ -89,7 +89,7 @@ namespace Crisis
                 // including sites that DrawSite skipped.
                 foreach (SiteItem si in Utility.Work.Fronts.GetSites(true))
                 {
-                    DrawProduced(si, aParent, aDrawL, ref tenUp, smallFont);
+                    DrawProduced(si, aParent, aDrawL, ref curId, smallFont);
                 }
                 string bName = Utility.PackButtonNameGeneral("nextBtn", NextState.ToString(), "");
                 headerFont = new Font("Arial", 28, FontStyle.Bold);
@@ -114,8 +114,7 @@ namespace Crisis
         private void DrawProduced(SiteItem si, Control aParent, List<Drawer> aDrawL, ref int aCurId, Font frontFont)
         {
             MilUnitItem.UnitType type = si.GetProductionType();
-            var amount = si.ProdAmt;
-            AirCounter ac = new AirCounter(type, amount, AirCounter.Status.ALIVE);
+            AirCounter ac = new AirCounter(type, si.ProdAmt, AirCounter.Status.ALIVE);
 
             int x = si.X - 5;
             // The counter goes 30 px below the site; at 670 or below it moves back up 30 px to
