@@ -11,12 +11,10 @@ namespace Crisis
         /// </summary>
         public static SizeF GetTextSize(Control aParent, String aText, Font aFont)
         {
-            SizeF wFontSize;
             using (Graphics g = aParent.CreateGraphics())
             {
-                wFontSize = g.MeasureString(aText, aFont);
+                return g.MeasureString(aText, aFont);
             }
-            return wFontSize;
         }
 
         /// <summary>
@@ -215,7 +213,7 @@ namespace Crisis
         /// <summary>
         /// ユニット数に応じた画像を選択
         /// </summary>
-        private static Bitmap SelectByCount(int aCount, Bitmap basBmb1, Bitmap basBmb2, Bitmap basBmb3)
+        private static Bitmap SelectByCount(int aCount, Bitmap aPic1, Bitmap aPic5, Bitmap aPic10)
         {
             // Only counts 0, 1, 5 and 10 have pictures: 0 and 1 take the first bitmap, 5 the
             // second, 10 the third. Any other strength, such as 3 or 7, falls to the error box
@@ -224,11 +222,11 @@ namespace Crisis
             {
                 case 0:
                 case 1:
-                    return basBmb1;
+                    return aPic1;
                 case 5:
-                    return basBmb2;
+                    return aPic5;
                 case 10:
-                    return basBmb3;
+                    return aPic10;
                 default:
                     return Properties.Resources.ErrBox;
             }
@@ -237,14 +235,14 @@ namespace Crisis
         /// <summary>
         /// AA画像を選択
         /// </summary>
-        public static void DisplayAA(AirCombatTables.AaType aAALevel, PictureBox aPb1, PictureBox aPb2, PictureBox aPb3, Label aAaLevel)
+        public static void DisplayAA(AirCombatTables.AaType aAALevel, PictureBox aPb1, PictureBox aPb2, PictureBox aPb3, Label aAaLbl)
         {
             // The label sits 40 pixels below the first box, so the boxes are taken to be about
             // that tall.
-            aAaLevel.Location = new Point(aPb1.Location.X, aPb1.Location.Y + 40);
+            aAaLbl.Location = new Point(aPb1.Location.X, aPb1.Location.Y + 40);
             // Width runs from the left edge of the first box to the right edge of the third, e.g.
             // boxes at X 10 and 90 with width 32 give 90 - 10 + 32 = 112.
-            aAaLevel.Width = aPb3.Location.X - aPb1.Location.X + aPb3.Width;
+            aAaLbl.Width = aPb3.Location.X - aPb1.Location.X + aPb3.Width;
             switch (aAALevel)
             {
                 // Light shows only the middle box so a single marker stays centred under the
@@ -253,25 +251,25 @@ namespace Crisis
                     aPb1.Visible = false;
                     aPb2.Visible = true;
                     aPb3.Visible = false;
-                    aAaLevel.Text = @"Light AA";
-                    aAaLevel.AutoSize = false;
-                    aAaLevel.TextAlign = ContentAlignment.MiddleCenter;
+                    aAaLbl.Text = @"Light AA";
+                    aAaLbl.AutoSize = false;
+                    aAaLbl.TextAlign = ContentAlignment.MiddleCenter;
                     break;
                 case AirCombatTables.AaType.MEDIUM:
                     aPb1.Visible = true;
                     aPb2.Visible = true;
                     aPb3.Visible = false;
-                    aAaLevel.Text = @"Medium AA";
-                    aAaLevel.AutoSize = false;
-                    aAaLevel.TextAlign = ContentAlignment.MiddleCenter;
+                    aAaLbl.Text = @"Medium AA";
+                    aAaLbl.AutoSize = false;
+                    aAaLbl.TextAlign = ContentAlignment.MiddleCenter;
                     break;
                 case AirCombatTables.AaType.HEAVY:
                     aPb1.Visible = true;
                     aPb2.Visible = true;
                     aPb3.Visible = true;
-                    aAaLevel.Text = @"Heavy AA";
-                    aAaLevel.AutoSize = false;
-                    aAaLevel.TextAlign = ContentAlignment.MiddleCenter;
+                    aAaLbl.Text = @"Heavy AA";
+                    aAaLbl.AutoSize = false;
+                    aAaLbl.TextAlign = ContentAlignment.MiddleCenter;
                     break;
                 // Any level other than light, medium or heavy hides all three boxes and reads as
                 // no AA.
@@ -279,9 +277,9 @@ namespace Crisis
                     aPb1.Visible = false;
                     aPb2.Visible = false;
                     aPb3.Visible = false;
-                    aAaLevel.Text = @"No AA";
-                    aAaLevel.AutoSize = false;
-                    aAaLevel.TextAlign = ContentAlignment.MiddleCenter;
+                    aAaLbl.Text = @"No AA";
+                    aAaLbl.AutoSize = false;
+                    aAaLbl.TextAlign = ContentAlignment.MiddleCenter;
                     break;
             }
         }
