@@ -103,12 +103,12 @@ namespace Crisis
         /// <summary>
         /// Runs in a thread, handles any click events
         /// </summary>
-        /// <param name="arg1"></param>
-        void MouseClickAction(object arg1)
+        /// <param name="aLocation"></param>
+        void MouseClickAction(object aLocation)
         {
             // Only a boxed Point unboxes here. Any other argument leaves HasValue false and the
             // click is ignored.
-            Point? tLocation = arg1 as Point?;
+            Point? tLocation = aLocation as Point?;
             if (!tLocation.HasValue)
             {
                 return;
