@@ -95,17 +95,17 @@ namespace Crisis
             AddRadioText(aX, y, aDrawL, aHdrFont, Brushes.Gray, aButtonName, GameAttributeComplexList.GameLevel.EXPERT.ToString(), "Expert", Brushes.Blue, Brushes.Black, false);
         }
 
-        private void AddRadioText(int aX, int y, List<Drawer> aDrawL, Font aHdrFont, Brush aRadioColor, string aButtonName, string aButtonType, string aText, Brush aText1Color, Brush aText2Color, bool aIsSelected)
+        private void AddRadioText(int aX, int aY, List<Drawer> aDrawL, Font aHdrFont, Brush aRadioColor, string aButtonName, string aLevel, string aText, Brush aText1Color, Brush aText2Color, bool aIsSelected)
         {
             // The packed name must match the one MouseClick builds from the same parts, or Draw's
             // lookup finds no button to select.
-            string name = Utility.PackButtonNameGeneral(BUTTONTYPE_GAMETYPE, aButtonName, aButtonType);
+            string name = Utility.PackButtonNameGeneral(BUTTONTYPE_GAMETYPE, aButtonName, aLevel);
             // The 40x40 circle is offset 15,7 from the row origin and the label starts 60 px
             // right.
-            aDrawL.Add(new RadioButtonDrawer(mDrawControl, name, aX + 15, y + 7, new Size(40, 40), 
+            aDrawL.Add(new RadioButtonDrawer(mDrawControl, name, aX + 15, aY + 7, new Size(40, 40), 
                                              aIsSelected, aRadioColor, BorderPen));
 
-            TextDrawer.AddDoubleText(aDrawL, aX + 60, y, aText, aHdrFont, aText1Color, aText2Color);
+            TextDrawer.AddDoubleText(aDrawL, aX + 60, aY, aText, aHdrFont, aText1Color, aText2Color);
         }
 
         public void Draw(MapDrawControl aDrawControl, List<Drawer> aJunkL, Point aMouseLoc)
