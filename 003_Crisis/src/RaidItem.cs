@@ -202,8 +202,7 @@ namespace Crisis
 
         public void Logit(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            String t = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, t);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
         public String LogitDetailToString(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth)
@@ -395,10 +394,9 @@ namespace Crisis
                 {
                     String xml = reader.ReadToEnd();
                     reader.Close();
-                    RaidItem temp = FromXML(xml);
                     // Set is the only step that changes this raid, and it runs only after the file
                     // has been read and parsed, so any earlier failure leaves the state unchanged.
-                    this.Set(temp);
+                    this.Set(FromXML(xml));
                 }
             }
             catch (Exception ex)
@@ -551,8 +549,7 @@ namespace Crisis
             // Only the four Axis*Cnt counters are compared. Example: 3 allied fighters against
             // 1+1+1+0 is not opposed, while against 4 it is. The counters are not saved to XML, so
             // they are zero after ReadFile.
-            Boolean isFighterResistance = (mAlliedPlanes.GetFighterCount() < ((AxisBasCnt + AxisIntCnt + AxisAdvCnt + AxisJetCnt)));
-            return isFighterResistance;
+            return mAlliedPlanes.GetFighterCount() < (AxisBasCnt + AxisIntCnt + AxisAdvCnt + AxisJetCnt);
         }
 
         public List<string> RaidResults(out MilUnitList alliedBombers, out MilUnitList alliedEscorts,
@@ -561,9 +558,9 @@ namespace Crisis
             // Cloud cover is always off in this resolution.
             const bool isCloudCover = false;
 
-            var site1 = SiteItem.GetSiteFromId(mTargetSiteId);
+            var targetSite = SiteItem.GetSiteFromId(mTargetSiteId);
             // An unknown site counts as not over Germany, and GetAaTable returns -1 for it.
-            bool overGermany = site1 != null ? site1.IsInGermany() : false;
+            bool overGermany = targetSite != null ? targetSite.IsInGermany() : false;
 
             var msgs = new List<string>();
 
@@ -592,20 +589,18 @@ namespace Crisis
             // The low-fuel filter applies only to the escorts, and bombers fire unfiltered. Allied
             // fire always uses overGermany false and records no hit results, so axisHitResults
             // holds only axis and AA hits.
-            var lowTypes = alliedEscorts.LowFuelTypes(mTargetSiteId, RType);
             alliedEscorts.Hits = alliedEscorts.Fire(ref Utility.rnd, msgs, Utility.Side.WESTALLY, isCloudCover, false, null,
-                lowFuels: lowTypes);
+                lowFuels: alliedEscorts.LowFuelTypes(mTargetSiteId, RType));
             alliedBombers.Hits = alliedBombers.Fire(ref Utility.rnd, msgs, Utility.Side.WESTALLY, isCloudCover, false, null,
                 lowFuels: null);
 
             // Fire AA if there are any bombers AFTER enemy interceptors fire
             if (alliedBombers.GetTotalCount() - alliedBombers.GetTotalLosses() > 0)
             {
-                var aaStartTable = GetAaTable(site1);
-                iaaHits = DoAaFire(ref Utility.rnd, alliedBombers, aaStartTable, isCloudCover, overGermany, msgs, axisBmbInt.Hits);
+                iaaHits = DoAaFire(ref Utility.rnd, alliedBombers, GetAaTable(targetSite), isCloudCover, overGermany, msgs, axisBmbInt.Hits);
 
                 // AA hits are tallied only for a known site with an AA level other than NONE.
-                if (site1 != null && site1.AALevel != AirCombatTables.AaType.NONE)
+                if (targetSite != null && targetSite.AALevel != AirCombatTables.AaType.NONE)
                 {
                     MilUnitList.IncHitResults(axisHitResults, iaaHits, MilUnitItem.UnitType.AA);
                 }
@@ -639,18 +634,18 @@ namespace Crisis
         {
             // With aDoRemove false, the grouping runs on new MilUnitList instances built from the
             // inputs instead of on the inputs themselves.
-            var aAlliedPlanes2 = aDoRemove ? aAlliedPlanes : new MilUnitList(aAlliedPlanes);
-            var aAxisPlanes2 = aDoRemove ? aAxisPlanes : new MilUnitList(aAxisPlanes);
+            var alliedPlanes = aDoRemove ? aAlliedPlanes : new MilUnitList(aAlliedPlanes);
+            var axisPlanes = aDoRemove ? aAxisPlanes : new MilUnitList(aAxisPlanes);
 
             // Allied
-            alliedBombers = aAlliedPlanes2.GetAllOfType(MilUnitItem.UnitType.BASBMB);
-            alliedEscorts = aAlliedPlanes2.GetAllOfType(MilUnitItem.UnitType.BASFTR);
+            alliedBombers = alliedPlanes.GetAllOfType(MilUnitItem.UnitType.BASBMB);
+            alliedEscorts = alliedPlanes.GetAllOfType(MilUnitItem.UnitType.BASFTR);
 
             // Axis
-            axisFtrInt = aAxisPlanes2.GetLowestTypes(alliedEscorts.GetTotalCount());
-            // This is built only after axisFtrInt has been picked, from aAxisPlanes2 as it stands
+            axisFtrInt = axisPlanes.GetLowestTypes(alliedEscorts.GetTotalCount());
+            // This is built only after axisFtrInt has been picked, from axisPlanes as it stands
             // at that point.
-            axisBmbInt = new MilUnitList(aAxisPlanes2);
+            axisBmbInt = new MilUnitList(axisPlanes);
         }
 
         /// <summary>
