@@ -87,8 +87,7 @@ namespace Crisis
 
         public void AddItem(RaidItem item)
         {
-             RaidItem itemCopy = new RaidItem(item);
-            mTheList.Add(itemCopy);
+            mTheList.Add(new RaidItem(item));
          }
 
 
@@ -248,8 +247,7 @@ namespace Crisis
 
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            string s = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, s);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
          }
 
         public string LogitDetailToString(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
@@ -408,8 +406,7 @@ namespace Crisis
                 }
                 // An empty file gives null here, and Set then throws, so the result is false. This
                 // list keeps its old contents on any failure, because Set runs last.
-                RaidList newValue = FromXML(xml);
-                Set(newValue);
+                Set(FromXML(xml));
             }
             catch (Exception ex)
             {
@@ -425,37 +422,32 @@ namespace Crisis
 
         /// <summary>
         /// A self-check that writes testRaid.xml in the working directory and reads it back into
-        /// rListSample, replacing its contents. Returns false at the first step that fails.
+        /// list1, replacing its contents. Returns false at the first step that fails.
         /// </summary>
         public static bool Tester()
         {
             string FILENAME = "testRaid.xml";
             string logStr;
 
-            RaidItem rItemSample;
-            RaidList rListSample;
-            RaidList rListSample2;
+            RaidList list1;
+            RaidList list2;
 
             try
             {
                 logger.Info("");
 
-                rListSample = new RaidList(new List<RaidItem>(), 2);
-                rItemSample = RaidItem.BuildSample(1);
-                rListSample.AddItem(rItemSample);
-                // should log rItemSample=Cnt=1
-                logStr = "Tester:2: 1 item list string=[" + rListSample.ToString() + "]";
+                list1 = new RaidList(new List<RaidItem>(), 2);
+                list1.AddItem(RaidItem.BuildSample(1));
+                // should log Cnt=1
+                logStr = "Tester:2: 1 item list string=[" + list1.ToString() + "]";
                 logger.Info(logStr);
 
-                // The copy shares the raid objects with rListSample. Only the list itself is
+                // The copy shares the raid objects with list1. Only the list itself is
                 // separate.
-                rListSample2 = new RaidList(rListSample);
-                rItemSample = RaidItem.BuildSample(2);
-                rListSample2.AddItem(rItemSample);
-                RaidItem rItemSample3;
-                rItemSample3 = RaidItem.BuildSample(3);
-                rListSample2.AddItem(rItemSample3);
-                rListSample2.Logit(LogLevel.Info, "",
+                list2 = new RaidList(list1);
+                list2.AddItem(RaidItem.BuildSample(2));
+                list2.AddItem(RaidItem.BuildSample(3));
+                list2.Logit(LogLevel.Info, "",
                     "Tester:3: List2:", IdLibrary.LogDocDepth.MAX);
             }
             catch (Exception ex)
@@ -467,11 +459,11 @@ namespace Crisis
 
             try
             {
-                rListSample2.Logit(LogLevel.Info, "",
+                list2.Logit(LogLevel.Info, "",
                     "Tester:4: created list:", IdLibrary.LogDocDepth.MAX);
 
                 // No raid is expected to carry id -1.
-                int found = rListSample2.FindRaidId(-1);
+                int found = list2.FindRaidId(-1);
                 if (found >= 0)
                 {
                     logStr = "Tester: FindRaidId(-1) succeeded, returning false";
@@ -479,20 +471,20 @@ namespace Crisis
                     return false;
                 }
 
-                found = rListSample2.FindRaidId(rListSample2[0].RaidIdValue);
+                found = list2.FindRaidId(list2[0].RaidIdValue);
                 if (found < 0)
                 {
                     logStr = "Tester:5: FindRaidId(list2[0].RaidIdValue) failed, returning false";
                     logger.Info(logStr);
                     return false;
                 }
-                if (rListSample2.RemoveAt(found) == false)
+                if (list2.RemoveAt(found) == false)
                 {
                     logStr = "Tester:6: list2.RemoveAt(" + found + ") failed, returning false";
                     logger.Info(logStr);
                     return false;
                 }
-                rListSample2.Logit(LogLevel.Info, "",
+                list2.Logit(LogLevel.Info, "",
                     "Tester: After remove, list2:", IdLibrary.LogDocDepth.MINIMUM);
             }
             catch (Exception ex)
@@ -504,20 +496,20 @@ namespace Crisis
 
             try
             {
-                if (rListSample2.WriteFile(FILENAME) == false)
+                if (list2.WriteFile(FILENAME) == false)
                 {
                     logStr = "Tester:7: list2 WriteFile(" + FILENAME + ") failed, returning false";
                     logger.Info(logStr);
                     return false;
                 }
 
-                if (rListSample.ReadFile(FILENAME) == false)
+                if (list1.ReadFile(FILENAME) == false)
                 {
                     logStr = "Tester:8: ReadFile(" + FILENAME + ") failed, returning false";
                     logger.Info(logStr);
                     return false;
                 }
-                rListSample.Logit(LogLevel.Info, "",
+                list1.Logit(LogLevel.Info, "",
                     "Tester:9: Read " + FILENAME + ":",
                     IdLibrary.LogDocDepth.MAX);
             }
@@ -611,8 +603,8 @@ namespace Crisis
         // dead planes by type and count, so can't print pilot info.
         public List<AirCounter> GetLosses(bool aIsAxis, bool aDoFighterLosses)
         {
-            // Reports only the B17, B24, ME109 and FW190 types, always in that order. A type with
-            // no losses is left out, and any other type is dropped.
+            // Reports only the basic, intermediate, advanced and jet types, always in that order. A
+            // type with no losses is left out, and any other type is dropped.
             List<AirCounter> returnList = new List<AirCounter>();
 
             // Compact the losses of all raids by type
@@ -625,41 +617,40 @@ namespace Crisis
                 {
                     if (mui.Loss > 0)
                     {
-                        MilUnitItem muiLoss = new MilUnitItem(mui.TypeValue, mui.Loss);
-                        compactList.AddToStock(muiLoss);
+                        compactList.AddToStock(new MilUnitItem(mui.TypeValue, mui.Loss));
                     }
                 }
             }
 
             // The flag chooses between the FIGHTER_ and BOMBER_ entry of each of the four types.
-            MilUnitItem.UnitType fighterB17Value = aDoFighterLosses ?
+            MilUnitItem.UnitType basicTypeValue = aDoFighterLosses ?
                 MilUnitItem.UnitType.BASFTR : MilUnitItem.UnitType.BASBMB;
-            MilUnitItem.UnitType fighterB24Value = aDoFighterLosses ?
+            MilUnitItem.UnitType intermediateTypeValue = aDoFighterLosses ?
                 MilUnitItem.UnitType.INTFTR : MilUnitItem.UnitType.INTBMB;
-            MilUnitItem.UnitType fighterMe109Value = aDoFighterLosses ?
+            MilUnitItem.UnitType advancedTypeValue = aDoFighterLosses ?
                 MilUnitItem.UnitType.ADVFTR : MilUnitItem.UnitType.ADVBMB;
-            MilUnitItem.UnitType fighterFw190Value = aDoFighterLosses ?
+            MilUnitItem.UnitType jetTypeValue = aDoFighterLosses ?
                 MilUnitItem.UnitType.JETFTR : MilUnitItem.UnitType.JETBMB;
 
-            MilUnitItem mu = compactList.GetTypeCountGtZero(fighterB17Value);
+            MilUnitItem mu = compactList.GetTypeCountGtZero(basicTypeValue);
             if (mu != null)
             {
                 returnList.Add(new AirCounter(mu.TypeValue, mu.CountValue, AirCounter.Status.DEAD));
             }
 
-            mu = compactList.GetTypeCountGtZero(fighterB24Value);
+            mu = compactList.GetTypeCountGtZero(intermediateTypeValue);
             if (mu != null)
             {
                 returnList.Add(new AirCounter(mu.TypeValue, mu.CountValue, AirCounter.Status.DEAD));
             }
 
-            mu = compactList.GetTypeCountGtZero(fighterMe109Value);
+            mu = compactList.GetTypeCountGtZero(advancedTypeValue);
             if (mu != null)
             {
                 returnList.Add(new AirCounter(mu.TypeValue, mu.CountValue, AirCounter.Status.DEAD));
             }
 
-            mu = compactList.GetTypeCountGtZero(fighterFw190Value);
+            mu = compactList.GetTypeCountGtZero(jetTypeValue);
             if (mu != null)
             {
                 returnList.Add(new AirCounter(mu.TypeValue, mu.CountValue, AirCounter.Status.DEAD));
