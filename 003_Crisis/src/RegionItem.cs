@@ -129,8 +129,7 @@ namespace Crisis
 
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            string s = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, s);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
         public string LogitDetailToString(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
@@ -261,8 +260,7 @@ namespace Crisis
                 reader.Close();
                 // Empty XML gives null, Set throws, and the result is false. This item is left
                 // unchanged on any failure.
-                RegionItem newValue = FromXML(xml);
-                Set(newValue);
+                Set(FromXML(xml));
             }
             catch (Exception ex)
             {

@@ -149,9 +149,7 @@ namespace Crisis
         {
             // Stores a copy, so later changes to the caller's item are not seen here. To modify
             // the stored region, fetch it back, e.g. with GetId.
-            RegionItem ri = new RegionItem(item);
-
-            this.mTheList.Add(ri);
+            this.mTheList.Add(new RegionItem(item));
         }
 
 
@@ -331,8 +329,7 @@ namespace Crisis
 
         public void Logit(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            String msg = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, msg);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
 
@@ -449,9 +446,7 @@ namespace Crisis
 
                 fr.Close();
 
-                RegionList res = this.FromXML(rxml);
-
-                this.Set(res);
+                this.Set(this.FromXML(rxml));
             }
             catch (Exception ex)
             {
@@ -469,9 +464,6 @@ namespace Crisis
         public static Boolean Tester()
         {
             const string testFile = "testRegion.xml";
-            RegionItem ri1;
-            RegionItem ri2;
-            RegionItem ri3;
             RegionList list1;
             RegionList list2;
             Int32 j;
@@ -480,16 +472,13 @@ namespace Crisis
             {
                 logger.Info("");
                 list1 = new RegionList(new List<RegionItem>(), 2);
-                ri1 = RegionItem.BuildSample(1);
-                list1.AddItem(ri1);
+                list1.AddItem(RegionItem.BuildSample(1));
                 logger.Info("Tester:2: 1 item list string=[" + list1.ToString() + "]");
 
                 // list2 is a copy, so the additions below leave list1 with its single region.
                 list2 = new RegionList(list1);
-                ri2 = RegionItem.BuildSample(2);
-                list2.AddItem(ri2);
-                ri3 = RegionItem.BuildSample(3);
-                list2.AddItem(ri3);
+                list2.AddItem(RegionItem.BuildSample(2));
+                list2.AddItem(RegionItem.BuildSample(3));
                 list2.Logit(LogLevel.Info, "", "Tester:3: List2:", IdLibrary.LogDocDepth.MAX);
             }
             catch (Exception ex)
