@@ -62,8 +62,8 @@ namespace Crisis
         {
             mAALeft = 1;
             // If this research entry is missing, no rocket fighter is granted this turn.
-            ResearchItem jetPlanes = Utility.Work.Research.GetResearch("Rocket Fighters");
-            if (jetPlanes != null && jetPlanes.IsResearched())
+            ResearchItem rocketFighters = Utility.Work.Research.GetResearch("Rocket Fighters");
+            if (rocketFighters != null && rocketFighters.IsResearched())
             {
                 mRocketFtrLeft = 1;
             }
