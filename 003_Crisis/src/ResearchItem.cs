@@ -169,8 +169,7 @@ namespace Crisis
 
         public void Logit(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            String msg = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, msg);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
 
@@ -272,9 +271,7 @@ namespace Crisis
 
                 fr.Close();
 
-                ResearchItem res = this.FromXML(rxml);
-
-                this.Set(res);
+                this.Set(this.FromXML(rxml));
             }
             catch (Exception ex)
             {
@@ -294,7 +291,7 @@ namespace Crisis
         {
             const string testFile = "testResearch.xml";
             ResearchItem fixtureDefault;
-            ResearchItem fixtureInit2;
+            ResearchItem fixtureSample;
             ResearchItem fixtureCopyOf;
 
             logger.Info("");
@@ -304,9 +301,9 @@ namespace Crisis
             {
                 fixtureDefault = new ResearchItem();
 
-                fixtureInit2 = ResearchItem.BuildSample(1);
-                fixtureCopyOf = new ResearchItem(fixtureInit2);
-                // Only the copy changes. fixtureInit2 keeps IsChosen true because the copy
+                fixtureSample = ResearchItem.BuildSample(1);
+                fixtureCopyOf = new ResearchItem(fixtureSample);
+                // Only the copy changes. fixtureSample keeps IsChosen true because the copy
                 // constructor copies the fields.
                 fixtureCopyOf.IsChosenValue = false;
             }
@@ -318,10 +315,10 @@ namespace Crisis
 
             try
             {
-                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(fixtureInit2) + "]");
+                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(fixtureSample) + "]");
                 logger.Info("");
 
-                fixtureInit2.Logit(LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
+                fixtureSample.Logit(LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
                 fixtureCopyOf.Logit(LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
             }
             catch (Exception ex)
@@ -334,7 +331,7 @@ namespace Crisis
             {
                 logger.Info("");
 
-                if (!fixtureInit2.WriteFile(testFile))
+                if (!fixtureSample.WriteFile(testFile))
                 {
                     logger.Info("Tester: WriteFile(" + testFile + ") failed, returning false");
                     return false;
@@ -368,44 +365,44 @@ namespace Crisis
         {
             logger.Info("BuildSample: aValue='" + aValue + "'");
 
-            Boolean aisChosen;
-            Int32 aCurrentPoints;
-            Int32 aMaxPoints;
-            String aDescription;
-            String aName;
+            Boolean isChosen;
+            Int32 currentPoints;
+            Int32 maxPoints;
+            String description;
+            String name;
             ResearchItem answer;
 
             // Samples 1 to 3 have current points equal to the maximum, so each counts as
             // researched. Only sample 1 is chosen.
             if (aValue == 1)
             {
-                aisChosen = true;
-                aCurrentPoints = 01;
-                aMaxPoints = 01;
-                aDescription = "aaa";
-                aName = "aaa";
+                isChosen = true;
+                currentPoints = 01;
+                maxPoints = 01;
+                description = "aaa";
+                name = "aaa";
 
-                answer = new ResearchItem(aisChosen, aCurrentPoints, aMaxPoints, aDescription, aName);
+                answer = new ResearchItem(isChosen, currentPoints, maxPoints, description, name);
             }
             else if (aValue == 2)
             {
-                aisChosen = false;
-                aCurrentPoints = 02;
-                aMaxPoints = 02;
-                aDescription = "bbb";
-                aName = "bbb";
+                isChosen = false;
+                currentPoints = 02;
+                maxPoints = 02;
+                description = "bbb";
+                name = "bbb";
 
-                answer = new ResearchItem(aisChosen, aCurrentPoints, aMaxPoints, aDescription, aName);
+                answer = new ResearchItem(isChosen, currentPoints, maxPoints, description, name);
             }
             else if (aValue == 3)
             {
-                aisChosen = false;
-                aCurrentPoints = 03;
-                aMaxPoints = 03;
-                aDescription = "ccc";
-                aName = "ccc";
+                isChosen = false;
+                currentPoints = 03;
+                maxPoints = 03;
+                description = "ccc";
+                name = "ccc";
 
-                answer = new ResearchItem(aisChosen, aCurrentPoints, aMaxPoints, aDescription, aName);
+                answer = new ResearchItem(isChosen, currentPoints, maxPoints, description, name);
             }
             else
             {
