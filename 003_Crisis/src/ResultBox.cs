@@ -107,9 +107,7 @@ namespace Crisis
 
             // SetFormColors must run before this call, because it sets mForeColorBrush and every
             // line keeps the brush it is given here.
-            List<ResultLine> rls = StringToResults(temps, aCs, mForeColorBrush);
-
-            ConstructionDetails(aCaption, aBoldBackground, aWidth,aHeight, aFont, rls);
+            ConstructionDetails(aCaption, aBoldBackground, aWidth,aHeight, aFont, StringToResults(temps, aCs, mForeColorBrush));
 
             
 
@@ -128,9 +126,7 @@ namespace Crisis
             SetFormColors();
             SetButtonTypes(aMbb);
 
-            List<ResultLine> rls = StringToResults(aLines, aCs, mForeColorBrush);
-
-            ConstructionDetails(aCaption, aBoldBackground, aWidth, aHeight, aFont, rls);
+            ConstructionDetails(aCaption, aBoldBackground, aWidth, aHeight, aFont, StringToResults(aLines, aCs, mForeColorBrush));
         }
 
 
@@ -201,8 +197,7 @@ namespace Crisis
 
             foreach (String line in aLines)
             {
-                ResultLine rl = new ResultLine(0,line, 0, 0, aCs,  aBrush);
-                lns.Add(rl);
+                lns.Add(new ResultLine(0,line, 0, 0, aCs,  aBrush));
             }
 
 
@@ -459,14 +454,14 @@ namespace Crisis
         {
 
             string caption = "Error";
-            Boolean bgColor = true;
+            Boolean boldBackground = true;
             List<String> errmsgs = new List<string>();
             errmsgs.Add(errmsg);
 
-            Font aFont = new Font("Microsoft Sans Serif", 12, FontStyle.Bold);
+            Font font = new Font("Microsoft Sans Serif", 12, FontStyle.Bold);
 
 
-            ResultBox msgBox = new ResultBox(caption, bgColor, aCs, -1, -1, aFont, errmsgs,aMbb);
+            ResultBox msgBox = new ResultBox(caption, boldBackground, aCs, -1, -1, font, errmsgs,aMbb);
 
             return msgBox.ShowDialog(aParent);
         }
@@ -476,12 +471,12 @@ namespace Crisis
         {
 
             string caption = "Error";
-            Boolean bgColor = true;
+            Boolean boldBackground = true;
 
-            Font aFont = new Font("Microsoft Sans Serif", 12, FontStyle.Bold);
+            Font font = new Font("Microsoft Sans Serif", 12, FontStyle.Bold);
 
 
-            ResultBox msgBox = new ResultBox(caption, bgColor, aCs, -1, -1, aFont, errmsgs, aMbb);
+            ResultBox msgBox = new ResultBox(caption, boldBackground, aCs, -1, -1, font, errmsgs, aMbb);
 
             return msgBox.ShowDialog(aParent);
         }

@@ -196,10 +196,10 @@ namespace Crisis {
 		/// Called to make the graphic
 		/// </summary>
 		/// <param name="g">Graphics element</param>
-		/// <param name="mTextFont">the Font to be used</param>
+		/// <param name="textFont">the Font to be used</param>
 		/// <param name="pbWidth">Box Width</param>
 		/// <param name="currentY">YaxisSetting</param>
-		internal void DoPaint(Graphics g, Font mTextFont, int pbWidth, int currentY) {
+		internal void DoPaint(Graphics g, Font textFont, int pbWidth, int currentY) {
 			// get start postion to draw from
 			int startPos = GetStartPos(pbWidth, Center);
 
@@ -207,11 +207,11 @@ namespace Crisis {
 			if (UseDoubleText) {
 				// The shadow is drawn first and one pixel right and down, so the main text painted
 				// afterwards covers it except along that offset.
-				g.DrawString(this.Text, mTextFont, DoubleTextBrush, new Point(startPos + 1, currentY + 1));
+				g.DrawString(this.Text, textFont, DoubleTextBrush, new Point(startPos + 1, currentY + 1));
 			}
 
 			// write text normally over the shadow
-			g.DrawString(this.Text, mTextFont, LineBrush, new Point(startPos, currentY));
+			g.DrawString(this.Text, textFont, LineBrush, new Point(startPos, currentY));
 		}
 
 		/// <summary>
