@@ -63,7 +63,7 @@ namespace Crisis
     private int interceptOffsetX;
     private int interceptOffsetY;
     private bool isNoBackground;
-    private bool unDestroyedisNoBackground;
+    private bool unDestroyedIsNoBackground;
     private Color? SiteBackgroundColor;
 
     // the site image not damaged
@@ -154,7 +154,7 @@ namespace Crisis
       interceptOffsetY = aFrom.interceptOffsetY;
 
       isNoBackground = aFrom.isNoBackground;
-      unDestroyedisNoBackground = aFrom.unDestroyedisNoBackground;
+      unDestroyedIsNoBackground = aFrom.unDestroyedIsNoBackground;
 
       SiteBackgroundColor = aFrom.SiteBackgroundColor;
       siteImg = aFrom.siteImg;
@@ -210,9 +210,9 @@ namespace Crisis
 
       SiteBackgroundColor = aSiteBackgroundColor;
       mSiteName = aEsi.NameValue;
-      int raidId = Utility.Work.Raids.FindTargetSiteId(aEsi.IdValue);
+      int raidIdx = Utility.Work.Raids.FindTargetSiteId(aEsi.IdValue);
       // The raid index is checked against the raid count; when no raid is found the id is -1.
-      mRaidId = (raidId >= 0 && raidId < Utility.Work.Raids.GetCount()) ? Utility.Work.Raids[raidId].RaidIdValue : -1;
+      mRaidId = (raidIdx >= 0 && raidIdx < Utility.Work.Raids.GetCount()) ? Utility.Work.Raids[raidIdx].RaidIdValue : -1;
       frontLetter = aEsi.FrontValue;
       facOutlineImg = null;
       // Only industrial targets with hit points left get an outline, so a crater never has one.
@@ -255,7 +255,7 @@ namespace Crisis
 
       // Passing 10 hit points makes sure the crater branch is skipped, so this image is the intact
       // version of the site even when the site is destroyed.
-      unDestroyedSiteImg = ExtendedSiteItem.FillButtonImage(aEsi.OwnerValue, aEsi.TypeValue, aEsi.FacSizeValue, 10, aEsi.RegionNumValue, out unDestroyedisNoBackground, aRii, aShowFlag);
+      unDestroyedSiteImg = ExtendedSiteItem.FillButtonImage(aEsi.OwnerValue, aEsi.TypeValue, aEsi.FacSizeValue, 10, aEsi.RegionNumValue, out unDestroyedIsNoBackground, aRii, aShowFlag);
       unDestroyedSiteWidth = unDestroyedSiteImg != null ? unDestroyedSiteImg.Width : 0;
       unDestroyedSiteHeight = unDestroyedSiteImg != null ? unDestroyedSiteImg.Height : 0;
 
@@ -323,9 +323,9 @@ namespace Crisis
     /// The out parameter receives the crosshairs bitmap, not an AA bitmap. It returns null and no
     /// bitmap when there is no raid size, no raid, or a night raid without SHOW_NIGHT.
     /// </summary>
-    public string CreateHairsButtonName(ResourceImages rii, ExtendedSiteItem.RaidSz aRaidSize, int aSiteId, out Bitmap aaBm, int aFlags)
+    public string CreateHairsButtonName(ResourceImages rii, ExtendedSiteItem.RaidSz aRaidSize, int aSiteId, out Bitmap aHairsBm, int aFlags)
     {
-      aaBm = null;
+      aHairsBm = null;
       if (aRaidSize == ExtendedSiteItem.RaidSz.NONE)
       {
         return null;
@@ -346,13 +346,13 @@ namespace Crisis
       switch (aRaidSize)
       {
         case ExtendedSiteItem.RaidSz.LARGE:
-          aaBm = rii.CrosshairsHeavy;
+          aHairsBm = rii.CrosshairsHeavy;
           return Utility.PackButtonNameGeneral(ExtendedSiteItem.TYPE_CROSSHAIRS_HEAVY, raid.RaidIdValue.ToString(), "");
         case ExtendedSiteItem.RaidSz.MEDIUM:
-          aaBm = rii.Crosshairs;
+          aHairsBm = rii.Crosshairs;
           return Utility.PackButtonNameGeneral(ExtendedSiteItem.TYPE_CROSSHAIRS_MEDIUM, raid.RaidIdValue.ToString(), "");
         case ExtendedSiteItem.RaidSz.SMALL:
-          aaBm = rii.CrosshairsLight;
+          aHairsBm = rii.CrosshairsLight;
           return Utility.PackButtonNameGeneral(ExtendedSiteItem.TYPE_CROSSHAIRS_LIGHT, raid.RaidIdValue.ToString(), "");
         default:
           return null;
@@ -415,7 +415,7 @@ namespace Crisis
           // The intact image is centred by its own offsets, as its size may differ from the
           // crater's.
           graphics.DrawRectangle(Pens.Black, unDestroyedSiteOffsetX - 1, unDestroyedSiteOffsetY - 1, unDestroyedSiteWidth + 2, unDestroyedSiteHeight + 2);
-          if (!unDestroyedisNoBackground)
+          if (!unDestroyedIsNoBackground)
           {
             using (SolidBrush brush = new SolidBrush(BackgroundImageColor))
               graphics.FillRectangle(brush, unDestroyedSiteOffsetX, unDestroyedSiteOffsetY, unDestroyedSiteWidth, unDestroyedSiteHeight);
@@ -497,7 +497,7 @@ namespace Crisis
     /// <summary>
     /// A site with no hit points never gets a wrench, whatever the repair need.
     /// </summary>
-    public Image GetWrenchImage(ExtendedSiteItem.RepairNeed Repair, int aHp, ResourceImages aRii)
+    public Image GetWrenchImage(ExtendedSiteItem.RepairNeed aRepair, int aHp, ResourceImages aRii)
     {
       Bitmap wrench = null;
 
@@ -506,15 +506,15 @@ namespace Crisis
         return null;
       }
 
-      if (Repair == ExtendedSiteItem.RepairNeed.CRITICAL)
+      if (aRepair == ExtendedSiteItem.RepairNeed.CRITICAL)
       {
         wrench = aRii.Redwrench;
       }
-      else if (Repair == ExtendedSiteItem.RepairNeed.MODERATE)
+      else if (aRepair == ExtendedSiteItem.RepairNeed.MODERATE)
       {
         wrench = aRii.Yellowwrench;
       }
-      else if (Repair == ExtendedSiteItem.RepairNeed.MINOR)
+      else if (aRepair == ExtendedSiteItem.RepairNeed.MINOR)
       {
         wrench = aRii.Orangewrench;
       }
@@ -609,9 +609,9 @@ namespace Crisis
       int offsetX;
       int offsetY;
 
-      Rectangle r2 = GetSiteEmptyArea(out offsetX, out offsetY);
+      Rectangle siteArea = GetSiteEmptyArea(out offsetX, out offsetY);
 
-      if (r2.Contains(new Point(aMouseOffsetX, aMouseOffsetY)))
+      if (siteArea.Contains(new Point(aMouseOffsetX, aMouseOffsetY)))
       {
         return true;
       }
@@ -646,8 +646,7 @@ namespace Crisis
       {
         offsetX = 0;
         offsetY = 0;
-        Rectangle r2 = new Rectangle();
-        return r2;
+        return new Rectangle();
       }
     }
 
