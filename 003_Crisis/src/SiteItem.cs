@@ -305,8 +305,7 @@ namespace Crisis {
 				;
 		}
 		public void Logit(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth) {
-			String s1 = this.LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-			logger.Log(aLevel, s1);
+			logger.Log(aLevel, this.LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
 		}
 		public String LogitDetailToString(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth) {
 			// Returning early skips building the text when the level is filtered out.
@@ -399,8 +398,7 @@ namespace Crisis {
 					String rawXml = sr.ReadToEnd();
 					// An empty file yields null here, so Set throws and the method returns false.
 					// Fields change only when Set runs.
-					SiteItem li = FromXML(rawXml);
-					this.Set(li);
+					this.Set(FromXML(rawXml));
 				}
 			} catch (Exception e) {
 				SiteItem.logger.Info("ReadFile: Got exception '" + e + "'");
@@ -468,43 +466,43 @@ namespace Crisis {
 		public static SiteItem BuildSample(int aValue) {
 			logger.Info("BuildSample: aValue='" + aValue + "'");
 
-			int v01;
-			Utility.Side v03;
-			SType v04;
-			String v05, v07, v15;
-			int v10, v11, v12;
-			FacSize v14 = FacSize.MED;
+			int id;
+			Utility.Side owner;
+			SType type;
+			String name, front, sector;
+			int maxHp, hp, regionNum;
+			FacSize level = FacSize.MED;
 
-			v05 = "name";
-			v07 = "w";
-			v12 = 71;
-			v15 = "a";
+			name = "name";
+			front = "w";
+			regionNum = 71;
+			sector = "a";
 			SiteItem rc;
-			AirCombatTables.AaType tAA = AirCombatTables.AaType.LIGHT;
-			MilUnitItem.UnitType tBomb = MilUnitItem.UnitType.ADVBMB;
-			MilUnitItem.UnitType tFight = MilUnitItem.UnitType.ADVFTR;
-			bool tUnbmb = true;
+			AirCombatTables.AaType aaLevel = AirCombatTables.AaType.LIGHT;
+			MilUnitItem.UnitType minBomberType = MilUnitItem.UnitType.ADVBMB;
+			MilUnitItem.UnitType minFighterType = MilUnitItem.UnitType.ADVFTR;
+			bool isUnbombable = true;
 			if (aValue == 1) {
-				v01 = 1;
-				v03 = Utility.Side.AXIS;
-				v04 = SType.AIRADV;
-				v10 = 1;
-				v11 = 1;
-				rc = new SiteItem(v07, v12, v15, v01, v03, v04, v05, v10, v11, v14, 0, 0, tAA, tBomb, tFight, tBomb, tFight, tUnbmb);
+				id = 1;
+				owner = Utility.Side.AXIS;
+				type = SType.AIRADV;
+				maxHp = 1;
+				hp = 1;
+				rc = new SiteItem(front, regionNum, sector, id, owner, type, name, maxHp, hp, level, 0, 0, aaLevel, minBomberType, minFighterType, minBomberType, minFighterType, isUnbombable);
 			} else if (aValue == 2) {
-				v01 = 2;
-				v03 = Utility.Side.WESTALLY;
-				v04 = SType.AIRINT;
-				v10 = 2;
-				v11 = 2;
-				rc = new SiteItem(v07, v12, v15, v01, v03, v04, v05, v10, v11, v14, 0, 0, tAA, tBomb, tFight, tBomb, tFight, tUnbmb);
+				id = 2;
+				owner = Utility.Side.WESTALLY;
+				type = SType.AIRINT;
+				maxHp = 2;
+				hp = 2;
+				rc = new SiteItem(front, regionNum, sector, id, owner, type, name, maxHp, hp, level, 0, 0, aaLevel, minBomberType, minFighterType, minBomberType, minFighterType, isUnbombable);
 			} else if (aValue == 3) {
-				v01 = 3;
-				v03 = Utility.Side.EASTALLY;
-				v04 = SType.AIRBAS;
-				v10 = 3;
-				v11 = 3;
-				rc = new SiteItem(v07, v12, v15, v01, v03, v04, v05, v10, v11, v14, 0, 0, tAA, tBomb, tFight, tBomb, tFight, tUnbmb);
+				id = 3;
+				owner = Utility.Side.EASTALLY;
+				type = SType.AIRBAS;
+				maxHp = 3;
+				hp = 3;
+				rc = new SiteItem(front, regionNum, sector, id, owner, type, name, maxHp, hp, level, 0, 0, aaLevel, minBomberType, minFighterType, minBomberType, minFighterType, isUnbombable);
 			} else {
 				rc = new SiteItem();
 			}
