@@ -521,9 +521,7 @@ namespace Crisis {
 			if (this.TypeValue == SType.SPECIAL1) {
 				return 5;					// Synthetic Factory: 5 fuel
 			} else if (this.TypeValue == SType.SPECIAL2) {
-				// This reuses the upgrade-cost constant as an amount, so changing BAS_UPTYPECOST
-				// also changes shipyard output.
-				return BAS_UPTYPECOST;		// Shipyard (non-industrial): create uboats
+				return 10;		// Shipyard (non-industrial): create uboats
 			} else if (IsAirFactory(TypeValue)) {
 				if (mFacSize == FacSize.LRG) {
 					if (TypeValue == SType.AIRBAS) {
@@ -610,7 +608,7 @@ namespace Crisis {
 			}
 
 			// Score based on relative hp
-			int rc = (MaxHpValue - HpValue) * BAS_UPTYPECOST;
+			int rc = (MaxHpValue - HpValue) * 10;
 			if (rc > 4) {
 				rc = 4;
 			}
@@ -643,7 +641,7 @@ namespace Crisis {
 			// value excludes the site.
 			switch (AALevel) {
 			case AirCombatTables.AaType.MEDIUM:
-				rc = BAS_UPTYPECOST;
+				rc = 10;
 				break;
 			case AirCombatTables.AaType.LIGHT:
 				rc = 20;
@@ -752,7 +750,7 @@ namespace Crisis {
 		/// </summary>
 		public static SiteItem FindSiteRect(SiteList aSiteL, int mouseX, int mouseY) {
 			foreach (SiteItem i in aSiteL) {
-				Rectangle rect = new Rectangle(i.X, i.Y, 60, 30);
+				Rectangle rect = new Rectangle(i.X, i.Y, Utility.NORMAL_BOX_WIDTH, Utility.NORMAL_BOX_HEIGHT);
 				if (rect.Contains(mouseX, mouseY)) {
 					return i;
 				}
@@ -1236,8 +1234,8 @@ namespace Crisis {
 			if (aBaseCost < 0) {		// Doesn't make sense to add large bonus for these
 				return aBaseCost;
 			}
-			double largeBonus = facSizeValue == FacSize.LRG ? 15 : 0;
-			return (int)(aBaseCost + aAddCost + largeBonus);
+			int largeBonus = facSizeValue == FacSize.LRG ? 15 : 0;
+			return aBaseCost + aAddCost + largeBonus;
 		}
 		public bool IsInGermany() {
 			return RegionItem.IsInGermany(mRegionNum);
