@@ -749,10 +749,10 @@ namespace Crisis {
 		/// site in list order wins, and null means no hit.
 		/// </summary>
 		public static SiteItem FindSiteRect(SiteList aSiteL, int mouseX, int mouseY) {
-			foreach (SiteItem i in aSiteL) {
-				Rectangle rect = new Rectangle(i.X, i.Y, Utility.NORMAL_BOX_WIDTH, Utility.NORMAL_BOX_HEIGHT);
+			foreach (SiteItem site in aSiteL) {
+				Rectangle rect = new Rectangle(site.X, site.Y, Utility.NORMAL_BOX_WIDTH, Utility.NORMAL_BOX_HEIGHT);
 				if (rect.Contains(mouseX, mouseY)) {
-					return i;
+					return site;
 				}
 			}
 			return null;
@@ -924,8 +924,8 @@ namespace Crisis {
 		public static bool IsLargeTarget(FacSize aFacSize) {
 			return aFacSize == FacSize.LRG;
 		}
-		public static bool IsAirFactory(SType mType) {
-			return mType == SType.AIRJET || mType == SType.AIRADV || mType == SType.AIRINT || mType == SType.AIRBAS;
+		public static bool IsAirFactory(SType aType) {
+			return aType == SType.AIRJET || aType == SType.AIRADV || aType == SType.AIRINT || aType == SType.AIRBAS;
 		}
 		public bool IsArmyFactory() {
 			return IsArmyFactory(mType);
