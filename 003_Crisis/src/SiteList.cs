@@ -117,8 +117,7 @@ namespace Crisis
     {
       // A copy is stored, so later changes to the caller's item do not reach the list. To change a
       // stored item, use the reference from GetItem, the indexer or a Get finder.
-      SiteItem itemToAdd = new SiteItem(item);
-      mTheList.Add(itemToAdd);
+      mTheList.Add(new SiteItem(item));
     }    // end AddItem
 
     // Return count of items in list:
@@ -296,8 +295,7 @@ namespace Crisis
     public void Logit(LogLevel aLevel, String aIndent,
           String aHeader, IdLibrary.LogDocDepth aDepth)
     {
-      String detailedStr = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-      logger.Log(aLevel, detailedStr);
+      logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
     }    // end Logit
 
     public String LogitDetailToString(LogLevel aLevel, String aIndent,
@@ -322,8 +320,8 @@ namespace Crisis
       sb.AppendLine(aIndent + aHeader + " SiteList. CurIdx=" + mCurIdx +
               ", item count=" + mTheList.Count + " (" + aDepth + "):");
       int i = 0;
-      foreach (SiteItem arSiteItem in mTheList)
-        sb.AppendLine(arSiteItem.LogitDetailToString(aLevel, aIndent + "    ",
+      foreach (SiteItem siteItem in mTheList)
+        sb.AppendLine(siteItem.LogitDetailToString(aLevel, aIndent + "    ",
               "[" + i++ + "]:", aDepth));
       sb.Append(aIndent + "    End of SiteList");
       return sb.ToString();
@@ -411,8 +409,7 @@ namespace Crisis
         reader.Close();
         // An empty file gives null here, and Set(null) then throws. This leaves the list as it
         // was and returns false.
-        SiteList item = FromXML(contents);
-        Set(item);
+        Set(FromXML(contents));
       }
       catch (Exception e)
       {
@@ -435,15 +432,12 @@ namespace Crisis
 
         // A current index of 2 with one item means GetCurrentItem returns null for list1.
         list1 = new SiteList(new List<SiteItem>(), 2);
-        SiteItem one1 = SiteItem.BuildSample(1);
-        list1.AddItem(one1);
+        list1.AddItem(SiteItem.BuildSample(1));
         logger.Info("Tester:2: 1 item list string=[" + list1.ToString() + "]");
 
         list2 = new SiteList(list1);
-        SiteItem two2 = SiteItem.BuildSample(2);
-        list2.AddItem(two2);
-        SiteItem three3 = SiteItem.BuildSample(3);
-        list2.AddItem(three3);
+        list2.AddItem(SiteItem.BuildSample(2));
+        list2.AddItem(SiteItem.BuildSample(3));
         list2.Logit(LogLevel.Info, "", "Tester:3: List2:", IdLibrary.LogDocDepth.MAX);
       }
       catch (Exception e)
@@ -519,39 +513,39 @@ namespace Crisis
     {
       SiteItem site;
       // Current index 1 makes the second of the three items current.
-      SiteList resultSite = new SiteList(new List<SiteItem>(), 1);
+      SiteList resultList = new SiteList(new List<SiteItem>(), 1);
 
       // Values 1 to 3 repeat that sample three times. Any other value uses sample -1.
       if (aValue == 1 || aValue == 2 || aValue == 3)
       {
         site = SiteItem.BuildSample(aValue);
-        resultSite.AddItem(site);
+        resultList.AddItem(site);
         site = SiteItem.BuildSample(aValue);
-        resultSite.AddItem(site);
+        resultList.AddItem(site);
         site = SiteItem.BuildSample(aValue);
-        resultSite.AddItem(site);
+        resultList.AddItem(site);
       }
       else
       {
         site = SiteItem.BuildSample(-1);
-        resultSite.AddItem(site);
+        resultList.AddItem(site);
         site = SiteItem.BuildSample(-1);
-        resultSite.AddItem(site);
+        resultList.AddItem(site);
         site = SiteItem.BuildSample(-1);
-        resultSite.AddItem(site);
+        resultList.AddItem(site);
       }
 
-      return resultSite;
+      return resultList;
     }    // end BuildSample(static)
 
     // Modify each item of this sample instance, returning false if any update fails:
     public bool UpdateSample()
     {
       logger.Trace("UpdateSample:1:");
-      foreach (SiteItem mSiteItem in mTheList)
+      foreach (SiteItem siteItem in mTheList)
       {
         // Stops at the first failure. Items before it stay updated.
-        if (!(mSiteItem.UpdateSample()))
+        if (!(siteItem.UpdateSample()))
           return false;
       }
       return true;
