@@ -105,8 +105,8 @@ namespace Crisis
       List<SiteItem> newList = new List<SiteItem>();
       // Each item is copied through the SiteItem copy constructor, so the two lists share no
       // items. mCurIdx is taken as it stands, even if it is out of range for the copied list.
-      foreach (SiteItem aItem in aFrom)
-        newList.Add(new SiteItem(aItem));
+      foreach (SiteItem item in aFrom)
+        newList.Add(new SiteItem(item));
       mTheList = newList;
       mCurIdx = aFrom.mCurIdx;
     }    // end Set
@@ -172,10 +172,10 @@ namespace Crisis
 
     public SiteItem GetId(int aValue)
     {
-      foreach (SiteItem aItem in mTheList)
+      foreach (SiteItem item in mTheList)
       {
-        if (aItem.IdValue == aValue)
-          return aItem;
+        if (item.IdValue == aValue)
+          return item;
       }
       return null;
     }    // end GetId
@@ -192,10 +192,10 @@ namespace Crisis
 
     public SiteItem GetOwner(Utility.Side aValue)
     {
-      foreach (SiteItem aItem in mTheList)
+      foreach (SiteItem item in mTheList)
       {
-        if (aItem.OwnerValue == aValue)
-          return aItem;
+        if (item.OwnerValue == aValue)
+          return item;
       }
       return null;
     }    // end GetOwner
@@ -215,10 +215,10 @@ namespace Crisis
     /// </summary>
     public SiteItem GetType(SiteItem.SType aValue)
     {
-      foreach (SiteItem aItem in mTheList)
+      foreach (SiteItem item in mTheList)
       {
-        if (aItem.TypeValue == aValue)
-          return aItem;
+        if (item.TypeValue == aValue)
+          return item;
       }
       return null;
     }    // end GetType
@@ -235,10 +235,10 @@ namespace Crisis
 
     public SiteItem GetMaxHp(int aValue)
     {
-      foreach (SiteItem aItem in mTheList)
+      foreach (SiteItem item in mTheList)
       {
-        if (aItem.MaxHpValue == aValue)
-          return aItem;
+        if (item.MaxHpValue == aValue)
+          return item;
       }
       return null;
     }    // end GetMaxHp
@@ -255,10 +255,10 @@ namespace Crisis
 
     public SiteItem GetHp(int aValue)
     {
-      foreach (SiteItem aItem in mTheList)
+      foreach (SiteItem item in mTheList)
       {
-        if (aItem.HpValue == aValue)
-          return aItem;
+        if (item.HpValue == aValue)
+          return item;
       }
       return null;
     }    // end GetHp
