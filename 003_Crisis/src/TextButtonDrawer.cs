@@ -81,7 +81,7 @@ namespace Crisis
                             int aWidth,
                             int aHeight,
                             Brush aButtonBrush,
-                            Pen aBrushPen,
+                            Pen aButtonPen,
                             string aText,
                             Font aTextFont,
                             Brush aTextBrush )
@@ -90,7 +90,7 @@ namespace Crisis
             Width = aWidth;
             Height = aHeight;
             ItemBrush = aButtonBrush;
-            ItemPen = aBrushPen;
+            ItemPen = aButtonPen;
             Name = aName;
             Rect = new Rectangle(X, Y, Width, Height);
 
@@ -158,7 +158,7 @@ namespace Crisis
                                 Text,
                                 TextFont,
                                 TextBrush,
-                                new PointF((float)(X + TextOffsetX), (float)(Y + TextOffsetY)) );
+                                new PointF(X + TextOffsetX, Y + TextOffsetY) );
 
             return(true);
         }

@@ -127,7 +127,7 @@ namespace Crisis
                             Text,
                             ItemFont,
                             ItemBrush,
-                            new PointF( (float)X, (float)Y) );
+                            new PointF( X, Y) );
 
             return(true);
         }
@@ -140,7 +140,7 @@ namespace Crisis
         /// the list in order leaves it as a shadow underneath.
         /// </summary>
         public static void AddDoubleText(
-                            List<Drawer> mDrawL,
+                            List<Drawer> aDrawL,
                             int textLeft,
                             int textTop,
                             string numStr,
@@ -148,12 +148,12 @@ namespace Crisis
                             Brush aForeBrush,
                             Brush aBackBrush )
         {
-            mDrawL.Add(new TextDrawer(textLeft + 3, textTop + 2, numStr, unitFont, aBackBrush));
-            mDrawL.Add(new TextDrawer(textLeft + 1, textTop + 1, numStr, unitFont, aForeBrush));
+            aDrawL.Add(new TextDrawer(textLeft + 3, textTop + 2, numStr, unitFont, aBackBrush));
+            aDrawL.Add(new TextDrawer(textLeft + 1, textTop + 1, numStr, unitFont, aForeBrush));
         }
 
         public static void AddDoubleText(
-                            List<Drawer> mDrawL,
+                            List<Drawer> aDrawL,
                             int textLeft,
                             int textTop,
                             string numStr,
@@ -164,12 +164,12 @@ namespace Crisis
         {
             // With the parent overload the coordinates are taken as text centres, not top-left
             // corners.
-            mDrawL.Add(new TextDrawer(textLeft + 3, textTop + 2, numStr, unitFont, aBackBrush, aParent));
-            mDrawL.Add(new TextDrawer(textLeft + 1, textTop + 1, numStr, unitFont, aForeBrush, aParent));
+            aDrawL.Add(new TextDrawer(textLeft + 3, textTop + 2, numStr, unitFont, aBackBrush, aParent));
+            aDrawL.Add(new TextDrawer(textLeft + 1, textTop + 1, numStr, unitFont, aForeBrush, aParent));
         }
 
         public static void AddTripleText(
-                            List<Drawer> mDrawL,
+                            List<Drawer> aDrawL,
                             int textLeft,
                             int textTop,
                             string numStr,
@@ -179,9 +179,9 @@ namespace Crisis
         {
             // The extra back copy at (-1,0) thickens the shadow on the left; order still puts the
             // foreground last.
-            mDrawL.Add(new TextDrawer(textLeft - 1, textTop, numStr, unitFont, aBackBrush));
-            mDrawL.Add(new TextDrawer(textLeft + 3, textTop + 2, numStr, unitFont, aBackBrush));
-            mDrawL.Add(new TextDrawer(textLeft + 1, textTop + 1, numStr, unitFont, aForeBrush));
+            aDrawL.Add(new TextDrawer(textLeft - 1, textTop, numStr, unitFont, aBackBrush));
+            aDrawL.Add(new TextDrawer(textLeft + 3, textTop + 2, numStr, unitFont, aBackBrush));
+            aDrawL.Add(new TextDrawer(textLeft + 1, textTop + 1, numStr, unitFont, aForeBrush));
         }
         #endregion
     }
