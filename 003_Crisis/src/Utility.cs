@@ -323,8 +323,7 @@ namespace Crisis
             MemoryStream ms = new MemoryStream(byteArrayIn);
             // The returned image keeps reading from this stream, so the stream must stay open for
             // as long as the image is in use.
-            Image returnImage = Image.FromStream(ms);
-            return returnImage;
+            return Image.FromStream(ms);
         }
 
         public static byte[] imageToByteArray(Image imageIn)
