@@ -274,7 +274,7 @@ namespace Crisis
     {
       // Null or empty input skips deserialization and returns null without logging. Callers must
       // handle a null result.
-      WorkingValues mNewPlay = null;
+      WorkingValues newPlay = null;
       if ( ( null != xml ) &&
            ( 0 < xml.Length ) )
       {
@@ -283,7 +283,7 @@ namespace Crisis
           XmlSerializer serializer = new XmlSerializer( typeof ( WorkingValues ) );
           using ( StringReader sr = new StringReader( xml ) )
           {
-            mNewPlay = (WorkingValues) serializer.Deserialize( sr );
+            newPlay = (WorkingValues) serializer.Deserialize( sr );
           }
         }
         catch ( Exception exc )
@@ -292,7 +292,7 @@ namespace Crisis
           throw new Exception( "FromXML", exc );
         }
       }
-      return mNewPlay;
+      return newPlay;
     }
 
     /// <summary>
@@ -335,10 +335,9 @@ namespace Crisis
         // FromXML returns null for an empty file, and Set then throws on aFrom.Fronts. That
         // exception lands in the catch below, so an empty file ends as false with the current
         // state left unchanged.
-        WorkingValues mNew = FromXML( input );
         // The loaded object is copied into this one through Set, so references held elsewhere to
         // this instance see the loaded state.
-        Set( mNew );
+        Set( FromXML( input ) );
       }
       catch ( Exception exc )
       {
@@ -355,25 +354,25 @@ namespace Crisis
       Bitmap aSouthernPic, Bitmap aSouthernYPic, Bitmap aSouthernRPic,
       Bitmap aCentralPic )
     {
-      FrontItem aFront = FrontItem.SetupCentralFront();
-      aFront.CommanderValue = new Commander( aCentralPic, aCentralPic, aCentralPic, "Central", 30 );
-      Fronts.AddItem( aFront );
+      FrontItem front = FrontItem.SetupCentralFront();
+      front.CommanderValue = new Commander( aCentralPic, aCentralPic, aCentralPic, "Central", 30 );
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupEasternFront();
-      aFront.CommanderValue = new Commander( aEasternPic, aEasternYPic, aEasternRPic, "Eastern", 30 );
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupEasternFront();
+      front.CommanderValue = new Commander( aEasternPic, aEasternYPic, aEasternRPic, "Eastern", 30 );
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupWesternFront();
-      aFront.CommanderValue = new Commander( aWesternPic, aWesternYPic, aWesternRPic, "Western", 30 );
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupWesternFront();
+      front.CommanderValue = new Commander( aWesternPic, aWesternYPic, aWesternRPic, "Western", 30 );
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupNorthernFront();
-      aFront.CommanderValue = null;
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupNorthernFront();
+      front.CommanderValue = null;
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupSouthernFront();
-      aFront.CommanderValue = new Commander( aSouthernPic, aSouthernYPic, aSouthernRPic, "Southern", 60 );
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupSouthernFront();
+      front.CommanderValue = new Commander( aSouthernPic, aSouthernYPic, aSouthernRPic, "Southern", 60 );
+      Fronts.AddItem( front );
     }
 
     #endregion
@@ -405,18 +404,18 @@ namespace Crisis
     /// </summary>
     public void IncrementTurn()
     {
-      int aYear = Utility.Work.CurrentTurn.Year;
-      int aDay = Utility.Work.CurrentTurn.Day;
-      int aMonth = Utility.Work.CurrentTurn.Month;
+      int year = Utility.Work.CurrentTurn.Year;
+      int day = Utility.Work.CurrentTurn.Day;
+      int month = Utility.Work.CurrentTurn.Month;
 
-      aMonth++;
-      if ( 12 < aMonth )
+      month++;
+      if ( 12 < month )
       {
-        aMonth = 1;
-        aYear++;
+        month = 1;
+        year++;
       }
 
-      Utility.Work.CurrentTurn = new DateTime( aYear, aMonth, aDay );
+      Utility.Work.CurrentTurn = new DateTime( year, month, day );
     }
 
     #endregion
@@ -586,8 +585,8 @@ namespace Crisis
       Raids.Reset();
       // The switch matches the formatted string, so the case labels depend on FormatSlashTime
       // producing month/day/year without leading zeros.
-      string aDate = Utility.FormatSlashTime( CurrentTurn );
-      switch ( aDate )
+      string date = Utility.FormatSlashTime( CurrentTurn );
+      switch ( date )
       {
         case "12/1/1943":
           SetUpRaids( 2, 3, -1, -1, -1, -1 );
