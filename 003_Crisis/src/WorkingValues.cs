@@ -137,7 +137,7 @@ namespace Crisis
       AlliedAirProduction = new MilUnitList();
       AxisGroundProduction = new MilUnitList();
       AlliedGroundProduction = new MilUnitList();
-      OffmapInfl = 35;
+      OffmapInfl = Utility.INFLUENCE_PER_TURN;
       OffmapAa = 0;
     }
 
@@ -148,7 +148,7 @@ namespace Crisis
     /// <returns></returns>
     public bool IsAaOpposed( SiteItem si )
     {
-      return ( UseProximityAa && ( 0 != si.AALevel ) );
+      return ( UseProximityAa && ( AirCombatTables.AaType.NONE != si.AALevel ) );
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ namespace Crisis
         // The loss truncates toward zero, so small stocks can come through untouched. For example,
         // 22 planes at 15 percent loses (int)3.3 = 3, leaving 19, and 5 planes at 15 percent loses
         // nothing. A percent over 100 drives CountValue negative.
-        int ourLoss = (int)( ( (double) it.CountValue * (double) percentAirLoss ) / 100.0 );
+        int ourLoss = (int)( ( (double) it.CountValue * percentAirLoss ) / 100.0 );
         it.CountValue -= ourLoss;
         ourLosses += ourLoss;
         Utility.Work.PreviousRaids.BulgeLosses( it.TypeValue, ourLoss );
