@@ -481,37 +481,37 @@ namespace Crisis
       mesgs.Add( new ResultLine() );
 
       // Organize air production messages
-      MilUnitItem fB = null;
-      MilUnitItem fI = null;
-      MilUnitItem fA = null;
-      MilUnitItem fJ = null;
-      MilUnitItem bB = null;
-      MilUnitItem bI = null;
-      MilUnitItem bA = null;
-      MilUnitItem bJ = null;
+      MilUnitItem basFighters = null;
+      MilUnitItem intFighters = null;
+      MilUnitItem advFighters = null;
+      MilUnitItem jetFighters = null;
+      MilUnitItem basTanks = null;
+      MilUnitItem intTanks = null;
+      MilUnitItem advTanks = null;
+      MilUnitItem monsterTanks = null;
       // Only the last item of each type is kept for the message. Any type other than the three
       // named ones falls into the fourth slot.
       foreach ( MilUnitItem it in plane )
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASFTR )
         {
-          fB = it;
+          basFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTFTR )
         {
-          fI = it;
+          intFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVFTR )
         {
-          fA = it;
+          advFighters = it;
         }
         else
         {
-          fJ = it;
+          jetFighters = it;
         }
         AxisPlanes.AddToStock( it );
       }
-      AddAirMessages( "Air", "Fighters", fB, fI, fA, fJ, mesgs );
+      AddAirMessages( "Air", "Fighters", basFighters, intFighters, advFighters, jetFighters, mesgs );
 
       // Organize ground production mesages
       FrontItem cf = Fronts.GetFrontByName( "Central" );
@@ -519,23 +519,23 @@ namespace Crisis
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASTANK )
         {
-          bB = it;
+          basTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTTANK )
         {
-          bI = it;
+          intTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVTANK )
         {
-          bA = it;
+          advTanks = it;
         }
         else
         {
-          bJ = it;
+          monsterTanks = it;
         }
         cf.AxisArmiesValue.AddToStock( it );
       }
-      AddAirMessages( "Ground", "Panzers", bB, bI, bA, bJ, mesgs );
+      AddAirMessages( "Ground", "Panzers", basTanks, intTanks, advTanks, monsterTanks, mesgs );
     }
 
     #endregion
@@ -878,58 +878,58 @@ namespace Crisis
       mesgs.Add( new ResultLine() );
 
       // Organize air production messages
-      MilUnitItem aA = null;
-      MilUnitItem cA = null;
-      MilUnitItem dA = null;
-      MilUnitItem eA = null;
-      MilUnitItem bB = null;
-      MilUnitItem bI = null;
-      MilUnitItem bA = null;
-      MilUnitItem bJ = null;
+      MilUnitItem basFighters = null;
+      MilUnitItem intFighters = null;
+      MilUnitItem advFighters = null;
+      MilUnitItem jetFighters = null;
+      MilUnitItem basTanks = null;
+      MilUnitItem intTanks = null;
+      MilUnitItem advTanks = null;
+      MilUnitItem monsterTanks = null;
       // As in DoProduction, the last item of each type wins, and unknown types go to the fourth
       // slot.
       foreach ( MilUnitItem it in AxisPlanes )
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASFTR )
         {
-          aA = it;
+          basFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTFTR )
         {
-          cA = it;
+          intFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVFTR )
         {
-          dA = it;
+          advFighters = it;
         }
         else
         {
-          eA = it;
+          jetFighters = it;
         }
       }
-      AddAirMessages( "Air", "Fighters", aA, cA, dA, eA, mesgs );
+      AddAirMessages( "Air", "Fighters", basFighters, intFighters, advFighters, jetFighters, mesgs );
 
       // Organize ground production mesages
       foreach ( MilUnitItem it in Fronts.GetAllForces( true ) )
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASTANK )
         {
-          bB = it;
+          basTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTTANK )
         {
-          bI = it;
+          intTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVTANK )
         {
-          bA = it;
+          advTanks = it;
         }
         else
         {
-          bJ = it;
+          monsterTanks = it;
         }
       }
-      AddAirMessages( "Ground", "Panzers", bB, bI, bA, bJ, mesgs );
+      AddAirMessages( "Ground", "Panzers", basTanks, intTanks, advTanks, monsterTanks, mesgs );
     }
 
     #endregion
