@@ -305,8 +305,7 @@ namespace Crisis {
 				;
 		}
 		public void Logit(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth) {
-			String s1 = this.LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-			logger.Log(aLevel, s1);
+			logger.Log(aLevel, this.LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
 		}
 		public String LogitDetailToString(LogLevel aLevel, String aIndent, String aHeader, IdLibrary.LogDocDepth aDepth) {
 			// Returning early skips building the text when the level is filtered out.
@@ -399,8 +398,7 @@ namespace Crisis {
 					String rawXml = sr.ReadToEnd();
 					// An empty file yields null here, so Set throws and the method returns false.
 					// Fields change only when Set runs.
-					SiteItem li = FromXML(rawXml);
-					this.Set(li);
+					this.Set(FromXML(rawXml));
 				}
 			} catch (Exception e) {
 				SiteItem.logger.Info("ReadFile: Got exception '" + e + "'");
@@ -468,43 +466,43 @@ namespace Crisis {
 		public static SiteItem BuildSample(int aValue) {
 			logger.Info("BuildSample: aValue='" + aValue + "'");
 
-			int v01;
-			Utility.Side v03;
-			SType v04;
-			String v05, v07, v15;
-			int v10, v11, v12;
-			FacSize v14 = FacSize.MED;
+			int id;
+			Utility.Side owner;
+			SType type;
+			String name, front, sector;
+			int maxHp, hp, regionNum;
+			FacSize level = FacSize.MED;
 
-			v05 = "name";
-			v07 = "w";
-			v12 = 71;
-			v15 = "a";
+			name = "name";
+			front = "w";
+			regionNum = 71;
+			sector = "a";
 			SiteItem rc;
-			AirCombatTables.AaType tAA = AirCombatTables.AaType.LIGHT;
-			MilUnitItem.UnitType tBomb = MilUnitItem.UnitType.ADVBMB;
-			MilUnitItem.UnitType tFight = MilUnitItem.UnitType.ADVFTR;
-			bool tUnbmb = true;
+			AirCombatTables.AaType aaLevel = AirCombatTables.AaType.LIGHT;
+			MilUnitItem.UnitType minBomberType = MilUnitItem.UnitType.ADVBMB;
+			MilUnitItem.UnitType minFighterType = MilUnitItem.UnitType.ADVFTR;
+			bool isUnbombable = true;
 			if (aValue == 1) {
-				v01 = 1;
-				v03 = Utility.Side.AXIS;
-				v04 = SType.AIRADV;
-				v10 = 1;
-				v11 = 1;
-				rc = new SiteItem(v07, v12, v15, v01, v03, v04, v05, v10, v11, v14, 0, 0, tAA, tBomb, tFight, tBomb, tFight, tUnbmb);
+				id = 1;
+				owner = Utility.Side.AXIS;
+				type = SType.AIRADV;
+				maxHp = 1;
+				hp = 1;
+				rc = new SiteItem(front, regionNum, sector, id, owner, type, name, maxHp, hp, level, 0, 0, aaLevel, minBomberType, minFighterType, minBomberType, minFighterType, isUnbombable);
 			} else if (aValue == 2) {
-				v01 = 2;
-				v03 = Utility.Side.WESTALLY;
-				v04 = SType.AIRINT;
-				v10 = 2;
-				v11 = 2;
-				rc = new SiteItem(v07, v12, v15, v01, v03, v04, v05, v10, v11, v14, 0, 0, tAA, tBomb, tFight, tBomb, tFight, tUnbmb);
+				id = 2;
+				owner = Utility.Side.WESTALLY;
+				type = SType.AIRINT;
+				maxHp = 2;
+				hp = 2;
+				rc = new SiteItem(front, regionNum, sector, id, owner, type, name, maxHp, hp, level, 0, 0, aaLevel, minBomberType, minFighterType, minBomberType, minFighterType, isUnbombable);
 			} else if (aValue == 3) {
-				v01 = 3;
-				v03 = Utility.Side.EASTALLY;
-				v04 = SType.AIRBAS;
-				v10 = 3;
-				v11 = 3;
-				rc = new SiteItem(v07, v12, v15, v01, v03, v04, v05, v10, v11, v14, 0, 0, tAA, tBomb, tFight, tBomb, tFight, tUnbmb);
+				id = 3;
+				owner = Utility.Side.EASTALLY;
+				type = SType.AIRBAS;
+				maxHp = 3;
+				hp = 3;
+				rc = new SiteItem(front, regionNum, sector, id, owner, type, name, maxHp, hp, level, 0, 0, aaLevel, minBomberType, minFighterType, minBomberType, minFighterType, isUnbombable);
 			} else {
 				rc = new SiteItem();
 			}
@@ -523,9 +521,7 @@ namespace Crisis {
 			if (this.TypeValue == SType.SPECIAL1) {
 				return 5;					// Synthetic Factory: 5 fuel
 			} else if (this.TypeValue == SType.SPECIAL2) {
-				// This reuses the upgrade-cost constant as an amount, so changing BAS_UPTYPECOST
-				// also changes shipyard output.
-				return BAS_UPTYPECOST;		// Shipyard (non-industrial): create uboats
+				return 10;		// Shipyard (non-industrial): create uboats
 			} else if (IsAirFactory(TypeValue)) {
 				if (mFacSize == FacSize.LRG) {
 					if (TypeValue == SType.AIRBAS) {
@@ -612,7 +608,7 @@ namespace Crisis {
 			}
 
 			// Score based on relative hp
-			int rc = (MaxHpValue - HpValue) * BAS_UPTYPECOST;
+			int rc = (MaxHpValue - HpValue) * 10;
 			if (rc > 4) {
 				rc = 4;
 			}
@@ -645,7 +641,7 @@ namespace Crisis {
 			// value excludes the site.
 			switch (AALevel) {
 			case AirCombatTables.AaType.MEDIUM:
-				rc = BAS_UPTYPECOST;
+				rc = 10;
 				break;
 			case AirCombatTables.AaType.LIGHT:
 				rc = 20;
@@ -753,10 +749,10 @@ namespace Crisis {
 		/// site in list order wins, and null means no hit.
 		/// </summary>
 		public static SiteItem FindSiteRect(SiteList aSiteL, int mouseX, int mouseY) {
-			foreach (SiteItem i in aSiteL) {
-				Rectangle rect = new Rectangle(i.X, i.Y, 60, 30);
+			foreach (SiteItem site in aSiteL) {
+				Rectangle rect = new Rectangle(site.X, site.Y, Utility.NORMAL_BOX_WIDTH, Utility.NORMAL_BOX_HEIGHT);
 				if (rect.Contains(mouseX, mouseY)) {
-					return i;
+					return site;
 				}
 			}
 			return null;
@@ -928,8 +924,8 @@ namespace Crisis {
 		public static bool IsLargeTarget(FacSize aFacSize) {
 			return aFacSize == FacSize.LRG;
 		}
-		public static bool IsAirFactory(SType mType) {
-			return mType == SType.AIRJET || mType == SType.AIRADV || mType == SType.AIRINT || mType == SType.AIRBAS;
+		public static bool IsAirFactory(SType aType) {
+			return aType == SType.AIRJET || aType == SType.AIRADV || aType == SType.AIRINT || aType == SType.AIRBAS;
 		}
 		public bool IsArmyFactory() {
 			return IsArmyFactory(mType);
@@ -1238,8 +1234,8 @@ namespace Crisis {
 			if (aBaseCost < 0) {		// Doesn't make sense to add large bonus for these
 				return aBaseCost;
 			}
-			double largeBonus = facSizeValue == FacSize.LRG ? 15 : 0;
-			return (int)(aBaseCost + aAddCost + largeBonus);
+			int largeBonus = facSizeValue == FacSize.LRG ? 15 : 0;
+			return aBaseCost + aAddCost + largeBonus;
 		}
 		public bool IsInGermany() {
 			return RegionItem.IsInGermany(mRegionNum);

@@ -137,7 +137,7 @@ namespace Crisis
       AlliedAirProduction = new MilUnitList();
       AxisGroundProduction = new MilUnitList();
       AlliedGroundProduction = new MilUnitList();
-      OffmapInfl = 35;
+      OffmapInfl = Utility.INFLUENCE_PER_TURN;
       OffmapAa = 0;
     }
 
@@ -148,7 +148,7 @@ namespace Crisis
     /// <returns></returns>
     public bool IsAaOpposed( SiteItem si )
     {
-      return ( UseProximityAa && ( 0 != si.AALevel ) );
+      return ( UseProximityAa && ( AirCombatTables.AaType.NONE != si.AALevel ) );
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ namespace Crisis
         // The loss truncates toward zero, so small stocks can come through untouched. For example,
         // 22 planes at 15 percent loses (int)3.3 = 3, leaving 19, and 5 planes at 15 percent loses
         // nothing. A percent over 100 drives CountValue negative.
-        int ourLoss = (int)( ( (double) it.CountValue * (double) percentAirLoss ) / 100.0 );
+        int ourLoss = (int)( ( (double) it.CountValue * percentAirLoss ) / 100.0 );
         it.CountValue -= ourLoss;
         ourLosses += ourLoss;
         Utility.Work.PreviousRaids.BulgeLosses( it.TypeValue, ourLoss );
@@ -274,7 +274,7 @@ namespace Crisis
     {
       // Null or empty input skips deserialization and returns null without logging. Callers must
       // handle a null result.
-      WorkingValues mNewPlay = null;
+      WorkingValues newPlay = null;
       if ( ( null != xml ) &&
            ( 0 < xml.Length ) )
       {
@@ -283,7 +283,7 @@ namespace Crisis
           XmlSerializer serializer = new XmlSerializer( typeof ( WorkingValues ) );
           using ( StringReader sr = new StringReader( xml ) )
           {
-            mNewPlay = (WorkingValues) serializer.Deserialize( sr );
+            newPlay = (WorkingValues) serializer.Deserialize( sr );
           }
         }
         catch ( Exception exc )
@@ -292,7 +292,7 @@ namespace Crisis
           throw new Exception( "FromXML", exc );
         }
       }
-      return mNewPlay;
+      return newPlay;
     }
 
     /// <summary>
@@ -335,10 +335,9 @@ namespace Crisis
         // FromXML returns null for an empty file, and Set then throws on aFrom.Fronts. That
         // exception lands in the catch below, so an empty file ends as false with the current
         // state left unchanged.
-        WorkingValues mNew = FromXML( input );
         // The loaded object is copied into this one through Set, so references held elsewhere to
         // this instance see the loaded state.
-        Set( mNew );
+        Set( FromXML( input ) );
       }
       catch ( Exception exc )
       {
@@ -355,25 +354,25 @@ namespace Crisis
       Bitmap aSouthernPic, Bitmap aSouthernYPic, Bitmap aSouthernRPic,
       Bitmap aCentralPic )
     {
-      FrontItem aFront = FrontItem.SetupCentralFront();
-      aFront.CommanderValue = new Commander( aCentralPic, aCentralPic, aCentralPic, "Central", 30 );
-      Fronts.AddItem( aFront );
+      FrontItem front = FrontItem.SetupCentralFront();
+      front.CommanderValue = new Commander( aCentralPic, aCentralPic, aCentralPic, "Central", 30 );
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupEasternFront();
-      aFront.CommanderValue = new Commander( aEasternPic, aEasternYPic, aEasternRPic, "Eastern", 30 );
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupEasternFront();
+      front.CommanderValue = new Commander( aEasternPic, aEasternYPic, aEasternRPic, "Eastern", 30 );
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupWesternFront();
-      aFront.CommanderValue = new Commander( aWesternPic, aWesternYPic, aWesternRPic, "Western", 30 );
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupWesternFront();
+      front.CommanderValue = new Commander( aWesternPic, aWesternYPic, aWesternRPic, "Western", 30 );
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupNorthernFront();
-      aFront.CommanderValue = null;
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupNorthernFront();
+      front.CommanderValue = null;
+      Fronts.AddItem( front );
 
-      aFront = FrontItem.SetupSouthernFront();
-      aFront.CommanderValue = new Commander( aSouthernPic, aSouthernYPic, aSouthernRPic, "Southern", 60 );
-      Fronts.AddItem( aFront );
+      front = FrontItem.SetupSouthernFront();
+      front.CommanderValue = new Commander( aSouthernPic, aSouthernYPic, aSouthernRPic, "Southern", 60 );
+      Fronts.AddItem( front );
     }
 
     #endregion
@@ -405,18 +404,18 @@ namespace Crisis
     /// </summary>
     public void IncrementTurn()
     {
-      int aYear = Utility.Work.CurrentTurn.Year;
-      int aDay = Utility.Work.CurrentTurn.Day;
-      int aMonth = Utility.Work.CurrentTurn.Month;
+      int year = Utility.Work.CurrentTurn.Year;
+      int day = Utility.Work.CurrentTurn.Day;
+      int month = Utility.Work.CurrentTurn.Month;
 
-      aMonth++;
-      if ( 12 < aMonth )
+      month++;
+      if ( 12 < month )
       {
-        aMonth = 1;
-        aYear++;
+        month = 1;
+        year++;
       }
 
-      Utility.Work.CurrentTurn = new DateTime( aYear, aMonth, aDay );
+      Utility.Work.CurrentTurn = new DateTime( year, month, day );
     }
 
     #endregion
@@ -482,37 +481,37 @@ namespace Crisis
       mesgs.Add( new ResultLine() );
 
       // Organize air production messages
-      MilUnitItem fB = null;
-      MilUnitItem fI = null;
-      MilUnitItem fA = null;
-      MilUnitItem fJ = null;
-      MilUnitItem bB = null;
-      MilUnitItem bI = null;
-      MilUnitItem bA = null;
-      MilUnitItem bJ = null;
+      MilUnitItem basFighters = null;
+      MilUnitItem intFighters = null;
+      MilUnitItem advFighters = null;
+      MilUnitItem jetFighters = null;
+      MilUnitItem basTanks = null;
+      MilUnitItem intTanks = null;
+      MilUnitItem advTanks = null;
+      MilUnitItem monsterTanks = null;
       // Only the last item of each type is kept for the message. Any type other than the three
       // named ones falls into the fourth slot.
       foreach ( MilUnitItem it in plane )
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASFTR )
         {
-          fB = it;
+          basFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTFTR )
         {
-          fI = it;
+          intFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVFTR )
         {
-          fA = it;
+          advFighters = it;
         }
         else
         {
-          fJ = it;
+          jetFighters = it;
         }
         AxisPlanes.AddToStock( it );
       }
-      AddAirMessages( "Air", "Fighters", fB, fI, fA, fJ, mesgs );
+      AddAirMessages( "Air", "Fighters", basFighters, intFighters, advFighters, jetFighters, mesgs );
 
       // Organize ground production mesages
       FrontItem cf = Fronts.GetFrontByName( "Central" );
@@ -520,23 +519,23 @@ namespace Crisis
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASTANK )
         {
-          bB = it;
+          basTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTTANK )
         {
-          bI = it;
+          intTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVTANK )
         {
-          bA = it;
+          advTanks = it;
         }
         else
         {
-          bJ = it;
+          monsterTanks = it;
         }
         cf.AxisArmiesValue.AddToStock( it );
       }
-      AddAirMessages( "Ground", "Panzers", bB, bI, bA, bJ, mesgs );
+      AddAirMessages( "Ground", "Panzers", basTanks, intTanks, advTanks, monsterTanks, mesgs );
     }
 
     #endregion
@@ -586,8 +585,8 @@ namespace Crisis
       Raids.Reset();
       // The switch matches the formatted string, so the case labels depend on FormatSlashTime
       // producing month/day/year without leading zeros.
-      string aDate = Utility.FormatSlashTime( CurrentTurn );
-      switch ( aDate )
+      string date = Utility.FormatSlashTime( CurrentTurn );
+      switch ( date )
       {
         case "12/1/1943":
           SetUpRaids( 2, 3, -1, -1, -1, -1 );
@@ -879,58 +878,58 @@ namespace Crisis
       mesgs.Add( new ResultLine() );
 
       // Organize air production messages
-      MilUnitItem aA = null;
-      MilUnitItem cA = null;
-      MilUnitItem dA = null;
-      MilUnitItem eA = null;
-      MilUnitItem bB = null;
-      MilUnitItem bI = null;
-      MilUnitItem bA = null;
-      MilUnitItem bJ = null;
+      MilUnitItem basFighters = null;
+      MilUnitItem intFighters = null;
+      MilUnitItem advFighters = null;
+      MilUnitItem jetFighters = null;
+      MilUnitItem basTanks = null;
+      MilUnitItem intTanks = null;
+      MilUnitItem advTanks = null;
+      MilUnitItem monsterTanks = null;
       // As in DoProduction, the last item of each type wins, and unknown types go to the fourth
       // slot.
       foreach ( MilUnitItem it in AxisPlanes )
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASFTR )
         {
-          aA = it;
+          basFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTFTR )
         {
-          cA = it;
+          intFighters = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVFTR )
         {
-          dA = it;
+          advFighters = it;
         }
         else
         {
-          eA = it;
+          jetFighters = it;
         }
       }
-      AddAirMessages( "Air", "Fighters", aA, cA, dA, eA, mesgs );
+      AddAirMessages( "Air", "Fighters", basFighters, intFighters, advFighters, jetFighters, mesgs );
 
       // Organize ground production mesages
       foreach ( MilUnitItem it in Fronts.GetAllForces( true ) )
       {
         if ( it.TypeValue == MilUnitItem.UnitType.BASTANK )
         {
-          bB = it;
+          basTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.INTTANK )
         {
-          bI = it;
+          intTanks = it;
         }
         else if ( it.TypeValue == MilUnitItem.UnitType.ADVTANK )
         {
-          bA = it;
+          advTanks = it;
         }
         else
         {
-          bJ = it;
+          monsterTanks = it;
         }
       }
-      AddAirMessages( "Ground", "Panzers", bB, bI, bA, bJ, mesgs );
+      AddAirMessages( "Ground", "Panzers", basTanks, intTanks, advTanks, monsterTanks, mesgs );
     }
 
     #endregion
