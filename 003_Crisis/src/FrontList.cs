@@ -93,9 +93,9 @@ namespace Crisis
         public void Set(FrontList aFrom)
         {
             List<FrontItem> newList = new List<FrontItem>();
-            foreach (FrontItem aItem in aFrom)
+            foreach (FrontItem item in aFrom)
             {
-                newList.Add(new FrontItem(aItem));
+                newList.Add(new FrontItem(item));
             }
             mTheList = newList;
 
@@ -107,8 +107,7 @@ namespace Crisis
         /// </summary>
         public void AddItem(FrontItem item)
         {
-            FrontItem ci = new FrontItem(item);
-            mTheList.Add(ci);
+            mTheList.Add(new FrontItem(item));
         }
 
         public int GetCount()
@@ -239,16 +238,13 @@ namespace Crisis
         public override String ToString()
         {
             // Only the item count is shown, not the items.
-            String rtn = "mTheList= " + ((mTheList == null) ? "null" : "(Cnt=" + mTheList.Count + ")")
+            return "mTheList= " + ((mTheList == null) ? "null" : "(Cnt=" + mTheList.Count + ")")
                 + ", mCurIdx=" + mCurIdx;
-
-            return (rtn);
         }
 
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            string toLog = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, toLog);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
         /// <summary>
@@ -366,9 +362,7 @@ namespace Crisis
                 StreamReader sr = new StreamReader(fileName);
                 String xml = sr.ReadToEnd();
                 sr.Close();
-                FrontList aValue = FromXML(xml);
-
-                Set(aValue);
+                Set(FromXML(xml));
             }
             catch (Exception e)
             {
@@ -385,7 +379,7 @@ namespace Crisis
         public static bool Tester()
         {
             String fileName = "testFront.xml";
-            FrontItem aFrontItem_1, ci;
+            FrontItem ci;
             FrontList list1, list2;
             int index;
 
@@ -393,8 +387,7 @@ namespace Crisis
             {
                 logger.Info("");
                 list1 = new FrontList(new List<FrontItem>(), 2);
-                aFrontItem_1 = FrontItem.BuildSample(1);
-                list1.AddItem(aFrontItem_1);
+                list1.AddItem(FrontItem.BuildSample(1));
                 logger.Info("Tester:2: 1 item list string=[" + list1.ToString() + "]");
 
                 // list2 starts as a copy of list1's one item, so after the two adds it holds
@@ -864,8 +857,7 @@ namespace Crisis
 
             foreach (FrontItem fi in mTheList)
             {
-                MilUnitList whichFront = aIsAxis ? fi.AxisArmiesValue : fi.AlliedArmiesValue;
-                rtn.AddToStock(whichFront);
+                rtn.AddToStock(aIsAxis ? fi.AxisArmiesValue : fi.AlliedArmiesValue);
             }
             return rtn;
         }
@@ -946,8 +938,7 @@ namespace Crisis
             {
                 if (si.Site.IsArmyFactory())
                 {
-                    MilUnitItem mi = si.Site.GetArmyProduction();
-                    rtn.AddToStock(mi);
+                    rtn.AddToStock(si.Site.GetArmyProduction());
                 }
             }
 
@@ -962,40 +953,40 @@ namespace Crisis
         /// </summary>
         public void DistributeStartingArmies(MilUnitList aProduction)
         {
-            MilUnitList aAxis;
-            MilUnitList aAllied;
-            MilUnitList aAlliedReserve;
+            MilUnitList axis;
+            MilUnitList allied;
+            MilUnitList alliedReserve;
 
             SetFrontArmy("Central", aProduction, new MilUnitList(), new MilUnitList());
 
-            aAxis = new MilUnitList();
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 8));
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 8));
-            aAllied = new MilUnitList();
-            aAlliedReserve = new MilUnitList();
-            SetFrontArmy("Western", aAxis, aAllied, aAlliedReserve);
+            axis = new MilUnitList();
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 8));
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 8));
+            allied = new MilUnitList();
+            alliedReserve = new MilUnitList();
+            SetFrontArmy("Western", axis, allied, alliedReserve);
 
-            aAxis = new MilUnitList();
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 8));
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 8));
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
-            aAllied = new MilUnitList();
-            aAllied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 18));
-            aAllied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 10));
-            aAlliedReserve = new MilUnitList();
-            aAlliedReserve.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 10));
-            SetFrontArmy("Southern", aAxis, aAllied, aAlliedReserve);
+            axis = new MilUnitList();
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 8));
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 8));
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 3));
+            allied = new MilUnitList();
+            allied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 18));
+            allied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 10));
+            alliedReserve = new MilUnitList();
+            alliedReserve.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 10));
+            SetFrontArmy("Southern", axis, allied, alliedReserve);
 
-            aAxis = new MilUnitList();
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 18));
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 18));
-            aAxis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 5));
-            aAllied = new MilUnitList();
-            aAllied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 78));
-            aAllied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 28));
-            aAlliedReserve = new MilUnitList();
-            aAlliedReserve.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 20));
-            SetFrontArmy("Eastern", aAxis, aAllied, aAlliedReserve);
+            axis = new MilUnitList();
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 18));
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 18));
+            axis.AddToStock(new MilUnitItem(MilUnitItem.UnitType.ADVTANK, 5));
+            allied = new MilUnitList();
+            allied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 78));
+            allied.AddToStock(new MilUnitItem(MilUnitItem.UnitType.INTTANK, 28));
+            alliedReserve = new MilUnitList();
+            alliedReserve.AddToStock(new MilUnitItem(MilUnitItem.UnitType.BASTANK, 20));
+            SetFrontArmy("Eastern", axis, allied, alliedReserve);
         }
 
         private void SetFrontArmy(String aFrontName, MilUnitList aAxisCount, MilUnitList aAlliedCount, MilUnitList aAlliedReservesCount)
