@@ -710,25 +710,25 @@ namespace Crisis
             {
                 if (f.AlliedArmiesValue.GetTotalCount() <= 0)
                 {
-                    f.CommanderValue.Resolve = 30;
+                    f.CommanderValue.Resolve = Commander.RESOLVE_MANEUVER;
                 }
                 else if (f.TurnsToAttack < 1 && f.AttackAvailable())
                 {
                     mesgBrush = Utility.UnhappyBrush;
                     mesgs.Add(new ResultLine("Allied attack imminent on " + f.GetFrontName(), mesgBrush, Brushes.Black, ResultBox.CenterState.CENTER));
                     
-                    f.CommanderValue.Resolve = 15;
+                    f.CommanderValue.Resolve = Commander.RESOLVE_HOLD;
                 }
                 else if (f.TurnsToAttack < 2 && f.AttackAvailable())
                 {
                     mesgBrush = Utility.WarnBrush;
                     mesgs.Add(new ResultLine("Allies preparing to attack on " + f.GetFrontName(), mesgBrush, Brushes.Black, ResultBox.CenterState.CENTER));
 
-                    f.CommanderValue.Resolve = 60;
+                    f.CommanderValue.Resolve = Commander.RESOLVE_WITHDRAW;
                 }
                 else
                 {
-                    f.CommanderValue.Resolve = 30;
+                    f.CommanderValue.Resolve = Commander.RESOLVE_MANEUVER;
                 }
             }
         }
