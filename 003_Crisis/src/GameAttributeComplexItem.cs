@@ -167,8 +167,7 @@ namespace Crisis
                       string aHeader, 
                       LogDocDepth aDepth)
     {
-      string logStr = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-      logger.Log(aLevel, logStr);
+      logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
     }
 
     //return a string that is the requested contents...
@@ -278,13 +277,13 @@ namespace Crisis
     //---------
     public GameAttributeComplexItem FromXML(string xml)
     {
-      GameAttributeComplexItem je = null;
+      GameAttributeComplexItem rtn = null;
       if (xml != null && xml.Length > 0)
       {
         try 
         {
           XmlSerializer deserializer = new XmlSerializer(typeof(GameAttributeComplexItem));
-          je = (GameAttributeComplexItem)deserializer.Deserialize(new StringReader(xml));
+          rtn = (GameAttributeComplexItem)deserializer.Deserialize(new StringReader(xml));
         }
         catch (Exception ex)
         {
@@ -292,7 +291,7 @@ namespace Crisis
           throw new Exception("FromXML", ex);
         }
       }
-      return je;
+      return rtn;
     }
     
     //-------------------
@@ -327,10 +326,9 @@ namespace Crisis
         StreamReader sr = new StreamReader(fileName);
         string xml = sr.ReadToEnd();
         sr.Close();
-        GameAttributeComplexItem tmp = FromXML(xml);
         // An empty file makes FromXML return null, so Set throws at its first line. ReadFile then
         // returns false and this item keeps its previous contents.
-        this.Set(tmp);
+        this.Set(FromXML(xml));
       }
       catch (Exception ex)
       {
@@ -348,15 +346,15 @@ namespace Crisis
       string fileName = "testGameAttributeComplex.xml";
       logger.Info("");
       logger.Info("Tester:1:");
-      GameAttributeComplexItem fi, fi2, fi3;
+      GameAttributeComplexItem readItem, sampleItem, copyItem;
 
       try
       {
-        fi = new GameAttributeComplexItem();
-        fi2 = BuildSample(1);
-        fi3 = new GameAttributeComplexItem(fi2);
-        // fi3 differs from fi2 only in id, so the two log outputs can be compared.
-        fi3.IdValue = 2;
+        readItem = new GameAttributeComplexItem();
+        sampleItem = BuildSample(1);
+        copyItem = new GameAttributeComplexItem(sampleItem);
+        // copyItem differs from sampleItem only in id, so the two log outputs can be compared.
+        copyItem.IdValue = 2;
       }
       catch (Exception ex)
       {
@@ -366,10 +364,10 @@ namespace Crisis
 
       try
       {
-        logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(fi2) + "]");
+        logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(sampleItem) + "]");
         logger.Info("");
-        fi2.Logit(NLog.LogLevel.Info, "",    "Tester: Logit without indent:", LogDocDepth.MAX);
-        fi3.Logit(NLog.LogLevel.Info, "   ", "Tester: Logit with indent:", LogDocDepth.MINIMUM);
+        sampleItem.Logit(NLog.LogLevel.Info, "",    "Tester: Logit without indent:", LogDocDepth.MAX);
+        copyItem.Logit(NLog.LogLevel.Info, "   ", "Tester: Logit with indent:", LogDocDepth.MINIMUM);
       }
       catch (Exception ex)
       {
@@ -380,20 +378,20 @@ namespace Crisis
       try
       {
         logger.Info("");
-        if (fi2.WriteFile(fileName) == false)
+        if (sampleItem.WriteFile(fileName) == false)
 		    {
 		      logger.Info("Tester: WriteFile(" + fileName + ") failed, returning false");
 		      return false;
 		    }
         
-        // fi starts in the reset state, so after reading it should log the same contents that fi2
-        // wrote.
-        if (fi.ReadFile(fileName) == false)
+        // readItem starts in the reset state, so after reading it should log the same contents that
+        // sampleItem wrote.
+        if (readItem.ReadFile(fileName) == false)
 	      {
 		      logger.Info("Tester: Read " + fileName + " failed, returning false");
 		      return false;
 	      }
-        fi.Logit(NLog.LogLevel.Info, "", "Tester: Read " + fileName + ":", LogDocDepth.MAX);
+        readItem.Logit(NLog.LogLevel.Info, "", "Tester: Read " + fileName + ":", LogDocDepth.MAX);
       }
       catch (Exception ex)
       {
