@@ -112,7 +112,7 @@ namespace Crisis
         {
           return null; // yes - this is bad practice, but not all Indexs are well-bounded, so this is expected to be used
         }
-        return (GameAttributeComplexItem)mTheList[index];
+        return mTheList[index];
       }
       set
       {
@@ -155,8 +155,7 @@ namespace Crisis
       // removing from it never changes the source list.
       foreach (GameAttributeComplexItem item in aTheList)
       {
-        GameAttributeComplexItem newItem = new GameAttributeComplexItem(item);
-        mTheList.Add(newItem);
+        mTheList.Add(new GameAttributeComplexItem(item));
       }
       mCurIdx = aCurIdx;
     }
@@ -166,8 +165,7 @@ namespace Crisis
       List<GameAttributeComplexItem> newList = new List<GameAttributeComplexItem>();
       foreach (GameAttributeComplexItem item in aFrom.mTheList)
       {
-        GameAttributeComplexItem newItem = new GameAttributeComplexItem(item);
-        newList.Add(newItem);
+        newList.Add(new GameAttributeComplexItem(item));
       }
       mTheList = newList;
       mCurIdx = aFrom.mCurIdx;
@@ -177,8 +175,7 @@ namespace Crisis
 
     public void AddItem(GameAttributeComplexItem item)
     {
-      GameAttributeComplexItem newItem = new GameAttributeComplexItem(item);
-      mTheList.Add(newItem);
+      mTheList.Add(new GameAttributeComplexItem(item));
     }
 
     public int GetCount()
@@ -531,8 +528,7 @@ namespace Crisis
 
     public void Logit(LogLevel aLevel, string aIndent, string aHeader, LogDocDepth aDepth)
     {
-      string logged = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-      logger.Log(aLevel, logged);
+      logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
     }
 
     public string LogitDetailToString(LogLevel aLevel, string aIndent, string aHeader, LogDocDepth aDepth)
@@ -553,28 +549,28 @@ namespace Crisis
       sb.AppendLine(aIndent + aHeader + " GameAttributeComplexList. CurIdx=" + mCurIdx + ", item count=" + mTheList.Count + " (" + aDepth + "):");
       for (int i = 0; i < mTheList.Count; i++)
       {
-        string iHeader = null;
+        string itemText = null;
         // Each depth passes one level less to its items: MAX stays MAX, FULL becomes MODERATE, and
         // MODERATE becomes MINIMUM. Any other depth logs "unknown" for every item.
         switch (aDepth)
         {
           case LogDocDepth.MAX:
-            iHeader = ((GameAttributeComplexItem)mTheList[i]).LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:", aDepth);
+            itemText = mTheList[i].LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:", aDepth);
             break;
 
           case LogDocDepth.FULL:
-            iHeader = ((GameAttributeComplexItem)mTheList[i]).LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:", LogDocDepth.MODERATE);
+            itemText = mTheList[i].LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:", LogDocDepth.MODERATE);
             break;
 
           case LogDocDepth.MODERATE:
-            iHeader = ((GameAttributeComplexItem)mTheList[i]).LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:", LogDocDepth.MINIMUM);
+            itemText = mTheList[i].LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:", LogDocDepth.MINIMUM);
             break;
 
           default:
-            iHeader = "unknown";
+            itemText = "unknown";
             break;
         }
-        sb.AppendLine(iHeader);
+        sb.AppendLine(itemText);
       }
 
       sb.Append(aIndent + "    End of GameAttributeComplexList");
@@ -656,10 +652,9 @@ namespace Crisis
         StreamReader s = new StreamReader(fileName);
         String buf = s.ReadToEnd();
         s.Close();
-        GameAttributeComplexList obj = FromXML(buf);
         // An empty file makes FromXML return null. Set then throws, and the catch turns that into
         // false. This list is replaced only after the file has been read and parsed.
-        Set(obj);
+        Set(FromXML(buf));
       }
       catch (Exception e)
       {
@@ -680,20 +675,14 @@ namespace Crisis
       {
         logger.Info("");
         list1 = new GameAttributeComplexList(new List<GameAttributeComplexItem>(), 2);
-        GameAttributeComplexItem item;
-        item = GameAttributeComplexItem.BuildSample(1);
-        list1.AddItem(item);
+        list1.AddItem(GameAttributeComplexItem.BuildSample(1));
         logger.Info("Tester:2: 1 item list string=[" + list1 + "]");
 
         // list2 copies list1 and then grows to three items while list1 keeps one. After one item
         // is removed, list2 holds two, and the read back into list1 should give those two.
         list2 = new GameAttributeComplexList(list1);
-        GameAttributeComplexItem item1;
-        item1 = GameAttributeComplexItem.BuildSample(2);
-        list2.AddItem(item1);
-        GameAttributeComplexItem item2;
-        item2 = GameAttributeComplexItem.BuildSample(3);
-        list2.AddItem(item2);
+        list2.AddItem(GameAttributeComplexItem.BuildSample(2));
+        list2.AddItem(GameAttributeComplexItem.BuildSample(3));
         list2.Logit(LogLevel.Info, "", "Tester:3: List2:", LogDocDepth.MAX);
       }
       catch (Exception ex)
