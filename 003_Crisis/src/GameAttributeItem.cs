@@ -137,8 +137,7 @@ namespace Crisis
         // changeable logger level logging
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            String str = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, str);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
         /// <summary>
@@ -213,14 +212,14 @@ namespace Crisis
         {
             // Returns a new object and leaves this one unchanged. Null or empty input gives null
             // without parsing.
-            GameAttributeItem si = null;
+            GameAttributeItem rtn = null;
             if (xml != null && xml.Length > 0)
             {
                 try
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(GameAttributeItem));
                     StringReader rdr = new StringReader(xml);
-                    si = (GameAttributeItem)xs.Deserialize(rdr);
+                    rtn = (GameAttributeItem)xs.Deserialize(rdr);
                 }
                 catch (Exception e)
                 {
@@ -228,7 +227,7 @@ namespace Crisis
                     throw new Exception("FromXML", e);
                 }
             }
-            return si;
+            return rtn;
         }
 
         // write a file with the contents of ToXML
@@ -262,14 +261,13 @@ namespace Crisis
         {
             try
             {
-                StreamReader sw = new StreamReader(fileName);
-                String str = sw.ReadToEnd();
-                sw.Close();
+                StreamReader sr = new StreamReader(fileName);
+                String str = sr.ReadToEnd();
+                sr.Close();
 
                 // Set runs only after the whole file has been read and parsed. If a step fails
                 // first, this item keeps its old values.
-                GameAttributeItem obj = FromXML(str);
-                Set(obj);
+                Set(FromXML(str));
             }
             catch (Exception e)
             {
@@ -357,40 +355,40 @@ namespace Crisis
             logger.Info("BuildSample: aValue='" + aValue + "'");
 
             // Standard values
-            int tid;
-            string tsn, td;
-            bool tia, tic;
+            int id;
+            string shortName, description;
+            bool isAdvantage, isChosen;
 
             // Samples 1 to 3 give ids 1 to 3. Only sample 1 is both an advantage and chosen.
             if (aValue == 1)
             {
-                tid = 1;
-                tsn = "aaa";
-                td = "aaa";
-                tia = true;
-                tic = true;
+                id = 1;
+                shortName = "aaa";
+                description = "aaa";
+                isAdvantage = true;
+                isChosen = true;
 
-                return new GameAttributeItem(tid, tsn, td, tia, tic);
+                return new GameAttributeItem(id, shortName, description, isAdvantage, isChosen);
             }
             else if (aValue == 2)
             {
-                tid = 2;
-                tsn = "bbb";
-                td = "bbb";
-                tia = false;
-                tic = false;
+                id = 2;
+                shortName = "bbb";
+                description = "bbb";
+                isAdvantage = false;
+                isChosen = false;
 
-                return new GameAttributeItem(tid, tsn, td, tia, tic);
+                return new GameAttributeItem(id, shortName, description, isAdvantage, isChosen);
             }
             else if (aValue == 3)
             {
-                tid = 3;
-                tsn = "ccc";
-                td = "ccc";
-                tia = false;
-                tic = false;
+                id = 3;
+                shortName = "ccc";
+                description = "ccc";
+                isAdvantage = false;
+                isChosen = false;
 
-                return new GameAttributeItem(tid, tsn, td, tia, tic);
+                return new GameAttributeItem(id, shortName, description, isAdvantage, isChosen);
             }
             else
             {
