@@ -103,9 +103,7 @@ namespace Crisis
         public void AddItem(GameAttributeItem item)
         {
             // The copy means later changes to the caller's item do not affect the list.
-            GameAttributeItem copy = new GameAttributeItem(item);
-
-            mTheList.Add(copy);
+            mTheList.Add(new GameAttributeItem(item));
         }
         public int GetCount() { return mTheList.Count; }
 
@@ -187,8 +185,7 @@ namespace Crisis
         // changeable logger level logging
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            String str = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, str);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
         /// <summary>
@@ -282,14 +279,14 @@ namespace Crisis
         {
             // Returns a new object and leaves this one unchanged. Null or empty input gives null
             // without parsing.
-            GameAttributeList si = null;
+            GameAttributeList rtn = null;
             if (xml != null && xml.Length > 0)
             {
                 try
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(GameAttributeList));
                     StringReader rdr = new StringReader(xml);
-                    si = (GameAttributeList)xs.Deserialize(rdr);
+                    rtn = (GameAttributeList)xs.Deserialize(rdr);
                 }
                 catch (Exception e)
                 {
@@ -297,7 +294,7 @@ namespace Crisis
                     throw new Exception("FromXML", e);
                 }
             }
-            return si;
+            return rtn;
         }
 
         // write a file with the contents of ToXML
@@ -329,13 +326,12 @@ namespace Crisis
         {
             try
             {
-                StreamReader sw = new StreamReader(fileName);
-                String str = sw.ReadToEnd();
-                sw.Close();
+                StreamReader sr = new StreamReader(fileName);
+                String str = sr.ReadToEnd();
+                sr.Close();
 
                 // This list keeps its old contents if the read or the parse fails before Set.
-                GameAttributeList obj = FromXML(str);
-                Set(obj);
+                Set(FromXML(str));
             }
             catch (Exception e)
             {
@@ -353,7 +349,6 @@ namespace Crisis
             String testFile = "testGameAttribute.xml";
 
             // constructor tests
-            GameAttributeItem pi1, pi2, pi3;
             GameAttributeList list1, list2;
             int idx;
             try
@@ -364,19 +359,16 @@ namespace Crisis
                 list1 = new GameAttributeList(new List<GameAttributeItem>(), 2);
 
                 // add an item to the list 
-                pi1 = GameAttributeItem.BuildSample(1);
                 // list1 has current index 2 but only one item, so its GetCurrentItem is null.
-                list1.AddItem(pi1);
+                list1.AddItem(GameAttributeItem.BuildSample(1));
                 logger.Info("Tester:2: 1 item list string=[" + list1.ToString() + "]");
 
                 // build list2
                 list2 = new GameAttributeList(list1);
                 // list2 starts as a copy of list1's one item, then adds samples 2 and 3. It now
                 // holds ids 1, 2, 3, with current index 2.
-                pi2 = GameAttributeItem.BuildSample(2);
-                list2.AddItem(pi2);
-                pi3 = GameAttributeItem.BuildSample(3);
-                list2.AddItem(pi3);
+                list2.AddItem(GameAttributeItem.BuildSample(2));
+                list2.AddItem(GameAttributeItem.BuildSample(3));
 
                 list2.Logit(LogLevel.Info, "", "Tester:3: List2:", IdLibrary.LogDocDepth.MAX);
             }
