@@ -62,15 +62,15 @@ namespace Crisis
         // default and full constructors
         public GameStateItem() { Reset(); }
         /// <summary>
-        /// aMoveRtn becomes MouseClickRtn and is shown as "Move" in both dumps.
+        /// aMouseClickRtn becomes MouseClickRtn and is shown as "Move" in both dumps.
         /// </summary>
         public GameStateItem(StateName aCurState,
-            Action<string,Point> aMoveRtn,
+            Action<string,Point> aMouseClickRtn,
             Action<List<Drawer>, Point> aDrawRtn,
             Action<string> aLeaveStateRtn,
             Action<object> aEnterStateRtn)
         {
-            Set(aCurState, aMoveRtn, aDrawRtn, aLeaveStateRtn, aEnterStateRtn);
+            Set(aCurState, aMouseClickRtn, aDrawRtn, aLeaveStateRtn, aEnterStateRtn);
         }
         public GameStateItem(GameStateItem aItem) { Set(aItem); }
 
@@ -83,13 +83,13 @@ namespace Crisis
             EnterStateRtn = null;
         }
         public void Set(StateName aCurState, 
-            Action<string,Point> aMoveRtn,
+            Action<string,Point> aMouseClickRtn,
             Action<List<Drawer>, Point> aDrawRtn,
             Action<string> aLeaveStateRtn,
             Action<object> aEnterStateRtn)
         {
             mCurState = aCurState;
-            MouseClickRtn = aMoveRtn;
+            MouseClickRtn = aMouseClickRtn;
             DrawRtn = aDrawRtn;
             LeaveStateRtn = aLeaveStateRtn;
             EnterStateRtn = aEnterStateRtn;
@@ -120,18 +120,18 @@ namespace Crisis
         public override string ToString()
         {
             // Shows the target method name of each handler, or "null" when it is unset.
-            String p2 = (MouseClickRtn != null) ? MouseClickRtn.Method.Name : "null";
-            String p3 = (DrawRtn != null) ? DrawRtn.Method.Name : "null";
-            String p4 = (EnterStateRtn != null) ? EnterStateRtn.Method.Name : "null";
-            String p1 = (LeaveStateRtn != null) ? LeaveStateRtn.Method.Name : "null";
+            String clickName = (MouseClickRtn != null) ? MouseClickRtn.Method.Name : "null";
+            String drawName = (DrawRtn != null) ? DrawRtn.Method.Name : "null";
+            String enterName = (EnterStateRtn != null) ? EnterStateRtn.Method.Name : "null";
+            String leaveName = (LeaveStateRtn != null) ? LeaveStateRtn.Method.Name : "null";
 
             // Fixed widths keep the dumps in columns: "State=TITLE," is 12 characters padded to
             // 25. Longer values are not cut, so they push later columns right.
             string str1 = ("State=" + mCurState + ",").PadRight(25);
-            string str2 = ("Move=" + p2 + ",").PadRight(28);
-            string str3 = ("Draw=" + p3 + ",").PadRight(28);
-            string str4 = ("Enter=" + p4 + ",").PadRight(28);
-            string str5 = ("Leave=" + p1).PadRight(25);
+            string str2 = ("Move=" + clickName + ",").PadRight(28);
+            string str3 = ("Draw=" + drawName + ",").PadRight(28);
+            string str4 = ("Enter=" + enterName + ",").PadRight(28);
+            string str5 = ("Leave=" + leaveName).PadRight(25);
 
             return str1 +
                 " " + str2 +
@@ -143,8 +143,7 @@ namespace Crisis
         // changeable logger level logging
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            String str = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, str);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
         /// <summary>
         /// Build a string version of the data in this object dump to the logger
@@ -170,21 +169,21 @@ namespace Crisis
                 return sb.ToString();
             }
 
-            String p2 = (MouseClickRtn != null) ? MouseClickRtn.Method.Name : "null";
-            String p3 = (DrawRtn != null) ? DrawRtn.Method.Name : "null";
+            String clickName = (MouseClickRtn != null) ? MouseClickRtn.Method.Name : "null";
+            String drawName = (DrawRtn != null) ? DrawRtn.Method.Name : "null";
             // Enter and Leave show the delegate type name here, such as Action`1, while Move and
             // Draw show method names.
-            String p4 = (EnterStateRtn != null) ? EnterStateRtn.GetType().Name : "null";
-            String p1 = (LeaveStateRtn != null) ? LeaveStateRtn.GetType().Name : "null";
+            String enterName = (EnterStateRtn != null) ? EnterStateRtn.GetType().Name : "null";
+            String leaveName = (LeaveStateRtn != null) ? LeaveStateRtn.GetType().Name : "null";
 
             sb.AppendLine(aIndent + aHeader + " GameStateItem (" + aDepth + "):");
             // These widths of 15 differ from ToString's. The two formats do not line up with each
             // other.
             string str = ("State=" + mCurState).PadRight(15);
-            string str2 = ("Move=" + p2).PadRight(15);
-            string str3 = ("Draw=" + p3).PadRight(15);
+            string str2 = ("Move=" + clickName).PadRight(15);
+            string str3 = ("Draw=" + drawName).PadRight(15);
             sb.AppendLine(aIndent + "    " + str + ",  " + str2 + ",  " + str3);
-            sb.AppendLine(aIndent + "    " + "mLeaveStateRtn=" + p1 + ", mEnterStateRtn=" + p4);
+            sb.AppendLine(aIndent + "    " + "mLeaveStateRtn=" + leaveName + ", mEnterStateRtn=" + enterName);
 
             // end of GameStateItem
             sb.AppendLine(aIndent + "    " + "End of GameStateItem");
@@ -220,7 +219,7 @@ namespace Crisis
         // Note that you must add "using System.IO;"
         public GameStateItem FromXML(string xml)
         {
-            GameStateItem si = null;
+            GameStateItem rtn = null;
             // Null or empty input gives null without parsing. The returned object has all four
             // handlers null.
             if (xml != null && xml.Length > 0)
@@ -229,7 +228,7 @@ namespace Crisis
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(GameStateItem));
                     StringReader rdr = new StringReader(xml);
-                    si = (GameStateItem)xs.Deserialize(rdr);
+                    rtn = (GameStateItem)xs.Deserialize(rdr);
                     
                 }
                 catch (Exception e)
@@ -238,7 +237,7 @@ namespace Crisis
                     throw new Exception("FromXML", e);
                 }
             }
-            return si;
+            return rtn;
         }
 
         // write a file with the contents of ToXML
@@ -272,15 +271,14 @@ namespace Crisis
         {
             try
             {
-                StreamReader sw = new StreamReader(fileName);
-                String str = sw.ReadToEnd();
-                sw.Close();
+                StreamReader sr = new StreamReader(fileName);
+                String str = sr.ReadToEnd();
+                sr.Close();
 
-                GameStateItem obj = FromXML(str);
                 // The loaded object has null handlers, so this clears all four handlers on this
                 // item. Only the state name survives a read, and an empty file makes this throw,
                 // giving false.
-                Set(obj);
+                Set(FromXML(str));
             }
             catch (Exception e)
             {
