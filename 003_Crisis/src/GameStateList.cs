@@ -144,7 +144,7 @@ namespace Crisis
         {
             // The list itself is copied, so later Add or Remove calls on the caller's list do not
             // affect this one. The items are shared. A null aTheList throws ArgumentNullException.
-            mTheList = new List<GameStateItem>(aTheList); ;
+            mTheList = new List<GameStateItem>(aTheList);
             mCurIdx = aCurIdx;
             mfuture = afuture;
         }
@@ -167,8 +167,7 @@ namespace Crisis
         {
             // A new item is built from the argument and stored, so the caller's object is not the
             // one kept in the list.
-            GameStateItem tmp = new GameStateItem(item);
-            mTheList.Add(tmp);
+            mTheList.Add(new GameStateItem(item));
         }
         /// <summary>
         /// A mouse button was clicked. Call through the current index to the appropriate state's rtn.
@@ -292,8 +291,7 @@ namespace Crisis
         public void Logit(LogLevel aLevel, string aIndent, string aHeader,
                           LogDocDepth aDepth)
         {
-            string s = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, s);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
         /// <summary>
         /// For debugging
@@ -329,15 +327,13 @@ namespace Crisis
                     aLevel, aIndent + "    ", "[" + i + "]:"
                     , IdLibrary.NextDepthLower(aDepth)) );
             }
-            string theS = 
-                          aIndent + "        mfuture='" + mfuture + "'";
-            sb.AppendLine(theS);
+            sb.AppendLine(aIndent + "        mfuture='" + mfuture + "'");
             sb.Append(aIndent + "    End of GameStateList");
             return sb.ToString();
         }
 
         //=========================================
-        //=== Summon Serializtion functionality ===
+        //=== Summon Serialization functionality ===
         /// <summary>
         /// Return this object as an XML string. Useful for serialization.
         /// </summary>
@@ -420,11 +416,10 @@ namespace Crisis
                 StreamReader sr = new StreamReader(fileName);
                 string inf = sr.ReadToEnd();
                 sr.Close();
-                GameStateList g = this.FromXML(inf);
                 // Set replaces only the list, index and mfuture, so the End-Turn callback of this
                 // instance survives a load. An empty file makes FromXML return null, and Set then
                 // throws; the catch below turns that into a false return.
-                this.Set(g);
+                this.Set(this.FromXML(inf));
             }
             catch (Exception e)
             {
@@ -436,7 +431,7 @@ namespace Crisis
         }
         
         //=========================================
-        //=== End of Serializtion functionality ===
+        //=== End of Serialization functionality ===
 
         //=========================================
         // Calls through to the index'd GameStateItem's funcs...
@@ -502,12 +497,12 @@ namespace Crisis
                 return;
             }
             // Show End-Turn button only in State: INDUSTRY State:
-            bool aVisible = gsi.CurStateValue == GameStateItem.StateName.INDUSTRY;
+            bool isVisible = gsi.CurStateValue == GameStateItem.StateName.INDUSTRY;
             // Only the Action<bool> constructor sets this callback. The other constructors and XML
             // loading leave it null, so entering a state requires an instance built with the
             // callback. It runs before EnterStateRtn, so the button is already shown or hidden
             // when the state's entry routine runs.
-            mSetEndTurnVisible(aVisible);
+            mSetEndTurnVisible(isVisible);
             gsi.EnterStateRtn(obj);
         }
 
