@@ -170,8 +170,8 @@ namespace Crisis {
             logger.Info(aHeader + " GCT:");
             int i, j;
             StringBuilder sbLine;
-            StringBuilder sbHeader = new StringBuilder();
-            sbHeader.AppendLine("");
+            StringBuilder sbTable = new StringBuilder();
+            sbTable.AppendLine("");
             // Row -1 prints the army points header. Rows 0..5 assume every column holds six cells.
             for (i = -1; i < 6; i++) { //row -1 is header for army points, rows 0-5 are dice results
                 sbLine = new StringBuilder();
@@ -188,10 +188,10 @@ namespace Crisis {
                         sbLine.Append("   " + PtString(locCol.Cells[i].Value));
                     }
                 }
-                sbHeader.Append(sbLine);
-                sbHeader.AppendLine("");
+                sbTable.Append(sbLine);
+                sbTable.AppendLine("");
             }
-            logger.Info(sbHeader.ToString());
+            logger.Info(sbTable.ToString());
         }//end LogTable
 
         public static string PtString(Point aPt) {
@@ -212,15 +212,13 @@ namespace Crisis {
             // An index of -1 means the front has not been entered yet. The first success places it
             // on the fixed start region for that front.
             if (locFIt.RegionsValue.CurIdxValue == -1) { //first success, enter the front
-                string locMesg = GetEntranceMessage(aFrontName);
-                aMesgs.Add(new ResultLine(locMesg, ResultBox.CenterState.CENTER));
+                aMesgs.Add(new ResultLine(GetEntranceMessage(aFrontName), ResultBox.CenterState.CENTER));
                 locStartRegion = GetStartArea(aFrontName);
                 // This assumes FindId returns an index of the start region in the front's region
                 // list. The value it gives for an unknown id is not handled here.
                 locFIt.RegionsValue.CurIdxValue = locFIt.RegionsValue.FindId(locStartRegion);
             } else {
-                string aMesg = GetAdvanceMessage(aFrontName);
-                aMesgs.Add(new ResultLine(aMesg, ResultBox.CenterState.CENTER));
+                aMesgs.Add(new ResultLine(GetAdvanceMessage(aFrontName), ResultBox.CenterState.CENTER));
                 // Advancing walks the region list downward, from the start region toward index 0.
                 locFIt.RegionsValue.CurIdxValue--;
                 if (locFIt.RegionsValue.CurIdxValue < 0) {
@@ -340,8 +338,7 @@ namespace Crisis {
             // size. If the front cannot be found, the AA is lost, although aAaJoined still reports
             // it.
             if (aAaJoined > 0 && locFIt != null) {
-                MilUnitItem locUiA = new MilUnitItem(MilUnitItem.UnitType.AA, aAaJoined);
-                locFIt.AxisArmiesValue.AddToStock(locUiA);
+                locFIt.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.AA, aAaJoined));
                 //no message, they don't know their AA left the area when occupied
             }
 
