@@ -225,7 +225,7 @@ namespace Crisis {
                     // Stepping past index 0 marks the front as fully conquered with -999. It
                     // returns with all outputs still 0, so no factories, AA or influence are
                     // awarded for that step.
-                    locFIt.RegionsValue.CurIdxValue = -999;
+                    locFIt.RegionsValue.CurIdxValue = Utility.FRONT_LOSS;
                     return; //flags that the area has been completely conquered...no bonus in Kursk for pushing off the edge of the map
                 }//safe, we didn't add anything and check it before.
                 locStartRegion = locFIt.RegionsValue.GetCurrentItem().IdValue;
@@ -252,11 +252,11 @@ namespace Crisis {
         private static int GetStartArea(string aFrontName) {
             switch (aFrontName) {
                 case "Western":
-                    return 71;
+                    return ParmsItem.START_WESTERN;
                 case "Eastern":
-                    return 41;
+                    return ParmsItem.START_EASTERN;
                 case "Southern":
-                    return 206;
+                    return ParmsItem.START_SOUTHERN;
                 default:
                     // An unknown front name gives -999, which then fails the region lookups
                     // downstream.
