@@ -131,14 +131,10 @@ namespace Crisis
         /// </summary>
         public override string ToString()
         {
-            string me;
-
-            me = "mType=" + mType
+            return "mType=" + mType
                     + ", mCount=" + mCount
                     + ", Loss=" + Loss
                     + ", Retreat=" + Retreat;
-
-            return me;
         }
 
         /// <summary>
@@ -146,10 +142,7 @@ namespace Crisis
         /// </summary>
         public void Logit(LogLevel aLevel, string aIndent, string aHeader, IdLibrary.LogDocDepth aDepth)
         {
-            string mess;
-
-            mess = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, mess);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }
 
         /// <summary>
@@ -188,12 +181,12 @@ namespace Crisis
             var sbuff = new System.Text.StringBuilder();
 
             // An empty list gives an empty string. Names are joined with ", ".
-            foreach (UnitType fi in lowFuels)
+            foreach (UnitType type in lowFuels)
             {
                 if (sbuff.Length < 1)
-                    sbuff.Append(ToDesc(fi));
+                    sbuff.Append(ToDesc(type));
                 else
-                    sbuff.Append(", " + ToDesc(fi));
+                    sbuff.Append(", " + ToDesc(type));
             }
 
             return sbuff.ToString();
@@ -202,42 +195,42 @@ namespace Crisis
         /// <summary>
         /// Given a MilUnitItem, return 0 if it is NULL.  Otherwise return the count.
         /// </summary>
-        public static int GetCount(MilUnitItem muiBas)
+        public static int GetCount(MilUnitItem aItem)
         {
             // The null checks here let callers total counts over optional items without testing
             // each one.
-            if (muiBas == null)
+            if (aItem == null)
             {
                 return 0;
             }
 
-            return muiBas.CountValue;
+            return aItem.CountValue;
         }
 
         /// <summary>
         /// Given a MilUnitItem, return 0 if it is NULL.  Otherwise return the loss count.
         /// </summary>
-        public static int GetLossCount(MilUnitItem muiBas)
+        public static int GetLossCount(MilUnitItem aItem)
         {
-            if (muiBas == null)
+            if (aItem == null)
             {
                 return 0;
             }
 
-            return muiBas.Loss;
+            return aItem.Loss;
         }
 
         /// <summary>
         /// Given a MilUnitItem, return 0 if it is NULL.  Otherwise return the retreat count.
         /// </summary>
-        public static int GetRetreatCount(MilUnitItem muiBas)
+        public static int GetRetreatCount(MilUnitItem aItem)
         {
-            if (muiBas == null)
+            if (aItem == null)
             {
                 return 0;
             }
 
-            return muiBas.Retreat;
+            return aItem.Retreat;
         }
 
         /// <summary>
@@ -275,14 +268,14 @@ namespace Crisis
         {
             // This returns a new object and leaves this instance unchanged. A null or empty string
             // gives null instead of throwing.
-            MilUnitItem vPort = null;
+            MilUnitItem rtn = null;
 
             if (xml != null && 0 < xml.Length)
             {
                 try
                 {
                     XmlSerializer mySerializer = new XmlSerializer(typeof(MilUnitItem));
-                    vPort = (MilUnitItem)mySerializer.Deserialize(new StringReader(xml));
+                    rtn = (MilUnitItem)mySerializer.Deserialize(new StringReader(xml));
                 }
                 catch (Exception ex)
                 {
@@ -291,7 +284,7 @@ namespace Crisis
                 }
             }
 
-            return vPort;
+            return rtn;
         }
 
         /// <summary>
@@ -329,8 +322,7 @@ namespace Crisis
 
                 // An empty file makes FromXML return null, and Set(null) then resets this instance
                 // rather than failing.
-                var temp = FromXML(wbuff);
-                Set(temp);
+                Set(FromXML(wbuff));
             }
             catch (Exception ex)
             {
@@ -354,17 +346,17 @@ namespace Crisis
             logger.Info("");
             logger.Info("Tester:1:");
 
-            MilUnitItem duo, fii, bob;
+            MilUnitItem readItem, sampleItem, copyItem;
 
             try
             {
-                duo = new MilUnitItem();
-                fii = BuildSample(1);
-                // Changing bob's type afterwards checks that the copy does not share state with
-                // fii.
-                bob = new MilUnitItem(fii);
+                readItem = new MilUnitItem();
+                sampleItem = BuildSample(1);
+                // Changing copyItem's type afterwards checks that the copy does not share state
+                // with sampleItem.
+                copyItem = new MilUnitItem(sampleItem);
 
-                bob.TypeValue = UnitType.BASFTR;
+                copyItem.TypeValue = UnitType.BASFTR;
             }
             catch (Exception ex)
             {
@@ -375,11 +367,11 @@ namespace Crisis
 
             try
             {
-                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(fii) + "]");
+                logger.Info("Tester: ToStringP(fi2)=[" + ToStringP(sampleItem) + "]");
 
                 logger.Info("");
-                fii.Logit(LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
-                bob.Logit(LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
+                sampleItem.Logit(LogLevel.Info, "", "Tester: Logit without indent:", IdLibrary.LogDocDepth.MAX);
+                copyItem.Logit(LogLevel.Info, "   ", "Tester: Logit with indent:", IdLibrary.LogDocDepth.MINIMUM);
             }
             catch (Exception ex)
             {
@@ -391,19 +383,19 @@ namespace Crisis
             try
             {
                 logger.Info("");
-                if (!fii.WriteFile(testPath))
+                if (!sampleItem.WriteFile(testPath))
                 {
                     logger.Info("Tester: WriteFile(" + testPath + ") failed, returning false");
                     return false;
                 }
 
-                if (!duo.ReadFile(testPath))
+                if (!readItem.ReadFile(testPath))
                 {
                     logger.Info("Tester: Read " + testPath + " failed, returning false");
                     return false;
                 }
 
-                duo.Logit(LogLevel.Info, "", "Tester: Read " + testPath + ":", IdLibrary.LogDocDepth.MAX);
+                readItem.Logit(LogLevel.Info, "", "Tester: Read " + testPath + ":", IdLibrary.LogDocDepth.MAX);
             }
             catch (Exception ex)
             {
@@ -496,72 +488,69 @@ namespace Crisis
             // or less, such as the -1 left by Reset, does not fire and returns 0.
             for (int ndxFires = mCount; ndxFires > 0; ndxFires -= 20)
             {
-                int fired;
                 int firing = ndxFires;
 
                 if (firing > 20) firing = 20;
 
-                fired = GroupFire(ref aRnd, mesgs, firing, aSide, aTableMod, aColMod);
-
-                total += fired;
+                total += GroupFire(ref aRnd, mesgs, firing, aSide, aTableMod, aColMod);
             }
 
             return total;
         }
 
         /// <summary>
-        /// Each bias counter is a number of rolls on one starting table. bias rolls on table 2,
-        /// biasGdStr on table 1 and biasProStr on table 0. An INTFTR group, for example, rolls once
-        /// on table 2 and once on table 1. Types with no case here get no rolls and return 0.
+        /// Each counter is a number of rolls on one starting table. topTableRolls rolls on table 2,
+        /// middleTableRolls on table 1 and bottomTableRolls on table 0. An INTFTR group, for
+        /// example, rolls once on table 2 and once on table 1. Types with no case here get no rolls
+        /// and return 0.
         /// </summary>
         private int GroupFire(ref Random aRnd, List<string> mesgs, int firing, Utility.Side aSide, int aTableMod, int aColMod)
         {
-            int bias = 0;
-            int biasGdStr = 0;
-            int biasProStr = 0;
-            int historyStr = 0;
+            int topTableRolls = 0;
+            int middleTableRolls = 0;
+            int bottomTableRolls = 0;
             int total = 0;
 
             switch (mType)
             {
                 case UnitType.MONSTERTANK:
                 case UnitType.JETFTR:
-                    bias += 3;
+                    topTableRolls += 3;
                     break;
 
                 case UnitType.ADVTANK:
                 case UnitType.ADVFTR:
-                    bias += 2;
+                    topTableRolls += 2;
                     break;
 
                 case UnitType.INTTANK:
                 case UnitType.INTFTR:
-                    bias += 1;
-                    biasGdStr += 1;
+                    topTableRolls += 1;
+                    middleTableRolls += 1;
                     break;
 
                 case UnitType.BASTANK:
                 case UnitType.BASFTR:
-                    bias += 1;
+                    topTableRolls += 1;
                     break;
 
                 case UnitType.JETBMB:
-                    biasGdStr += 2;
-                    biasProStr += 1;
+                    middleTableRolls += 2;
+                    bottomTableRolls += 1;
                     break;
 
                 case UnitType.ADVBMB:
-                    biasGdStr += 2;
+                    middleTableRolls += 2;
                     break;
 
                 case UnitType.INTBMB:
                 case UnitType.AA:
-                    biasGdStr += 1;
-                    biasProStr += 1;
+                    middleTableRolls += 1;
+                    bottomTableRolls += 1;
                     break;
 
                 case UnitType.BASBMB:
-                    biasProStr += 1;
+                    bottomTableRolls += 1;
                     break;
 
                 default:
@@ -569,22 +558,19 @@ namespace Crisis
                     break;
             }
 
-            if (bias > 0)
+            if (topTableRolls > 0)
             {
-                historyStr = FireXDice(ref aRnd, 2, firing, bias, mesgs, aTableMod, aColMod);
-                total += historyStr;
+                total += FireXDice(ref aRnd, 2, firing, topTableRolls, mesgs, aTableMod, aColMod);
             }
 
-            if (biasGdStr > 0)
+            if (middleTableRolls > 0)
             {
-                historyStr = FireXDice(ref aRnd, 1, firing, biasGdStr, mesgs, aTableMod, aColMod);
-                total += historyStr;
+                total += FireXDice(ref aRnd, 1, firing, middleTableRolls, mesgs, aTableMod, aColMod);
             }
 
-            if (biasProStr > 0)
+            if (bottomTableRolls > 0)
             {
-                historyStr = FireXDice(ref aRnd, 0, firing, biasProStr, mesgs, aTableMod, aColMod);
-                total += historyStr;
+                total += FireXDice(ref aRnd, 0, firing, bottomTableRolls, mesgs, aTableMod, aColMod);
             }
 
             return total;
@@ -596,10 +582,8 @@ namespace Crisis
         /// </summary>
         public static UnitType StringToUnitType(string aType)
         {
-            UnitType rs = UnitType.UNKNOWN;
-
             if (aType == null || aType.Length < 1)
-                return rs;
+                return UnitType.UNKNOWN;
 
             // Enum.Parse is case-sensitive and also accepts numeric strings. "3" gives
             // MONSTERTANK, and a number with no named member comes back as that raw value rather
@@ -620,12 +604,10 @@ namespace Crisis
         private int FireXDice(ref Random aRnd, int aStartingTable, int aCount, int aRolls, List<string> mesgs, int aTableMod, int aColMod)
         {
             int total = 0;
-            int rs;
 
             for (int ndx = 0; ndx < aRolls; ndx++)
             {
-                rs = Utility.Acts.RollCombatResult(ref aRnd, aCount, aStartingTable, aTableMod, aColMod);
-                total += rs;
+                total += Utility.Acts.RollCombatResult(ref aRnd, aCount, aStartingTable, aTableMod, aColMod);
             }
             
             return total;
@@ -892,8 +874,7 @@ namespace Crisis
             CountValue -= Loss;
             Loss = 0;
 
-            var mr = new MilUnitItem(TypeValue, Retreat);
-            aRetreating.AddItem(mr);
+            aRetreating.AddItem(new MilUnitItem(TypeValue, Retreat));
             CountValue -= Retreat;
             Retreat = 0;
 
