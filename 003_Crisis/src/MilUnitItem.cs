@@ -560,17 +560,17 @@ namespace Crisis
 
             if (topTableRolls > 0)
             {
-                total += FireXDice(ref aRnd, 2, firing, topTableRolls, mesgs, aTableMod, aColMod);
+                total += FireXDice(ref aRnd, AirCombatTables.TOP_TABLE, firing, topTableRolls, mesgs, aTableMod, aColMod);
             }
 
             if (middleTableRolls > 0)
             {
-                total += FireXDice(ref aRnd, 1, firing, middleTableRolls, mesgs, aTableMod, aColMod);
+                total += FireXDice(ref aRnd, AirCombatTables.MIDDLE_TABLE, firing, middleTableRolls, mesgs, aTableMod, aColMod);
             }
 
             if (bottomTableRolls > 0)
             {
-                total += FireXDice(ref aRnd, 0, firing, bottomTableRolls, mesgs, aTableMod, aColMod);
+                total += FireXDice(ref aRnd, AirCombatTables.BOTTOM_TABLE, firing, bottomTableRolls, mesgs, aTableMod, aColMod);
             }
 
             return total;
