@@ -158,8 +158,7 @@ namespace Crisis
         public void AddItem(MilUnitItem item)
         {
             // Stores a copy, so later changes to the caller's item do not reach this list.
-            MilUnitItem newMU = new MilUnitItem(item);
-            mTheList.Add(newMU);
+            mTheList.Add(new MilUnitItem(item));
         }       //AddItem()
 
 
@@ -367,8 +366,7 @@ namespace Crisis
             IdLibrary.LogDocDepth aDepth
         )
         {
-            string rslt = LogitDetailToString(aLevel, aIndent, aHeader, aDepth);
-            logger.Log(aLevel, rslt);
+            logger.Log(aLevel, LogitDetailToString(aLevel, aIndent, aHeader, aDepth));
         }       //Logit()
 
 
@@ -502,10 +500,9 @@ namespace Crisis
                 StreamReader theStream = new StreamReader(fileName);
                 string xml = theStream.ReadToEnd();
                 theStream.Close();
-                MilUnitList item = FromXML(xml);
                 // An empty file gives a null list here, and Set fails on it before mTheList is
                 // replaced. ReadFile then returns false with this list left as it was.
-                Set(item);
+                Set(FromXML(xml));
             }
 
             catch (Exception ex)
@@ -522,10 +519,6 @@ namespace Crisis
         // Tests this class
         public static bool Tester()
         {
-            MilUnitItem item1;
-            MilUnitItem item2;
-            MilUnitItem item3;
-
             // Writes to a fixed file name in the working directory and replaces any earlier file.
             string fileName = "testMilUnit.xml";
 
@@ -536,17 +529,14 @@ namespace Crisis
                 logger.Info("");
                 list1 = new MilUnitList(new List<MilUnitItem>(), 2);
 
-                item1 = MilUnitItem.BuildSample(1);
-                list1.AddItem(item1);
+                list1.AddItem(MilUnitItem.BuildSample(1));
                 logger.Info("Tester:2: 1 item list string=[" +
                     list1.ToString() + "]");
 
                 list2 = new MilUnitList(list1);
-                item2 = MilUnitItem.BuildSample(2);
-                list2.AddItem(item2);
+                list2.AddItem(MilUnitItem.BuildSample(2));
 
-                item3 = MilUnitItem.BuildSample(3);
-                list2.AddItem(item3);
+                list2.AddItem(MilUnitItem.BuildSample(3));
 
                 list2.Logit(LogLevel.Info, "", "Tester:3: List2:", IdLibrary.LogDocDepth.MAX);
             }
@@ -783,8 +773,7 @@ namespace Crisis
                 MilUnitItem curItem = partialForce.GetType(item.TypeValue);
                 if (curItem != null && curItem.CountValue >= 1) // we could go 100% of a type
                 {
-                    MilUnitItem extracted = item.ExtractForce(curItem);
-                    extractedForce.AddItem(extracted);
+                    extractedForce.AddItem(item.ExtractForce(curItem));
                 }
             }
             
@@ -900,9 +889,9 @@ namespace Crisis
 
         public List<MilUnitItem.UnitType> LowFuelTypes(int aTargetSiteId, RaidItem.RaidType aRType)
         {
-            SiteItem line = Utility.Work.Fronts.GetSiteById(aTargetSiteId);
+            SiteItem site = Utility.Work.Fronts.GetSiteById(aTargetSiteId);
             List<MilUnitItem> lowFuelType = GetFightersBelowType(
-                aRType == RaidItem.RaidType.ITALY ? line.MinItalFighterType : line.MinFighterType);
+                aRType == RaidItem.RaidType.ITALY ? site.MinItalFighterType : site.MinFighterType);
 
             List<MilUnitItem.UnitType> retVal = new List<MilUnitItem.UnitType>();
             foreach (MilUnitItem item in lowFuelType)
@@ -918,11 +907,11 @@ namespace Crisis
         {
             // Integer division: a bomber defense power of 18000 adds 3, giving 13 INTFTR. Any
             // power below 6000 adds nothing.
-            int CompareVal = aAlliedBombers.GetCombatPower(true, 100) / 6000; // Defend PC bonus
+            int extraFighters = aAlliedBombers.GetCombatPower(true, 100) / 6000; // Defend PC bonus
             // Appends a new entry even when an INTFTR entry already exists, instead of merging
             // through AddToStock.
             mTheList.Add(new MilUnitItem(MilUnitItem.UnitType.INTFTR,
-                10 + CompareVal));
+                10 + extraFighters));
         }       //AddNightFighters()
 
 
@@ -958,14 +947,14 @@ namespace Crisis
         {
             // Builds a temporary list of the lost counts so that losses are priced by the same
             // rules as GetCombatPower.
-            MilUnitList newT = new MilUnitList();
+            MilUnitList losses = new MilUnitList();
             foreach (MilUnitItem item in mTheList)
             {
                 if (item.Loss > 0)
-                    newT.AddItem(new MilUnitItem(item.TypeValue, item.Loss));
+                    losses.AddItem(new MilUnitItem(item.TypeValue, item.Loss));
             }
 
-            return newT.GetCombatPower(aIsDefense, aEfficiency);
+            return losses.GetCombatPower(aIsDefense, aEfficiency);
         }       //GetLossPower()
 
         // Computes combat power of the whole list
@@ -977,8 +966,7 @@ namespace Crisis
             foreach (MilUnitItem item in mTheList)
             {
                 // Power per unit times the count. The p and d breakdown is not used.
-                int curVal = item.CountValue * item.GetCombatPower(aIsDefense, aEfficiency, out p, out d);
-                rslt += curVal;
+                rslt += item.CountValue * item.GetCombatPower(aIsDefense, aEfficiency, out p, out d);
             }
             return rslt;
         }       //GetCombatPower()
