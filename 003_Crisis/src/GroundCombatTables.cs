@@ -170,8 +170,8 @@ namespace Crisis {
             logger.Info(aHeader + " GCT:");
             int i, j;
             StringBuilder sbLine;
-            StringBuilder sbHeader = new StringBuilder();
-            sbHeader.AppendLine("");
+            StringBuilder sbTable = new StringBuilder();
+            sbTable.AppendLine("");
             // Row -1 prints the army points header. Rows 0..5 assume every column holds six cells.
             for (i = -1; i < 6; i++) { //row -1 is header for army points, rows 0-5 are dice results
                 sbLine = new StringBuilder();
@@ -188,10 +188,10 @@ namespace Crisis {
                         sbLine.Append("   " + PtString(locCol.Cells[i].Value));
                     }
                 }
-                sbHeader.Append(sbLine);
-                sbHeader.AppendLine("");
+                sbTable.Append(sbLine);
+                sbTable.AppendLine("");
             }
-            logger.Info(sbHeader.ToString());
+            logger.Info(sbTable.ToString());
         }//end LogTable
 
         public static string PtString(Point aPt) {
@@ -212,22 +212,20 @@ namespace Crisis {
             // An index of -1 means the front has not been entered yet. The first success places it
             // on the fixed start region for that front.
             if (locFIt.RegionsValue.CurIdxValue == -1) { //first success, enter the front
-                string locMesg = GetEntranceMessage(aFrontName);
-                aMesgs.Add(new ResultLine(locMesg, ResultBox.CenterState.CENTER));
+                aMesgs.Add(new ResultLine(GetEntranceMessage(aFrontName), ResultBox.CenterState.CENTER));
                 locStartRegion = GetStartArea(aFrontName);
                 // This assumes FindId returns an index of the start region in the front's region
                 // list. The value it gives for an unknown id is not handled here.
                 locFIt.RegionsValue.CurIdxValue = locFIt.RegionsValue.FindId(locStartRegion);
             } else {
-                string aMesg = GetAdvanceMessage(aFrontName);
-                aMesgs.Add(new ResultLine(aMesg, ResultBox.CenterState.CENTER));
+                aMesgs.Add(new ResultLine(GetAdvanceMessage(aFrontName), ResultBox.CenterState.CENTER));
                 // Advancing walks the region list downward, from the start region toward index 0.
                 locFIt.RegionsValue.CurIdxValue--;
                 if (locFIt.RegionsValue.CurIdxValue < 0) {
                     // Stepping past index 0 marks the front as fully conquered with -999. It
                     // returns with all outputs still 0, so no factories, AA or influence are
                     // awarded for that step.
-                    locFIt.RegionsValue.CurIdxValue = -999;
+                    locFIt.RegionsValue.CurIdxValue = Utility.FRONT_LOSS;
                     return; //flags that the area has been completely conquered...no bonus in Kursk for pushing off the edge of the map
                 }//safe, we didn't add anything and check it before.
                 locStartRegion = locFIt.RegionsValue.GetCurrentItem().IdValue;
@@ -254,11 +252,11 @@ namespace Crisis {
         private static int GetStartArea(string aFrontName) {
             switch (aFrontName) {
                 case "Western":
-                    return 71;
+                    return ParmsItem.START_WESTERN;
                 case "Eastern":
-                    return 41;
+                    return ParmsItem.START_EASTERN;
                 case "Southern":
-                    return 206;
+                    return ParmsItem.START_SOUTHERN;
                 default:
                     // An unknown front name gives -999, which then fails the region lookups
                     // downstream.
@@ -340,8 +338,7 @@ namespace Crisis {
             // size. If the front cannot be found, the AA is lost, although aAaJoined still reports
             // it.
             if (aAaJoined > 0 && locFIt != null) {
-                MilUnitItem locUiA = new MilUnitItem(MilUnitItem.UnitType.AA, aAaJoined);
-                locFIt.AxisArmiesValue.AddToStock(locUiA);
+                locFIt.AxisArmiesValue.AddToStock(new MilUnitItem(MilUnitItem.UnitType.AA, aAaJoined));
                 //no message, they don't know their AA left the area when occupied
             }
 
